@@ -1,0 +1,9 @@
+public class ScSubData
+{
+    public ScSubData()
+    {
+    }
+    public virtual void fill(MsgPacket mp)
+    {
+    }
+}

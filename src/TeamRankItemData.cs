@@ -1,0 +1,8 @@
+/// <summary>
+/// Pairs a report with the rank to display for it.
+/// </summary>
+public class TeamRankItemData
+{
+    public int rank;
+    public TeamBattleReport info;
+}
