@@ -147,7 +147,7 @@ public class AIProtoCtrl : GameCtrlBase {
                 }
                 else if (LocalDataMgr.isOnlineMode == SocketInfo.PlayRoom)
                 {
-                    SendProtocol(new playroom.PlayerPlaceShieldReq());
+                    SendProtocol(new playroom.PlayerPlaceViolentReq());
                 }
             }
             else if (LocalDataMgr.isOnlineMode == SocketInfo.Team)

@@ -40,7 +40,7 @@ public class Activity3Panel : Mediator
         if (bgTexture.mainTexture == null)
         {
             loader = HttpLoader.GetInstance("activity_images/sc_beijing.png", true);
-            loader.Request(OnLoaded, LoadOptions.None);
+            loader.Request(OnLoaded, 0);
         }
         // The button is first drawn from the cached state so it shows something right away, then
         // corrected when the server reply arrives.

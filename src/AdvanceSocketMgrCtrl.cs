@@ -158,7 +158,7 @@ public class AdvanceSocketMgrCtrl : SocketBaseCtrl
             RoomLoginRes roomLoginRes = Serializer.Deserialize<RoomLoginRes>(new MemoryStream(buffer.ReadProtobufBytes()));
             // A successful login while already InGame means a reconnect, so it only announces the
             // reconnection and does not reopen the battle screens.
-            if (roomLoginRes.code == Code.SUCCESS)
+            if (roomLoginRes.code == Code.YES)
             {
                 
                 if (SocketInfo.status == MatchStatus.InGame)

@@ -37,13 +37,25 @@ public enum DisType
     Disconnect,
 }
 /// <summary>
-/// Stored in a single byte.
+/// Stored in a single byte. FxNode ends only Time nodes on their own, so the kinds that are given
+/// a duration share Time's value; UI and Sustain stay until they are marked dead or cleared.
 /// </summary>
 public enum FxType : byte
 {
     None,
     Time,
     Trail,
+    UI,
+    Sustain,
+    SelfDestroyAndDisable = Time,
+    Skill = Time,
+    NoSelfRotation = Time,
+    DelayDisappear30 = Time,
+    BulletFire = Time,
+    Disposable = Time,
+    SinglePlayltOneTime = Time,
+    FX_MAIN = Time,
+    UnitPos = Time,
 }
 public enum MatchStatus
 {
@@ -72,7 +84,7 @@ public enum GoodsConditionKey
 }
 public enum MapCode
 {
-    Nothing, Box, Obstacle, PropGood, PropNormal, Buff, Debuff, Danger, Warning
+    Nothing, Box, Obstacle, PropGood, PropNormal, Buff, Debuff, Danger, Warning, WarningArea, ObstaclePlayer, ObstacleBird
 }
 
 /// <summary>
@@ -96,6 +108,8 @@ public enum PropEffectType
     AddNeedleSkill = 11,
 	JiaoShui = 101,
 	GhostTrap = 102,
+	CatchBomb = 201,
+	ThrowBomb = 202,
 }
 
 public enum PropSkillType

@@ -79,7 +79,7 @@ public class BHTreeAttackSeletor : BHTreeSelectorBase
         SceneInterface.Instance.GetStandRange(player.position, walkableRange, 1, false, true);
 
         newBombDangerousRange.Clear();
-        SceneInterface.Instance.GetBombRange(player.DataModel.BallPower, player.DataModel.CellX, player.DataModel.CellZ, ref newBombDangerousRange);
+        SceneInterface.Instance.GetBombRange(player.DataModel.TotalBallPower, player.DataModel.CellX, player.DataModel.CellZ, ref newBombDangerousRange);
         // The fighter's own cell is added because the bomb is placed under it, so standing still
         // is never a valid escape.
         newBombDangerousRange.Add(new GridCell((byte)player.DataModel.CellX, (byte)player.DataModel.CellZ));

@@ -49,13 +49,15 @@ public class BHTreePatrolSeletor : BHTreeSelectorBase
         if (doCheckTimeRemaining <= 0)
         {
             doCheckTimeRemaining = doCheckInterval;
+            walkableRange.Clear();
             SceneInterface.Instance.GetStandRange(SceneInterface.Instance.CellPosToVector3(player.DataModel.CellX, player.DataModel.CellZ),
                                     walkableRange, GameConfig.AIWalkRange, false, true);
             // Removes the current cell so patrol always moves somewhere else.
             walkableRange.Remove(new GridCell((byte)player.DataModel.CellX, (byte)player.DataModel.CellZ));
 
-            List<int> vaildIndex = new List<int>();
-            do
+            // Up to 3 reachable cells are picked at random; each picked cell leaves walkableRange.
+            List<GridCell> vaildCells = new List<GridCell>();
+            while (vaildCells.Count < 3 && walkableRange.Count > 0)
             {
                 int index = player.PlayerRandom.Next(0, walkableRange.Count); ;
                 Vector3 desPos = SceneInterface.Instance.CellPosToVector3(walkableRange[index].X, walkableRange[index].Z);
@@ -67,20 +69,13 @@ public class BHTreePatrolSeletor : BHTreeSelectorBase
                     walkableRange.RemoveAt(index);
                     continue;
                 }
-                vaildIndex.Add(index);
-            } while (vaildIndex.Count >= 3 || walkableRange.Count == 0);
-
-            for (int i = 0; i < walkableRange.Count; i++)
-            {
-                if (!vaildIndex.Contains(i))
-                {
-                    walkableRange.RemoveAt(i);
-                }
+                vaildCells.Add(walkableRange[index]);
+                walkableRange.RemoveAt(index);
             }
 
-            if (walkableRange.Count > 0)
+            if (vaildCells.Count > 0)
             {
-                target = walkableRange[player.PlayerRandom.Next(0, walkableRange.Count)];
+                target = vaildCells[player.PlayerRandom.Next(0, vaildCells.Count)];
                 return this;
             }
         }

@@ -5,6 +5,10 @@ using System.IO;
 using System.Collections.Generic;
 using room;
 using LocalMsg;
+using PlayerInfo = LocalMsg.PlayerInfo;
+using AccountsInfo = room.AccountsInfo;
+using BombInfo = room.BombInfo;
+using PlayerDelRes = room.PlayerDelRes;
 using ProtoBuf;
 
 

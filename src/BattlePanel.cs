@@ -726,7 +726,7 @@ public class BattlePanel : MonoBehaviour
             }
             else
             {
-                Unit max = PlayerMgr.Instance.GetTheTop();
+                UnitBase max = PlayerMgr.Instance.GetTheTop();
                 if (max != null && max.modelContainerTF != null)
                 {
                     curMax = max.ResModel;

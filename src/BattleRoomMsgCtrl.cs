@@ -7,6 +7,13 @@ using System.IO;
 using System;
 using System.Net.Sockets;
 using LocalMsg;
+using PlayerInfo = LocalMsg.PlayerInfo;
+using PlaceInfo = LocalMsg.PlaceInfo;
+using PropInfo = LocalMsg.PropInfo;
+using AccountsInfo = LocalMsg.AccountsInfo;
+using BombInfo = LocalMsg.BombInfo;
+using GridGood = LocalMsg.GridGood;
+using PlayerDelRes = playroom.PlayerDelRes;
 using Umeng;
 using System.Collections.Generic;
 
@@ -1155,6 +1162,9 @@ public class BattleRoomMsgCtrl : GameCtrlBase
             waitShowEnd = true;
             return;
         }
+        // The result is used once, so the next round cannot show this one.
+        cacheEnd = null;
+        waitShowEnd = false;
         Singleton<BattleDataModelOL>.Instance.IsOver = true;
         foreach (var item in PlayerMgrOL.Instance.OtherPlayers.Values)
         {

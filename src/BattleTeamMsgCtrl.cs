@@ -1,4 +1,3 @@
-using FastBuf;
 using LocalMsg;
 using msg;
 using playroom;
@@ -135,7 +134,7 @@ public class BattleTeamMsgCtrl : GameCtrlBase
         HeroOL h = Singleton<PlayerMgrOL>.Instance.CurHero;
         int gridId = h.GetPosGridId();
         if (Singleton<BombMgrOL>.Instance.HasALiveBomb(gridId)) return;
-        Dictionary<int, EntityOL> scenePropDic = Singleton<SceneMgrOL>.Instance.Props;
+        Dictionary<int, PropOL> scenePropDic = Singleton<SceneMgrOL>.Instance.Props;
         if (scenePropDic.ContainsKey(gridId)) return;
         if (Singleton<NpcMgrOL>.Instance.IsObstacle(gridId)) return;
         NetworkMgr.Instance.SendPlayerPlaceBombReq(h, false);

@@ -402,7 +402,7 @@ public class Bomb : UnitBase
         int newPropID = BoxItemConfig.GetRandomId();
         PropConfig cfg = PropConfig.Get(newPropID);
 
-        if (newPropID > 0 && cfg == null)
+        if (cfg == null)
         {
             Debug.LogError("Bomb.cs GenerateProp newPropID:" + newPropID);
             return;

@@ -95,6 +95,7 @@ public class BombMgr:Singleton<BombMgr>
 
         Bombs.Clear();
         BombsDic.Clear();
+        showExplode.Clear();
 
         for (int i = 0; i < Explodes.Count; i++)
         {
@@ -143,7 +144,14 @@ public class BombMgr:Singleton<BombMgr>
             {
                 int playerId = bomb.DataModel.PlayerID;
                 bomb.Dispose();
+                // The key the bomb is registered under; a thrown bomb that landed on an occupied
+                // cell keeps the key of the cell it was thrown from.
                 int gridId = GridPosVo.MergeGridId(bomb.DataModel.CellX, bomb.DataModel.CellZ);
+                foreach (var kv in BombsDic)
+                {
+                    if (kv.Value == bomb)
+                        gridId = kv.Key;
+                }
                 deleteBombList.Add(gridId);
                 // BombDispose carries the owner's player id so listeners can update that player's
                 // bomb count.

@@ -92,8 +92,5 @@ public class BuffMgr : Singleton<BuffMgr>
 			buffs[i].OnEnd();
 		}
 		buffs.Clear();
-		// The list is set to null, so AddBuff cannot be used after this until a new manager
-		// exists.
-		buffs = null;
 	}
 }

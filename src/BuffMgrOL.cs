@@ -95,10 +95,6 @@ using System.Collections.Generic;
             return null;
         }
 
-        /// <summary>
-        /// After Clear, buffs is null; AddBuff would throw until a new list is set, while Update
-        /// skips the null list.
-        /// </summary>
         public void Clear()
         {
             for(int i = 0; i < buffs.Count; i++)
@@ -107,6 +103,5 @@ using System.Collections.Generic;
             }
             buffMap.Clear();
             buffs.Clear();
-            buffs = null;
         }
     }

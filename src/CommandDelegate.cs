@@ -1,17 +1,5 @@
 using System.Security.Cryptography;
 using UnityEngine;
-using netty.core.networking.io.protocol;
-using netty.communication.protocol.login.dto;
-using netty.communication.protocol.login.constant;
-using netty.communication.protocol.common.dto;
-using netty.communication.protocol.common.constant;
-using netty.communication.protocol.battle.dto;
-using netty.communication.protocol.battle.constant;
-using netty.communication.protocol.battle.dto.logic;
-using netty.communication.protocol.battle.dto.logic.skill;
-using netty.communication.protocol.battle.dto.display;
-using netty.communication.protocol.battle.dto.display.skill;
-using netty.communication.protocol.battle.dto.sync;
 using LitJson;
 
 /// <summary>

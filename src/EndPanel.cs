@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Pathfinding;
 using LitJson;
 using System.Security.Cryptography;
 /// <summary>

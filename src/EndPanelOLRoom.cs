@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using HighlightingSystem;
 
 /// <summary>
 /// The room-mode round result panel. Between rounds it counts down to the next round. After the
@@ -45,8 +44,8 @@ public class EndPanelOLRoom : Mediator
     private GameObject tap2;
 
     /// <summary>
-    /// Final cumulative reports, set elsewhere. ShowGameEndRes reads this when the screen is
-    /// tapped.
+    /// Final cumulative reports, set elsewhere. ShowGameEndRes takes this when the screen is
+    /// tapped and clears it, so a later room cannot show these totals.
     /// </summary>
     public static List<BattleReport> reportListS;
 
@@ -200,6 +199,7 @@ public class EndPanelOLRoom : Mediator
     public void ShowGameEndRes()
     {
         brList = reportListS;
+        reportListS = null;
         foreach (var item in brList)
         {
             if (LocalDataMgr.IsHero(item.PlayerId))

@@ -59,7 +59,7 @@ public class EventManager : Singleton<EventManager>
 		}
 	}
 
-	public void FireEvent(string eventName, object sender, EventArgs args )
+	public void FireEvent(string eventName, object sender = null, EventArgs args = null)
 	{
 		// Removals requested during dispatch are only applied here, at the start of the next
 		// outermost FireEvent, and never while handlers run. Until that happens the removed

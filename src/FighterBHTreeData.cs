@@ -216,8 +216,8 @@ public class FighterBHTreeData : System.IDisposable
 			foreach (var item in Singleton<SceneMgr>.Instance.PropDic)
 			{
 				Prop prop = item.Value;
-				if (prop.DataModel.PropCfg.EffectType == PropEffectType.CatchBomb // 抓炸弹道具
-					|| prop.DataModel.PropCfg.EffectType == PropEffectType.ThrowBomb // 投炸弹道具
+				if ((PropEffectType)prop.DataModel.PropCfg.EffectType == PropEffectType.CatchBomb // 抓炸弹道具
+					|| (PropEffectType)prop.DataModel.PropCfg.EffectType == PropEffectType.ThrowBomb // 投炸弹道具
 				)
 				{
 					continue;

@@ -58,9 +58,8 @@ public class FireBullet : Effect
                 if (Mathf.Abs(bubble.DataModel.CellX - startCellX) >= 3 || Mathf.Abs(bubble.DataModel.CellZ - startCellZ) >= 3)
                 {
                     bubble.DataModel.LeftTime = 0;//炸泡泡
-                    // End does not return here, so the obstacle check below still runs and can
-                    // call End, returning the bullet to the pool twice.
                     End();
+                    return;
                 }
             }
             gridId = GridPosVo.MergeGridId(curCellX,curCellZ);

@@ -109,9 +109,3 @@ using UnityEngine;
 
 
     }
-
-    public enum FxType : byte
-    {
-        Once = 0,
-        Time = 1,
-    }

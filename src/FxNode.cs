@@ -112,7 +112,8 @@ public class FxNode : System.IDisposable
                 return;
         }
 
-        // Only FxType.Time nodes end on their own; any other type stays alive until Clear.
+        // Only FxType.Time nodes (and the timed kinds that share its value) end on their own; UI
+        // and Sustain nodes stay alive until they are marked dead or cleared.
         if (EffectType == FxType.Time)
         {
             if (Time.realtimeSinceStartup >= m_WaitTime)

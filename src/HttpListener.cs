@@ -1,10 +1,2 @@
 using UnityEngine;
-using model.user.dto;
 using LitJson;
-using model.game.dto.club;
-using model.game.dto.team;
-using model.common.dto;
-using model.game.dto.pk;
-using model.game.dto.mail;
-using model.game.dto.message;
-using model.game.dto.map;

@@ -1,10 +1,2 @@
 using UnityEngine;
 using LitJson;
-using model.game.dto.socialContact;
-using model.game.dto.balance;
-using model.game.dto.mail;
-using model.game.dto.message;
-using model.common.dto;
-using model.game.dto.pk;
-using model.game.dto.team;
-using model.game.dto.map;

@@ -1,8 +1,4 @@
 using UnityEngine;
-using model.game.dto.socialContact;
-using model.game.dto.balance;
-using model.game.dto.rank;
-using model.common.dto;
 
 /// <summary>
 /// Values start at 1, so no tab uses 0.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LocalMsg;
-using HoldTime = SceneInterface.HoldTime;
 using System;
 
 /// <summary>

@@ -129,7 +129,7 @@ public class LevelTipsPanel : UIBase
 
             // Rows are tinted gold only when the placing itself earned stars, otherwise white; the
             // colour is passed as an int in each row.
-            uint btnColor = report.AddLevelStar <= 0 ? 0xffffff : 0xfaca00;
+            uint btnColor = report.AddLevelStar <= 0 ? 0xffffffu : 0xfaca00u;
 
             List<int[]> list = new List<int[]>();
             //Item1

@@ -972,8 +972,8 @@ public class LocalDataMgr
         PlayerPrefs.SetInt("FansTipOn" + PPID, 1);
         PlayerPrefs.SetInt("TangTipOn" + PPID, 1);
         
-		PlayerPrefs.SetInt("Alpha", 1);
-		PlayerPrefs.SetFloat("IsLeft", 1.0f);
+		PlayerPrefs.SetFloat("Alpha", 1.0f);
+		PlayerPrefs.SetInt("IsLeft", 1);
 		PlayerPrefs.SetInt("HistoryMaxKill", 0);
 		PlayerPrefs.SetInt("HistoryContinuousKill", 0);
 		PlayerPrefs.SetInt("HistoryMaxPoint", 0);

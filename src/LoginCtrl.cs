@@ -4,9 +4,7 @@ using System.IO;
 using LitJson;
 using System.Collections.Generic;
 using ProtoBuf;
-using UI.Base;
 using msg;
-using galrera.core;
 using galrera.mvc;
 
 public class LoginCtrl : GameCtrlBase
@@ -128,7 +126,7 @@ public class LoginCtrl : GameCtrlBase
 				{
 					BattleRoomMsgCtrl battleRoomMsgCtrl = GetSingleton<BattleRoomMsgCtrl>();
 					battleRoomMsgCtrl.OnFocusCheckRoom();
-					NetworkUpdater.Instance.HttpReqRoomClickInviteLink();
+					NetworkUpdater.Instance.HttpReqRoomClickInviteLink(null);
 				}
 				else if (Singleton<TeamModeDataMgr>.Instance.IsLinkEnterGame)
 				{
@@ -486,7 +484,7 @@ public class LoginCtrl : GameCtrlBase
 		{
 			isHandleJoinRoom = true;
 			CheckRoomId();
-			NetworkUpdater.Instance.HttpReqRoomClickInviteLink();
+			NetworkUpdater.Instance.HttpReqRoomClickInviteLink(null);
 		}
 		else if (Singleton<TeamModeDataMgr>.Instance.IsLinkEnterGame)
 		{

@@ -27,6 +27,7 @@ public class MapCellData
         Grass = 3,              //草地格子
         Building = 4,           //模型占格子
         Water = 5,              //水
+        SAND2BOX = 6,           //沙地变箱子的警示格(联网)，地图文件不会给出
     }
     public MapCellType m_cellType;
     public int m_cellObj;//是否有装饰物

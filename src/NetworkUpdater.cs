@@ -16,7 +16,13 @@ public enum UpdateUserStatus
 	LookReplay = 4,
     BattleBegin = 5,
     BattleEnd = 6,
-    Teaching = 7
+    Teaching = 7,
+    Online = 8,
+    Offline = 9,
+    InGame_Common = 10,
+    InGame_Advance = 11,
+    InGame_Room = 12,
+    InGame_Group = 13
 }
 
 /// <summary>

@@ -141,7 +141,7 @@ public class PlayRoomSocketMgrCtrl : SocketBaseCtrl
             // Set on every failure code; afterwards it clears master status and closes the loading
             // and operating panels.
             bool needTipServerError = false;
-            if (roomLoginRes.Code == playroom.Code.SUCCESS)
+            if (roomLoginRes.Code == playroom.Code.SUCCEED)
             {
                 // Success while already InGame is a reconnect and only announces it.
                 if (SocketInfo.status == MatchStatus.InGame)

@@ -135,7 +135,7 @@ public class PlayTeamSocketMgrCtrl : SocketBaseCtrl
             grouproom.RoomLoginRes roomLoginRes = Serializer.Deserialize<grouproom.RoomLoginRes>(new MemoryStream(buffer.ReadProtobufBytes()));
             // On any failure code the player loses master status.
             bool needTipServerError = false;
-            if (roomLoginRes.code == grouproom.Code.SUCCESS)
+            if (roomLoginRes.code == grouproom.Code.YES)
             {
                 // Success while already InGame is a reconnect and only announces it.
                 if (SocketInfo.status == MatchStatus.InGame)

@@ -132,9 +132,9 @@ public class PopMessageItemMgr : Singleton<PopMessageItemMgr>
     /// <param name="popType"></param>
     public void ShowMsg(string content, PopType popType = PopType.Common)
     {
-        // Empty text and NONE are ignored so the queue never holds an item with no panel to show
+        // Empty text and None are ignored so the queue never holds an item with no panel to show
         // it.
-        if (string.IsNullOrEmpty(content) || popType == PopType.NONE)
+        if (string.IsNullOrEmpty(content) || popType == PopType.None)
             return;
 
         // A message whose text is already waiting is dropped, so the same warning raised many

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public delegate void OnTotalChanged (int index);
 
 public class RelationPageBase : UIBaseItem
 {

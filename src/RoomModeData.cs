@@ -590,7 +590,7 @@ public class RoomModeData
 
         // No idle timer is started when the game ends within guajiTime of now, because the player
         // could not reach the limit before the end.
-        if (now * 1000 > gameEndTime * 1000 - guajiTime)
+        if (now * 1000L > gameEndTime * 1000L - guajiTime)
         {
             return;
         }
@@ -637,7 +637,7 @@ public class RoomModeData
 
         // With lastMoveTime unset or recent, the timer firing still marks idle unless the game
         // ends within guajiTime.
-        if (1000 * now > gameEndTime * 1000 - guajiTime)
+        if (1000L * now > gameEndTime * 1000L - guajiTime)
         {
             return;
         }
@@ -660,7 +660,7 @@ public class RoomModeData
     /// </summary>
     public void SetGuajiSuccTemp()
     {
-        if (lastMoveTime * 1000 <= gameEndTime * 1000 - guajiTime)
+        if (lastMoveTime * 1000L <= gameEndTime * 1000L - guajiTime)
         {
             AgainGameMgr.Instance.SaveLocalMoveTime(LocalRoomType.PLAYROOM, lastMoveTime);
             SendGuaji();

@@ -4,15 +4,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using cn.sharesdk.unity3d;
-using com.kn.proto;
 using galrera.mvc;
 using LitJson;
 using Newtonsoft.Json;
 using playroom;
-using PokerCommon.Config;
-using Singleton.Events;
 using ProtoBuf;
-using PokerCommon.Utils;
 using UnityEngine;
 
 public class RoomReadyPanel : Mediator

@@ -179,7 +179,7 @@ public class SceneInterface : Singleton<SceneInterface>
     }
 
     /* 获取当前的可以行走格子 */
-    public void GetStandRange(Vector3 startPos, List<GridCell> result, uint searchRange, bool checkProp, bool checkRiver)
+    public void GetStandRange(Vector3 startPos, List<GridCell> result, uint searchRange, bool checkProp = true, bool checkRiver = true)
     {
         GridPosVo vo = Singleton<SceneInterface>.Instance.BigGridInfo.ToGridPos(startPos);
         for (int i = 0; i <= searchRange; i++)

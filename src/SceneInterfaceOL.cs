@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TsiU;
 using galrera;
 
 /// <summary>

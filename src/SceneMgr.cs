@@ -215,6 +215,10 @@ public class SceneMgr : Singleton<SceneMgr>
             type = (PropEffectType)prop.DataModel.PropCfg.EffectType;
         }
 
+        // A trap does not catch the player who placed it.
+        if ((type == PropEffectType.JiaoShui || type == PropEffectType.GhostTrap) && prop.DataModel.PlayerID == player.ID)
+            return;
+
         PickipTipVo vo;
         switch (type)
         {
@@ -656,11 +660,12 @@ public class SceneMgr : Singleton<SceneMgr>
             RemoveProp(prop);
         }
         Singleton<EventManager>.Instance.FireEvent("OnClearScene");
+        // Buffs end while their players still exist, so OnEnd can undo what they changed.
+        Singleton<BuffMgr>.Instance.Clear();
         Singleton<PlayerMgr>.Instance.Clear();
         Singleton<NpcMgr>.Instance.Clear();
         Singleton<SceneUtils>.Instance.ClearSceneData();
         Singleton<BombMgr>.Instance.Clear();
-        Singleton<BuffMgr>.Instance.Update();
         Singleton<GameResPool>.Instance.ClearAllRes();
         Singleton<FxManager>.Instance.Clear();
         Singleton<SkillMgr>.Instance.Clear();

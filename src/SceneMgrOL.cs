@@ -609,7 +609,7 @@ public class SceneMgrOL : Singleton<SceneMgrOL>
 
 	/// <summary>
 	/// Resets the scene for the next battle. Prop keys are copied first because RemoveProp changes
-	/// Props. BuffMgrOL is updated here, not cleared.
+	/// Props.
 	/// </summary>
 	public void Clear()
 	{
@@ -625,11 +625,12 @@ public class SceneMgrOL : Singleton<SceneMgrOL>
 			RemoveProp(keys[i]);
 		}
 
+		// Buffs end while their players still exist, so OnEnd can undo what they changed.
+		Singleton<BuffMgrOL>.Instance.Clear();
 		Singleton<PlayerMgrOL>.Instance.Clear();
 		Singleton<NpcMgrOL>.Instance.Clear();
 		Singleton<SceneUtils>.Instance.ClearSceneData();
 		Singleton<BombMgrOL>.Instance.Clear();
-		Singleton<BuffMgrOL>.Instance.Update();
 		Singleton<GameResPool>.Instance.ClearAllRes();
 		Singleton<FxManagerOL>.Instance.Clear();
 		Singleton<SkillMgrOL>.Instance.Clear();

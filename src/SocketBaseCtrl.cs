@@ -1,9 +1,7 @@
 using System;
-using game.net;
 using galrera.mvc;
 using UnityEngine;
 using msg;
-using Msg;
 
 /// <summary>
 /// Base for one room-server socket. Listener keys include socketId, so set socketId before Start

@@ -91,7 +91,7 @@ public class SocketReceiveTask
                 if (DisconnectSocket != null)
                 {
                     string reason = "Socket packet too long (head packet)! head needReadBuffLen = " + needReadBuffLen;
-                    DisconnectSocket(reason, true);
+                    DisconnectSocket?.Invoke(reason, true);
                 }
                 // Returns false without clearing running; run() clears it on the false result.
                 return false;
@@ -102,7 +102,7 @@ public class SocketReceiveTask
             if (DisconnectSocket != null)
             {
                 string reason = "Socket error by receive head packet! " + err.ToString();
-                DisconnectSocket(reason, true);
+                DisconnectSocket?.Invoke(reason, true);
             }
             running = false;
             return false;
@@ -157,7 +157,7 @@ public class SocketReceiveTask
                         if (DisconnectSocket != null)
                         {
                             string reason = "Socket error by receive body packet! " + err.ToString();
-                            DisconnectSocket(reason, true);
+                            DisconnectSocket?.Invoke(reason, true);
                         }
                         running = false;
                         break;

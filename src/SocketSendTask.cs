@@ -84,7 +84,7 @@ public class SocketSendTask
                         }
                         catch (System.Exception err)
                         {
-                            DisconnectSocket("Sending socket data error: " + err.Message, true);
+                            DisconnectSocket?.Invoke("Sending socket data error: " + err.Message, true);
                             running = false;
                             // Messages after the failed one in this snapshot are dropped; they
                             // were already removed from the shared queue.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using LitJson;
 using msg;
 using System;
-using Games.GlobeDefine;
 
 public class TeamInviteItem
 {

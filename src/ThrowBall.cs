@@ -7,6 +7,7 @@ public class ThrowBall : Effect {
     private Vector3 targetPos;
 
     private Bomb bomb;
+    private int fromGridId;
     /// <summary>
     /// Also the DOTween path duration, so the bubble lands as the effect ends.
     /// </summary>
@@ -26,6 +27,7 @@ public class ThrowBall : Effect {
         if (Singleton<BombMgr>.Instance.BombsDic.ContainsKey(gridId))
         {
             bomb = Singleton<BombMgr>.Instance.BombsDic[gridId];
+            fromGridId = gridId;
         }
 
         if (bomb != null)
@@ -102,7 +104,16 @@ public class ThrowBall : Effect {
         else
         {
             if (bomb != null)
+            {
                 bomb.DataModel.IsFlying = false;
+                // 落地后按落点重新登记到BombsDic(落点已有泡泡时保留原来的登记)
+                int toGridId = GridPosVo.MergeGridId(bomb.DataModel.CellX, bomb.DataModel.CellZ);
+                if (!Singleton<BombMgr>.Instance.BombsDic.ContainsKey(toGridId))
+                {
+                    Singleton<BombMgr>.Instance.BombsDic.Remove(fromGridId);
+                    Singleton<BombMgr>.Instance.BombsDic.Add(toGridId, bomb);
+                }
+            }
             End();
         }
     }
