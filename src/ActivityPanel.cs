@@ -98,7 +98,6 @@ public class ActivityPanel : Mediator
 
     private void OnLoaded(WWW www)
     {
-        _OPLogicBase.m_gameObj.SetActive(true);
         loader = null;
         bgTexture.mainTexture = www.texture;
     }

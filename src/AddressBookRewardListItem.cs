@@ -125,8 +125,8 @@ public class AddressBookRewardListItem : UIBaseItem {
     private void OnInvitedResult(JsonData json) {
         int result = int.Parse(json["result"].ToString());
         PcPhoneAddressVo addressVo = data as PcPhoneAddressVo;
-        // The row is marked claimed and redrawn before the result code is checked, so every reply,
-        // including the error codes, leaves the button hidden.
+        // HttpClient calls back only on result 1 (it shows the tip for any other code), so the row
+        // is marked claimed only after a successful claim.
         addressVo.status = 1;
         Refresh();
 

@@ -99,12 +99,14 @@ public class NetworkMgr : MonoBehaviour
         }
 
         // Rebuilding keeps the remaining buffers in their original order.
+        lock (m_lockObject) {
         ByteBuffer[] mArray = this.mEvents.ToArray();
         mEvents.Clear();
         foreach (ByteBuffer item in mArray) {
             if (item.socketId != socketId) {
                 mEvents.Enqueue(item);
             }
+        }
         }
 
         if (socketList.ContainsKey(socketId)) {
@@ -217,7 +219,8 @@ public class NetworkMgr : MonoBehaviour
         if (mEvents.Count > 0) {
             while (mEvents.Count > 0) {
 
-                ByteBuffer mData = mEvents.Dequeue();
+                ByteBuffer mData;
+                lock (m_lockObject) { mData = mEvents.Dequeue(); }
                 int socketId = mData.socketId;
                 int MsgKey = mData.MsgKey;
                 //更新延迟

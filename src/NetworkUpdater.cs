@@ -1755,7 +1755,7 @@ public class NetworkUpdater : MonoBehaviour
 	//点赞每天排行
 	public void HttpReqGetLikeDayRankList(HttpCallBack callBack)
 	{
-		string url = "social/get_like_week_top";
+		string url = "social/get_like_day_top";
 		DebugLog(">>>http req " + FormatUrl(url));
 		HttpClient.New(FormatUrl(url), GetEndUrlName(url), false).
 			Request(callBack,

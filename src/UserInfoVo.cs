@@ -30,7 +30,7 @@ public class UserInfoVo : DataModelBase
     public int headImage;
     public int headImageVersion;
     public int star;
-    public int headVer;
+    public int headVer { get { return headImageVersion; } }
 
     private int _likeNum;
 
