@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Xml;
+using galrera.mvc;
 using UnityEngine;
 using Xunit;
 
@@ -61,6 +63,7 @@ public class InfraTests
 	[Fact]
 	public void EveryMessageOfTheFourTablesIsAGameClassWithItsOwnKey()
 	{
+		typeof(ProtocolConfig).GetField("Dictionary", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		string[] tables = ProtocolConfig.urlKey.Split(',');
 		for (int i = 0; i < tables.Length; i++)
 		{
@@ -80,5 +83,78 @@ public class InfraTests
 		Assert.Equal(2, ProtocolConfig.GetSocketId(typeof(playroom.PlayerMoveReqs)));
 		Assert.Equal(3, ProtocolConfig.GetSocketId(typeof(grouproom.PlayerMoveReqs)));
 		Assert.Equal(-1, ProtocolConfig.GetMsgId(typeof(InfraTests)));
+	}
+	[Fact]
+	public void EveryShippedTableParsesToRows()
+	{
+		var errors = new List<string>();
+		Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
+		ConfigManager mgr = new ConfigManager();
+		mgr.Parse();
+		Assert.Empty(errors);
+		var types = (Dictionary<string, Type>)typeof(ConfigManager).GetField("_cfgTypes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mgr);
+		foreach (Type type in types.Values)
+		{
+			bool rows = false;
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				var table = f.GetValue(null) as System.Collections.ICollection;
+				if (table != null && table.Count > 0)
+					rows = true;
+			}
+			Assert.True(rows, type.Name + " has no rows");
+		}
+	}
+
+	[Fact]
+	public void ViewsAreFreshInstances()
+	{
+		GameObject a = Singleton<GameResMgr>.Instance.GetUIPrefabByName("ConfirmPanel");
+		GameObject b = Singleton<GameResMgr>.Instance.GetUIPrefabByName("ConfirmPanel");
+		Assert.NotNull(a);
+		Assert.NotSame(a, b);
+		Assert.Null(Singleton<GameResMgr>.Instance.GetXmlByName("NoSuchTable"));
+	}
+
+	[Fact]
+	public void ListenerRemovedAndAddedBackDuringADispatchRunsOnceFromTheNext()
+	{
+		var dispatcher = new EventDispatcher();
+		var calls = new List<string>();
+		EventListener later = null;
+		EventListener first = d => { calls.Add("first"); dispatcher.RemoveListener("e", later); dispatcher.AddListener("e", later); };
+		later = d => calls.Add("later");
+		dispatcher.AddListener("e", first, 2);
+		dispatcher.AddListener("e", later, 1);
+		dispatcher.DispatchType("e", null);
+		Assert.Equal(new[] { "first" }, calls);
+		calls.Clear();
+		dispatcher.RemoveListener("e", first);
+		dispatcher.DispatchType("e", null);
+		Assert.Equal(new[] { "later" }, calls);
+	}
+
+	class Row : UIBaseItem
+	{
+		public override void SetData(object data)
+		{
+			base.SetData(data);
+			gameObject.name = "row" + data;
+		}
+	}
+
+	[Fact]
+	public void GridRowsFollowTheGridChildren()
+	{
+		var grid = new GameObject("grid");
+		grid.AddComponent<UIGrid>();
+		new GameObject("item").transform.SetParent(grid.transform, false);
+		var list = new UIGridItemList<Row>(grid);
+		list.SetDataList(new[] { 0, 1, 2 });
+		for (int i = 0; i < 3; i++)
+			Assert.Equal("row" + i, grid.transform.GetChild(i).name);
+		list.SetDataList(new[] { 5 });
+		Assert.True(grid.transform.GetChild(0).gameObject.activeSelf);
+		Assert.False(grid.transform.GetChild(1).gameObject.activeSelf);
 	}
 }
