@@ -22,7 +22,7 @@ using System.Threading;
 using UnityEngine;
 using cn.sharesdk.unity3d;
 
-static class Program
+public static class Program
 {
 	static readonly BlockingCollection<string> commands = new BlockingCollection<string>();
 	static GameObject uiRoot;
@@ -50,7 +50,7 @@ static class Program
 				"https://account.gamehost.example/=" + server + "/",
 				"https://cdn.gamestudio.example/Assets/bombman2_6/=" + server + "/cdn/",
 				"https://cdn.example/bombman/=" + server + "/cdn/",
-				"http://api.t.sina.com.cn/short_url/=" + server + "/short_url/",
+				"http://api.t.sina.com.cn/=" + server + "/sina/",
 				"http://avatar-storage.example/=" + server + "/avatar/",
 				"http://avatar.storage.example/pic/=" + server + "/pic/",
 				"http://api.k780.com:88/=" + server + "/qr/"));
@@ -78,7 +78,11 @@ static class Program
 				runUntil = Run(line.Trim());
 				Console.Out.Flush();
 			}
-			if (!Engine.Frame()) return 0;
+			if (!Engine.Frame())
+			{
+				Console.WriteLine("quit");
+				return 0;
+			}
 			int fps = Application.targetFrameRate > 0 ? Application.targetFrameRate : 60;
 			Thread.Sleep(1000 / fps);
 		}
@@ -87,7 +91,7 @@ static class Program
 	// What the start scene held (gaps/infra.md §1.0): the NGUI root with its camera, the main camera, and the object
 	// with ShareSDK and then MainEntry (its Awake reads the ShareSDK). That object is not named "GameMain":
 	// HeadImageCtrl makes "GameMain" for the head picture loader only if there is none yet.
-	static void BuildStartScene()
+	public static void BuildStartScene()
 	{
 		uiRoot = new GameObject("UI Root");
 		uiRoot.layer = 5;
@@ -107,16 +111,17 @@ static class Program
 		GameObject main = new GameObject("MainEntry");
 		main.AddComponent<ShareSDK>();
 		main.AddComponent<MainEntry>();
+		main.AddComponent<KeyRelease>();
 		// MainEntry.Awake switches the log off on a phone (CommonValue.IsMobile); here the log goes to stderr.
 		Debug.logger.logEnabled = true;
 	}
 
 	// Runs one command; returns the real time until which frames run before the next one.
-	static double Run(string line)
+	public static double Run(string line)
 	{
-		string[] parts = line.Split(new[] { ' ' }, 3);
-		string cmd = parts[0];
-		string arg = parts.Length > 1 ? parts[1] : "";
+		int space = line.IndexOf(' ');
+		string cmd = space < 0 ? line : line.Substring(0, space);
+		string arg = space < 0 ? "" : line.Substring(space + 1);
 		switch (cmd)
 		{
 			case "":
@@ -127,33 +132,36 @@ static class Program
 			case "click":
 			{
 				GameObject go = Find(arg);
-				if (go != null) Console.WriteLine(UICamera.Click(go) ? "clicked " + arg : "cannot click " + arg);
+				if (go == null) Console.WriteLine("no object " + arg);
+				else if (!UICamera.Press(go, true)) Console.WriteLine("cannot click " + arg);
+				// A press may take the object away (a popup list item closes its list): no click follows then.
+				else Console.WriteLine(UICamera.Press(go, false) ? "clicked " + arg : "pressed " + arg + " (gone before the release)");
 				break;
 			}
 			case "type":
 			{
-				GameObject go = Find(arg);
-				string text = parts.Length > 2 ? parts[2] : "";
-				if (go != null) Console.WriteLine(UICamera.Type(go, text) ? "typed " + arg : "cannot type into " + arg);
+				// Paths may hold spaces ("item (1)"): the path is the longest start of the line that names an object.
+				string path = arg;
+				GameObject go = Find(path);
+				for (int i = arg.Length; go == null && (i = arg.LastIndexOf(' ', i - 1)) > 0; )
+					go = Find(path = arg.Substring(0, i));
+				string text = go != null && path.Length < arg.Length ? arg.Substring(path.Length + 1) : "";
+				if (go == null) Console.WriteLine("no object " + arg);
+				else Console.WriteLine(UICamera.Type(go, text) ? "typed " + path : "cannot type into " + path);
 				break;
 			}
 			case "key":
 			{
+				string[] parts = arg.Split(' ');
 				KeyCode key;
-				if (!Enum.TryParse(arg, true, out key))
+				if (!Enum.TryParse(parts[0], true, out key))
 				{
 					Console.WriteLine("no key " + arg);
 					break;
 				}
 				Input.PressKey(key);
-				float hold = parts.Length > 2 ? float.Parse(parts[2], CultureInfo.InvariantCulture) : 0f;
-				if (hold <= 0f)
-				{
-					Input.ReleaseKey(key);
-					break;
-				}
-				Timer timer = null;
-				timer = new Timer(delegate { Input.ReleaseKey(key); timer.Dispose(); }, null, (int)(hold * 1000), Timeout.Infinite);
+				float hold = parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 0f;
+				KeyRelease.Add(key, hold);
 				break;
 			}
 			case "wait":
@@ -171,7 +179,6 @@ static class Program
 	static GameObject Find(string path)
 	{
 		Transform t = string.IsNullOrEmpty(path) ? null : uiRoot.transform.Find(path);
-		if (t == null) Console.WriteLine("no object " + path);
 		return t != null ? t.gameObject : null;
 	}
 
@@ -219,5 +226,27 @@ static class Program
 		Console.WriteLine(sb.ToString());
 		foreach (Transform child in t)
 			ShowTree(child, path + "/" + child.name);
+	}
+}
+
+// Lets go of the keys that "key NAME SECONDS" holds once their time is up (game time, so tests that step the frames
+// hold them as long as the host does).
+public class KeyRelease : MonoBehaviour
+{
+	static readonly System.Collections.Generic.Dictionary<KeyCode, float> held = new System.Collections.Generic.Dictionary<KeyCode, float>();
+
+	public static void Add(KeyCode key, float seconds)
+	{
+		held[key] = Time.realtimeSinceStartup + seconds;
+	}
+
+	void Update()
+	{
+		foreach (KeyCode key in new System.Collections.Generic.List<KeyCode>(held.Keys))
+		{
+			if (Time.realtimeSinceStartup < held[key]) continue;
+			held.Remove(key);
+			Input.ReleaseKey(key);
+		}
 	}
 }

@@ -34,6 +34,7 @@ public class MessageCtrl
 			if (_instance == null)
 			{
 				_instance = new MessageCtrl();
+				Singleton<EventManager>.Instance.AddEventListener("OnPanelShow", _instance.OnPanelShow);
 			}
 			return _instance;
 		}
@@ -140,6 +141,17 @@ public class MessageCtrl
 			MessageItemVO msg = shownList[i];
 			item.GetChild("Label").GetComponent<UILabel>().text = names[System.Array.IndexOf(ids, msg.id)] + " " + msg.num;
 			UIEventListener.Get(item.gameObject).onClick = OnItemClick;
+		}
+	}
+
+	/// <summary>
+	/// 签到界面自己不报已读(关系和分享界面会)，打开它时在这里报
+	/// </summary>
+	private void OnPanelShow(object sender, System.EventArgs args)
+	{
+		if (GamePanelResName.SignPanel.Equals(sender) && vo.list.Exists(item => item.id == 6))
+		{
+			HasRead(6);
 		}
 	}
 

@@ -63,7 +63,18 @@ public sealed class Server
 		new LoginApi(this);
 		new SingleApi(this);
 		new SocialApi(this);
+		new BattleApi(this);
+		new RankApi(this);
+		new MailApi(this);
+		new AccountApi(this);
+		new SignApi(this);
+		new ShopApi(this);
+		new ShareApi(this);
+		new ProfileApi(this);
+		new RelationApi(this);
+		new BoardApi(this);
 		new MainSocket(this);
+		new QuickMatch(this);
 	}
 
 	public ServerPorts Ports { get; private set; }

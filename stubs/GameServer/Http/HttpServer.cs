@@ -9,7 +9,7 @@ using System.Web;
 
 namespace GameServer.Http;
 
-public delegate JsonObject ApiHandler(ApiRequest request);
+public delegate JsonNode ApiHandler(ApiRequest request);
 
 public sealed class HttpServer
 {
@@ -97,7 +97,7 @@ public sealed class HttpServer
 				var form = ReadForm(ctx.Request);
 				long.TryParse(form.GetValueOrDefault("uid"), out long uid);
 				server.Record(new Received(DateTime.Now, "http", path, form, uid));
-				JsonObject reply;
+				JsonNode reply;
 				lock (server.Gate)
 					reply = TimeOff(path, form) ? ApiRequest.Error(Result.TimeNotSame) : handler(new ApiRequest(server, path, form));
 				server.Trace("http " + path + " → " + reply.ToJsonString(ReplyJson));

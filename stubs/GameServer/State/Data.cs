@@ -39,8 +39,61 @@ public sealed class Data
 	/// <summary>A request whose timestamp is further off than this from the server clock gets result 10021.</summary>
 	public int TimestampToleranceSeconds { get; set; } = 300;
 
+	/// <summary>Settings of the online battles, shared by the battle sockets (Sockets/Game.cs).</summary>
+	public GameServer.Sockets.BattleSettings OnlineBattle { get; set; } = new GameServer.Sockets.BattleSettings();
+	/// <summary>The quick-match queue and battle length (Sockets/Match.cs).</summary>
+	public GameServer.Sockets.QuickMatchSettings QuickMatch { get; set; } = new GameServer.Sockets.QuickMatchSettings();
+
 	/// <summary>Address prefixes the game names → path on this server's HTTP port (for UNITY_URL_MAP).</summary>
 	public Dictionary<string, string> UrlMap { get; set; } = new Dictionary<string, string>();
+
+	// ---- Account, sign-in, shop, top-up, share and activities (Http/Account.cs, Sign.cs, Shop.cs, Share.cs) ----
+	/// <summary>Minutes an auth code (register, rebind, forgot password, change name/password) stays valid.</summary>
+	public int AuthCodeMinutes { get; set; } = 10;
+	/// <summary>update/phone_password: the award for registering (the reply's const_type / const_value).</summary>
+	public Award RegisterAward { get; set; } = new Award { Type = 2, Value = 10 };
+	/// <summary>Make-up sign-in cost: SignBase + days back × SignMultiple, in the day's SignConfig CostType.</summary>
+	public int SignBase { get; set; } = 10;
+	public int SignMultiple { get; set; } = 2;
+	/// <summary>social/exchange_gift_card: each code can be exchanged once.</summary>
+	public List<GiftCode> GiftCodes { get; set; } = new List<GiftCode>();
+	/// <summary>social/activity_list / activity_apply / activity_award: the timed activities.</summary>
+	public List<TimedActivity> Activities { get; set; } = new List<TimedActivity>();
+	/// <summary>social/sign_award: the award of each sign-activity reward id (ActivityAwardConfig activity_id).</summary>
+	public Dictionary<int, List<Award>> SignActivityAward { get; set; } = new Dictionary<int, List<Award>>();
+	/// <summary>pay/pay_first_award: the first top-up gift.</summary>
+	public List<Award> FirstPayAward { get; set; } = new List<Award>();
+	/// <summary>The short-link shortener's links: this prefix + a code made from the long link.</summary>
+	public string ShortUrlHost { get; set; } = "http://t.cn/";
+
+	// ---- Single-player battle, rank and mail (Http/Battle.cs, Rank.cs, Mail.cs) ----
+	/// <summary>single/get_single_combat_base: the skins of a goods type the user has none in use of.</summary>
+	public CombatBase CombatBase { get; set; } = new CombatBase();
+	/// <summary>Kills for "killer" and the kill streak for "combo killer" in the star rule (the client's
+	/// CommonValue.ShowMaxKilllCount and ShowContinuousKillCount).</summary>
+	public int KillerKills { get; set; } = 9;
+	public int ComboKills { get; set; } = 4;
+	/// <summary>Rows of a social/get_*_top board.</summary>
+	public int RankSize { get; set; } = 50;
+	/// <summary>The system mails: platform mails for every user, user mails for their uid (0 = every user).</summary>
+	public MailSeed Mails { get; set; } = new MailSeed();
+	// ---- end of battle/rank/mail block ----
+
+	// ---- Profile, friends, message board and photo wall (Http/Profile.cs, Http/Relation.cs, Http/Board.cs) ----
+	/// <summary>social/like_add: free likes a user may give one player a day (then a like costs a bean).</summary>
+	public int FreeLikesPerDay { get; set; } = 1;
+	/// <summary>social/follow_add_for_game: beans for the first follow of a player from a game's result list.</summary>
+	public int FollowGameBean { get; set; }
+	/// <summary>social/get_phone_invite_award: the reward for a friend who registered with the number.</summary>
+	public List<Award> PhoneInviteAward { get; set; } = new List<Award>();
+	/// <summary>Photo wall slots (social/get_picture_list_status picture_max).</summary>
+	public int PictureMax { get; set; } = 6;
+	/// <summary>
+	/// Review state of a new photo: 1 passed (nobody reviews here), 2 waiting for review, 0 refused. Only
+	/// passed photos are shown to others.
+	/// </summary>
+	public int PictureStatus { get; set; } = 1;
+	// ---- end of profile/friends/boards block ----
 
 	public static readonly JsonSerializerOptions Json = new JsonSerializerOptions
 	{
@@ -79,5 +132,59 @@ public sealed class Award
 	public int Type { get; set; }
 	public int Value { get; set; }
 	/// <summary>For a time-limited reward: days it lasts from the moment it is given (0 = no end).</summary>
+	public int Days { get; set; }
+}
+
+public sealed class GiftCode
+{
+	public string Code { get; set; } = "";
+	public List<Award> Award { get; set; } = new List<Award>();
+}
+
+/// <summary>A timed activity (ActivityVO / ActivityInfoVO): `sum` awards a day for everybody, each user may take one a day
+/// once `wait_seconds` have passed since the user first looked at it that day.</summary>
+public sealed class TimedActivity
+{
+	public int Id { get; set; }
+	public int Type { get; set; }
+	public int Subtype { get; set; }
+	public string Desc { get; set; } = "";
+	/// <summary>Server local time.</summary>
+	public DateTime Start { get; set; }
+	public DateTime End { get; set; }
+	/// <summary>Channels (CommonValue.ChannelName) it is for; empty = all.</summary>
+	public List<string> Platforms { get; set; } = new List<string>();
+	public int Sum { get; set; }
+	public int WaitSeconds { get; set; }
+	public List<Award> Award { get; set; } = new List<Award>();
+}
+
+/// <summary>Goods ids (GoodsConfig; 0 = the game's own default bomb / effect).</summary>
+public sealed class CombatBase
+{
+	public int UserSkin { get; set; } = 301;
+	public int BombSkin { get; set; }
+	public int UserEffect { get; set; }
+	public int BombEffect { get; set; }
+}
+
+public sealed class MailSeed
+{
+	public List<Mail> Platform { get; set; } = new List<Mail>();
+	public List<Mail> User { get; set; } = new List<Mail>();
+}
+
+/// <summary>A system mail (MailListItemVO): type 1 notice, 2 activity, 3 system; template_id: a MailContentConfig id.</summary>
+public sealed class Mail
+{
+	public int MailId { get; set; }
+	/// <summary>User mails: the uid it is for, 0 = every user.</summary>
+	public long Uid { get; set; }
+	public int Type { get; set; }
+	public int TemplateId { get; set; }
+	public List<Award> Award { get; set; } = new List<Award>();
+	/// <summary>Above 0 a unix time; else seconds from the server's start (e.g. -86400: a day before it).</summary>
+	public int CreateTime { get; set; }
+	/// <summary>Days it is shown from create_time (0 = no end).</summary>
 	public int Days { get; set; }
 }

@@ -38,6 +38,11 @@ public sealed class User
 	/// <summary>Nickname the main socket was told (LoginReq.Name).</summary>
 	[JsonIgnore] public string Nickname { get; set; } = "";
 
+	// ---- Profile, friends, message board and photo wall (Http/Profile.cs, Http/Relation.cs, Http/Board.cs) ----
+	/// <summary>Intro, voice, head photo, black list, remarks, rivals, notices, boards ... (the type is in Http/Relation.cs).</summary>
+	[JsonIgnore] public Http.SocialData Social { get; } = new Http.SocialData();
+	// ---- end of profile/friends/boards block ----
+
 	public bool IsReg => !string.IsNullOrEmpty(Phone);
 
 	public void Give(Award award)
@@ -50,6 +55,125 @@ public sealed class User
 			default: Items[award.Type] = Items.GetValueOrDefault(award.Type) + award.Value; break;
 		}
 	}
+
+	// ---- Account, sign-in, shop, top-up, share and activities (Http/Account.cs, Sign.cs, Shop.cs, Share.cs) ----
+
+	/// <summary>Magic stones (award type 4, cost type 4) and gift stones (award type 5): kept in Items, so Give credits them.</summary>
+	[JsonIgnore] public int Gold { get => Items.GetValueOrDefault(4); set => Items[4] = value; }
+	[JsonIgnore] public int BGold { get => Items.GetValueOrDefault(5); set => Items[5] = value; }
+	/// <summary>End (unix seconds) of an owned goods that lasts a while; an owned goods not listed here never ends.</summary>
+	public Dictionary<int, int> GoodsEnd { get; set; } = new Dictionary<int, int>();
+	/// <summary>Goods in use, by goods type (1 role, 2 bomb, 3 role effect, 4 bomb effect: LocalDataMgr.UseGoods).</summary>
+	public Dictionary<int, int> GoodsInUse { get; set; } = new Dictionary<int, int>();
+	/// <summary>Sign-in of the month SignMonth (year*100+month): the days signed and the streak chests (award ids) taken.</summary>
+	public int SignMonth { get; set; }
+	public List<int> SignDays { get; set; } = new List<int>();
+	public List<int> SignAwardsTaken { get; set; } = new List<int>();
+	/// <summary>Top-ups paid, by pay id. Only the seed can fill it: the payment SDK is not here and no request marks an order paid.</summary>
+	public Dictionary<int, int> PaySums { get; set; } = new Dictionary<int, int>();
+	public bool FirstPayAwardTaken { get; set; }
+	/// <summary>Sweets earned by sharing/inviting: all time, and on the day ShareSweetDay (whoever credits an invite adds to all three).</summary>
+	public int ShareSweetAll { get; set; }
+	public int ShareSweetToday { get; set; }
+	public DateTime ShareSweetDay { get; set; }
+	/// <summary>Orders of pay/apply_vivo_order (all unpaid).</summary>
+	[JsonIgnore] public List<PayOrder> Orders { get; } = new List<PayOrder>();
+	/// <summary>Timed activities (by id): when the user first asked for it on ActivityDay, and the day its award was taken.</summary>
+	[JsonIgnore] public Dictionary<int, (DateTime Day, int Time)> ActivitySeen { get; } = new Dictionary<int, (DateTime, int)>();
+	[JsonIgnore] public Dictionary<int, DateTime> ActivityTaken { get; } = new Dictionary<int, DateTime>();
+	/// <summary>Sign activities (by type): the days signed in them, and the activity ids whose award was taken.</summary>
+	[JsonIgnore] public Dictionary<int, List<DateTime>> SignActivityDays { get; } = new Dictionary<int, List<DateTime>>();
+	[JsonIgnore] public List<int> SignActivityTaken { get; } = new List<int>();
+
+	public bool Owns(int goodsId, int now) => Goods.Contains(goodsId) && (!GoodsEnd.TryGetValue(goodsId, out int end) || end > now);
+
+	/// <summary>Adds a goods until end (unix seconds; 0 = for ever); an owned one keeps the later end.</summary>
+	public void AddGoods(int goodsId, int end)
+	{
+		bool forEver = Goods.Contains(goodsId) && !GoodsEnd.ContainsKey(goodsId);
+		if (!Goods.Contains(goodsId)) Goods.Add(goodsId);
+		if (end == 0) GoodsEnd.Remove(goodsId);
+		else if (!forEver) GoodsEnd[goodsId] = Math.Max(end, GoodsEnd.GetValueOrDefault(goodsId));
+	}
+
+	/// <summary>The sign-in record of this month (a new month starts empty).</summary>
+	public List<int> SignDaysOf(DateTime today)
+	{
+		int month = today.Year * 100 + today.Month;
+		if (SignMonth != month)
+		{
+			SignMonth = month;
+			SignDays.Clear();
+			SignAwardsTaken.Clear();
+		}
+		return SignDays;
+	}
+
+	public sealed record PayOrder(string StoreOrder, string VivoOrder, int PayId, string Money, int Time);
+	// ---- end of account/sign/shop/share block ----
+
+	// ---- Single-player battle, rank and mail (Http/Battle.cs, Rank.cs, Mail.cs) ----
+
+	/// <summary>Every game reported for this user, oldest first: single/single_combat251 adds the single-player
+	/// ones (an online area adds its own). The rank boards, today's best and the profile's records read them.</summary>
+	public List<GameRecord> Games { get; set; } = new List<GameRecord>();
+	/// <summary>Users this user follows, and since when (the fans boards count them on the followed user's side).</summary>
+	public Dictionary<long, DateTime> Follows { get; set; } = new Dictionary<long, DateTime>();
+	/// <summary>Likes this user was given, one entry per like (the like boards count them).</summary>
+	public List<Like> Likes { get; set; } = new List<Like>();
+	/// <summary>This user's state of each seeded platform / user mail it has read, claimed or deleted (absent: unread).</summary>
+	public Dictionary<int, MailState> PlatformMails { get; set; } = new Dictionary<int, MailState>();
+	public Dictionary<int, MailState> UserMails { get; set; } = new Dictionary<int, MailState>();
+	// ---- end of battle/rank/mail block ----
+}
+
+/// <summary>One game of a user as reported (field names as the report's form fields) and what it gave.</summary>
+public sealed class GameRecord
+{
+	/// <summary>1 single-player; the profile's game log shows 3 as advanced (online) and 5 as team.</summary>
+	public int Type { get; set; }
+	/// <summary>When the report came (a seeded game without one: the server's start).</summary>
+	public DateTime Time { get; set; }
+	/// <summary>The play timestamp the battle began with (from single/get_single_combat_base); a game counts once.</summary>
+	public int StartTime { get; set; }
+	/// <summary>As sent: URL-escaped by the client.</summary>
+	public string Nickname { get; set; } = "";
+	public int Rank { get; set; }
+	public int Score { get; set; }
+	public int BoxNum { get; set; }
+	public int PropNum { get; set; }
+	public int KillNum { get; set; }
+	public int IsKillFirst { get; set; }
+	public int MultiKillMax { get; set; }
+	public int IsMultiKillFirst { get; set; }
+	public int DieNum { get; set; }
+	public int IsDieMin { get; set; }
+	public int HelpNum { get; set; }
+	public int OldStar { get; set; }
+	public int NewStar { get; set; }
+	/// <summary>Gold beans the game gave.</summary>
+	public int Bean { get; set; }
+	public int TechniqueScore { get; set; }
+	/// <summary>Rank at or above the level's WinRank; IsOver: that, at the top level (no star to add).</summary>
+	public bool IsWin { get; set; }
+	public bool IsOver { get; set; }
+	public bool IsMvp { get; set; }
+	public bool IsSuperGod { get; set; }
+}
+
+public sealed class Like
+{
+	public long From { get; set; }
+	/// <summary>A seeded like without one: the server's start.</summary>
+	public DateTime Time { get; set; }
+}
+
+public sealed class MailState
+{
+	public bool Read { get; set; }
+	/// <summary>Its awards were given; the mail is no longer listed.</summary>
+	public bool Claimed { get; set; }
+	public bool Deleted { get; set; }
 }
 
 public sealed class State

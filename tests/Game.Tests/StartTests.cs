@@ -1,0 +1,18 @@
+using Xunit;
+
+// Issue 5: from the start scene to the lobby, logged in on the main socket.
+public class StartTests
+{
+	[Fact]
+	public void StartReachesTheLobbyAndLogsInOnTheMainSocket()
+	{
+		using (var game = new GameSession())
+		{
+			string lobby = game.EnterLobby();
+			Assert.Contains("LoginPanel/UserInfo/account \"游客", lobby);
+			Assert.Contains("LoginPanel/UserInfo/duanwei/levelLbl \"青铜3段\"", lobby);
+			game.Wait(2f);
+			Assert.Contains("msg.LoginReq", game.Server.ReceivedNames("msg"));
+		}
+	}
+}
