@@ -12,6 +12,16 @@ public class InfraTests
 	public InfraTests()
 	{
 		Engine.Reset();
+		typeof(ProtocolConfig).GetField("Dictionary", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
+	/// <summary>Reads the four message-id tables afresh, as ConfigManager does.</summary>
+	internal static void ParseProtocolTables()
+	{
+		typeof(ProtocolConfig).GetField("Dictionary", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		string[] tables = ProtocolConfig.urlKey.Split(',');
+		for (int i = 0; i < tables.Length; i++)
+			ProtocolConfig.Parse(Singleton<GameResMgr>.Instance.GetXmlByName(tables[i]).SelectSingleNode("MsgListes"), i);
 	}
 
 	static void Run(float seconds)
@@ -63,13 +73,7 @@ public class InfraTests
 	[Fact]
 	public void EveryMessageOfTheFourTablesIsAGameClassWithItsOwnKey()
 	{
-		typeof(ProtocolConfig).GetField("Dictionary", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		string[] tables = ProtocolConfig.urlKey.Split(',');
-		for (int i = 0; i < tables.Length; i++)
-		{
-			XmlDocument xml = Singleton<GameResMgr>.Instance.GetXmlByName(tables[i]);
-			ProtocolConfig.Parse(xml.SelectSingleNode("MsgListes"), i);
-		}
+		ParseProtocolTables();
 		var keys = new HashSet<int>();
 		foreach (ProtocolConfig cfg in ProtocolConfig.Get().Values)
 		{

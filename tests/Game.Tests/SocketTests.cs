@@ -18,10 +18,7 @@ public class SocketTests
 	public void EachSocketDeliversTheEchoedMessageToItsListener()
 	{
 		Engine.Reset();
-		typeof(ProtocolConfig).GetField("Dictionary", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		string[] tables = ProtocolConfig.urlKey.Split(',');
-		for (int i = 0; i < tables.Length; i++)
-			ProtocolConfig.Parse(Singleton<GameResMgr>.Instance.GetXmlByName(tables[i]).SelectSingleNode("MsgListes"), i);
+		InfraTests.ParseProtocolTables();
 
 		var listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
@@ -79,10 +76,7 @@ public class SocketTests
 	public void EveryMessageTheControllersListenForHasAnId()
 	{
 		Engine.Reset();
-		typeof(ProtocolConfig).GetField("Dictionary", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		string[] tables = ProtocolConfig.urlKey.Split(',');
-		for (int i = 0; i < tables.Length; i++)
-			ProtocolConfig.Parse(Singleton<GameResMgr>.Instance.GetXmlByName(tables[i]).SelectSingleNode("MsgListes"), i);
+		InfraTests.ParseProtocolTables();
 		var dispatcher = (galrera.mvc.EventDispatcher)typeof(GameCtrlBase).GetField("msgDispatcher", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		var map = (System.Collections.IDictionary)typeof(galrera.mvc.EventDispatcher).GetField("listenerMap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dispatcher);
 		int controllers = 0;
