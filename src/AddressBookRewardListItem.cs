@@ -125,9 +125,9 @@ public class AddressBookRewardListItem : UIBaseItem {
     private void OnInvitedResult(JsonData json) {
         int result = int.Parse(json["result"].ToString());
         PcPhoneAddressVo addressVo = data as PcPhoneAddressVo;
-        // HttpClient calls back only on result 1 (it shows the tip for any other code), so the row
-        // is marked claimed only after a successful claim.
-        addressVo.status = 1;
+        // Only a successful claim, or one taken before (20054), marks the row claimed.
+        if (result == 1 || result == 20054)
+            addressVo.status = 1;
         Refresh();
 
         // Result 1 is success and needs no message beyond the refresh above.

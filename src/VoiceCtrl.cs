@@ -1,6 +1,6 @@
 // Stand-in for a device part: the voice recorder and player of the phone (microphone, speaker and the voice file
-// store). There is no microphone here, so nothing is ever recorded and no voice URL is made; a playback has no
-// sound device and ends as soon as it starts.
+// store). There is no microphone here, so nothing is ever recorded and a stopped recording answers with no voice
+// URL (null); a playback has no sound device and ends as soon as it starts.
 using System;
 using UnityEngine;
 
@@ -44,10 +44,14 @@ public class VoiceCtrl
 	}
 
 	/// <summary>
-	/// 结束录音并上传，得到地址后回调 onUrl。没有麦克风就没有录音：不上传，也不回调
+	/// 结束录音并上传，得到地址后回调 onUrl。没有麦克风就没有录音：不上传，回调 null（没有地址）
 	/// </summary>
 	public void StopRecordUrl(Action<string> onUrl = null)
 	{
+		if (onUrl != null)
+		{
+			onUrl(null);
+		}
 	}
 
 	/// <summary>

@@ -14,6 +14,7 @@ public sealed class GameSession : IDisposable
 	readonly bool ownsServer;
 	readonly AssemblyLoadContext context;
 	readonly MethodInfo run, advance;
+	readonly FieldInfo lastSend;
 	readonly string dataDir;
 
 	public GameSession(server::GameServer.Server shared = null)
@@ -27,14 +28,21 @@ public sealed class GameSession : IDisposable
 		}
 		dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dataDir);
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataDir);
-		Environment.SetEnvironmentVariable("UNITY_URL_MAP", Server.UrlMap);
+		Enter();
 		context = new Context();
 		Assembly host = context.LoadFromAssemblyName(new AssemblyName("Host"));
 		Type program = host.GetType("Program");
 		run = program.GetMethod("Run");
 		advance = context.LoadFromAssemblyName(new AssemblyName("UnityEngine")).GetType("UnityEngine.Engine").GetMethod("Advance");
+		lastSend = context.LoadFromAssemblyName(new AssemblyName("Game")).GetType("HttpClient").GetField("lastSendTime", BindingFlags.NonPublic | BindingFlags.Static);
 		program.GetMethod("BuildStartScene").Invoke(null, null);
+	}
+
+	// The settings are the process's, and the game reads them as it goes: each session sets its own before it runs.
+	void Enter()
+	{
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataDir);
+		Environment.SetEnvironmentVariable("UNITY_URL_MAP", Server.UrlMap);
 	}
 
 	/// <summary>Runs one host command ("wait S" runs S seconds of frames) and returns what it printed.</summary>
@@ -45,6 +53,7 @@ public sealed class GameSession : IDisposable
 			Wait(float.Parse(command.Substring(5), System.Globalization.CultureInfo.InvariantCulture));
 			return "";
 		}
+		Enter();
 		TextWriter old = Console.Out;
 		var text = new StringWriter();
 		Console.SetOut(text);
@@ -65,15 +74,28 @@ public sealed class GameSession : IDisposable
 	}
 
 	/// <summary>
-	/// Runs frames for that much game time, at most five times faster than the real clock: the game's HttpClient
-	/// spaces its requests by 0.2 s of real time (DateTime.Now).
+	/// Runs frames for that much game time. The game's HttpClient spaces its requests by 0.2 s of real time
+	/// (DateTime.Now), so while it has just sent one the frames run at most five times faster than the real clock.
 	/// </summary>
 	public void Wait(float seconds)
 	{
+		Enter();
 		for (float t = 0; t < seconds; t += 0.1f)
 		{
 			advance.Invoke(null, new object[] { Math.Min(0.1f, seconds - t) });
-			Thread.Sleep(20);
+			// Otherwise at most ten times faster, so the socket threads keep up with the game's clock.
+			Thread.Sleep((DateTime.Now - (DateTime)lastSend.GetValue(null)).TotalSeconds < 0.4 ? 20 : 10);
+		}
+	}
+
+	/// <summary>Runs frames until the condition holds (e.g. on the server's state), or fails after maxSeconds of game time.</summary>
+	public void WaitUntil(Func<bool> condition, float maxSeconds = 30f)
+	{
+		for (float t = 0; !condition(); t += 0.25f)
+		{
+			if (t > maxSeconds)
+				throw new Xunit.Sdk.XunitException("the game never got there:\n" + Show());
+			Wait(0.25f);
 		}
 	}
 

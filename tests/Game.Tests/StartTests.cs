@@ -11,8 +11,7 @@ public class StartTests
 			string lobby = game.EnterLobby();
 			Assert.Contains("LoginPanel/UserInfo/account \"游客", lobby);
 			Assert.Contains("LoginPanel/UserInfo/duanwei/levelLbl \"青铜3段\"", lobby);
-			game.Wait(2f);
-			Assert.Contains("msg.LoginReq", game.Server.ReceivedNames("msg"));
+			game.WaitUntil(() => System.Linq.Enumerable.Contains(game.Server.ReceivedNames("msg"), "msg.LoginReq"));
 		}
 	}
 }
