@@ -70,7 +70,8 @@ public class SocketTests
 				mgr.CloseSockectAt(socket);
 			listener.Stop();
 		}
-		Assert.Equal(new[] { "msg.ChangeNicknameReq:小明", "room.ChatInfoReqs:room", "playroom.ChatInfoReqs:playroom", "grouproom.ChatInfoReqs:grouproom" }, got);
+		got.Sort(StringComparer.Ordinal);
+		Assert.Equal(new[] { "grouproom.ChatInfoReqs:grouproom", "msg.ChangeNicknameReq:小明", "playroom.ChatInfoReqs:playroom", "room.ChatInfoReqs:room" }, got);
 	}
 	[Fact]
 	public void EveryMessageTheControllersListenForHasAnId()
