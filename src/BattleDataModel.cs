@@ -85,7 +85,9 @@ public class BattleDataModel : Singleton<BattleDataModel>
         if (stepTimer.isComplete)
         {
             stepTimer.Reset();
-            int curTimer = Mathf.CeilToInt(timer.leftTime);
+            // A finished timer counts as 0 even when leftTime rounds to a hair above 0, or IsOver below would be set
+            // without EndGame.
+            int curTimer = timer.isComplete ? 0 : Mathf.CeilToInt(timer.leftTime);
             //判断游戏结束
             if (!IsOver && lastTimeCount != curTimer)
             {

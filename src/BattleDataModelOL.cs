@@ -66,7 +66,8 @@ public class BattleDataModelOL : Singleton<BattleDataModelOL>
 		if (stepTimer.isComplete)
 		{
 			stepTimer.Reset();
-			int timeCount = Mathf.CeilToInt(timer.leftTime);
+			// A complete timer counts 0 even when the float sum leaves a hair of leftTime (else 0 never fires).
+			int timeCount = timer.isComplete ? 0 : Mathf.CeilToInt(timer.leftTime);
 			// Once IsOver is set no more ticks fire, but the over flag still follows the timer.
 			if (!IsOver && lastTimeCount != timeCount)
 			{

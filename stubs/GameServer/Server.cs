@@ -75,6 +75,8 @@ public sealed class Server
 		new BoardApi(this);
 		new MainSocket(this);
 		new QuickMatch(this);
+		new PlayRooms(this);
+		new TeamArea(this);
 	}
 
 	public ServerPorts Ports { get; private set; }

@@ -88,6 +88,10 @@ public sealed class HttpServer
 			{
 				server.Cdn.Serve(path.Substring(4), res);
 			}
+			else if (path == "qr/" && ctx.Request.HttpMethod == "GET")
+			{
+				Qr.Serve(ctx.Request, res);
+			}
 			else if (path == "__log" && ctx.Request.HttpMethod == "GET")
 			{
 				WriteJson(res, server.LogJson(ctx.Request.QueryString["channel"]));

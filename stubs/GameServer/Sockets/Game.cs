@@ -248,6 +248,9 @@ public sealed class GamePlayer
 	public DateTime SafeUntil, ViolentUntil;
 	public bool ViolentOn;
 	public int Score, Kill, Del, Streak, BestStreak;
+	/// <summary>Team battles: the player's team (PlayerInfo/AccountsInfo.GroupId; -1 none), boxes broken, items picked up, teammates freed.</summary>
+	public int Group = -1;
+	public int Boxes, Props, Rescues;
 
 	public GamePlayer(long id, string name)
 	{
@@ -288,6 +291,12 @@ public sealed class Game
 	readonly Dictionary<int, Bomb> bombs = new Dictionary<int, Bomb>();
 	DateTime endAt;
 	bool firstBlood;
+	/// <summary>A socket area's own fields for each player's PlayerInfo and PlayerScoreInfo (the custom room's points); null = none.</summary>
+	public Func<GamePlayer, (string Name, object Value)[]> ExtraFields;
+	/// <summary>Points a player loses when it dies, which go to its killer (the custom room's stakes); null = none.</summary>
+	public Func<GamePlayer, int> DeathCost;
+	/// <summary>Called with the victim and its killer on every kill by another player (the rivals list); null = none.</summary>
+	public Action<GamePlayer, GamePlayer> Killed;
 
 	sealed class Bomb
 	{
@@ -335,6 +344,9 @@ public sealed class Game
 	/// <summary>Seconds left on the clock (the whole length before Start).</summary>
 	public int SecondsLeft => !Started ? Seconds : Math.Max(0, (int)Math.Ceiling((endAt - DateTime.UtcNow).TotalSeconds));
 
+	/// <summary>Takes a player out of the battle (a team battle's robot nobody drives); its bombs still burst.</summary>
+	public void Remove(GamePlayer p) => players.Remove(p);
+
 	/// <summary>Starts the clock (the first player in the battle does); later calls do nothing.</summary>
 	public void Start()
 	{
@@ -366,46 +378,70 @@ public sealed class Game
 	public object PlayerInfo(GamePlayer q)
 	{
 		int delTimer = q.Life == Life.Dying ? Math.Max(1, Rules.DyingMs - (int)(DateTime.UtcNow - q.DyingAt).TotalMilliseconds) : -1;
-		return P.New("PlayerInfo", ("PlayerId", q.Id), ("PlayerName", q.Name), ("Image", q.Role),
+		return P.New("PlayerInfo", With(q, ("PlayerId", q.Id), ("PlayerName", q.Name), ("Image", q.Role),
 			("GridId", q.Life == Life.Dead ? GameMap.Grid(-1, 0) : q.Cell),
 			("BombNum", q.Bombs), ("Power", q.Power), ("Shoes", q.Shoes), ("Speed", Speed(q)),
 			("BombSkin", q.BombSkin), ("PlayerEffect", q.Effect), ("BombEffect", q.BombEffect),
 			("Needle", q.Needle), ("Violent", q.Violent), ("Shield", q.Shield),
-			("SkillProp", P.New("PropInfo", ("PropId", 0), ("PropNum", 0))), ("DelTimer", delTimer));
+			("SkillProp", P.New("PropInfo", ("PropId", 0), ("PropNum", 0))), ("DelTimer", delTimer), ("GroupId", q.Group)));
 	}
 
+	(string, object)[] With(GamePlayer q, params (string, object)[] fields) => ExtraFields == null ? fields : fields.Concat(ExtraFields(q)).ToArray();
+
 	public object Scores() => P.New("UpdatePlayerScoreRes",
-		("PlayerScore", players.Select(q => P.New("PlayerScoreInfo", ("PlayerId", q.Id), ("Score", q.Score)))));
+		("PlayerScore", players.Select(q => P.New("PlayerScoreInfo", With(q, ("PlayerId", q.Id), ("Score", q.Score))))));
 
 	/// <summary>End-of-match lines: ContinuousKill is the player's longest streak; the client ranks by Score.</summary>
 	public List<object> Accounts() => players.Select(q => P.New("AccountsInfo", ("PlayerId", q.Id), ("Score", q.Score),
-		("Kill", q.Kill), ("ContinuousKill", q.BestStreak), ("Del", q.Del), ("Stars", 0))).ToList();
+		("Kill", q.Kill), ("ContinuousKill", q.BestStreak), ("Del", q.Del), ("Stars", 0),
+		("GroupId", q.Group), ("BoxNum", q.Boxes), ("PropNum", q.Props), ("Rescue", q.Rescues))).ToList();
 
 	public void SendBombsLeft(GamePlayer q)
 	{
 		q.Conn?.Send(P.New("UpdatePlayerRemainderBombNumRes", ("PlayerId", q.Id), ("BombNum", Math.Max(0, BombCap(q) - q.Out))));
 	}
 
-	/// <summary>To every player in the battle with an open connection.</summary>
+	/// <summary>To every open connection of the battle, once (a team battle's robot has its driving client's connection).</summary>
 	public void All(object message)
 	{
-		foreach (var q in players)
-			if (q.Conn != null && q.Conn.IsOpen) q.Conn.Send(message);
+		foreach (var c in players.Select(q => q.Conn).Distinct())
+			if (c != null && c.IsOpen) c.Send(message);
 	}
+
+	/// <summary>Players of one team (Group 0 or more) are allies: they free each other instead of popping.</summary>
+	public static bool Allies(GamePlayer a, GamePlayer b) => a.Group >= 0 && a.Group == b.Group;
+
+	/// <summary>A wall, water, building or standing box: a robot's move there is refused.</summary>
+	public bool Blocked(int grid) => !Map.Floor(grid) || goods.GetValueOrDefault(grid) == GridGood.GRID_GOOD_BOX;
 
 	// ---- requests
 
-	/// <summary>A move report: relayed as it came to the others; a living player then picks up what lies on the cell and pops trapped players there.</summary>
-	public void Move(GamePlayer p, object move, int grid)
+	/// <summary>
+	/// A move report: relayed as it came to the other connections (with echo, to the mover's own too: a team
+	/// robot's driving client moves it when its move comes back); a living player then picks up what lies on the
+	/// cell, pops trapped enemies there and frees trapped allies.
+	/// </summary>
+	public void Move(GamePlayer p, object move, int grid, bool echo = false)
 	{
 		if (!Running) return;
-		foreach (var q in players)
-			if (q != p && q.Conn != null && q.Conn.IsOpen) q.Conn.Send(move);
+		foreach (var c in players.Select(q => q.Conn).Distinct())
+			if (c != null && c.IsOpen && (echo || c != p.Conn)) c.Send(move);
 		if (p.Life != Life.Alive || !Map.Inside(grid)) return;
 		p.Cell = grid;
 		PickUp(p, grid);
 		foreach (var q in players.Where(q => q != p && q.Life == Life.Dying && q.Cell == grid).ToList())
-			Die(q, p);
+		{
+			if (Allies(p, q))
+			{
+				q.Life = Life.Alive;
+				p.Rescues++;
+				All(P.New("RemovePlayerHelpRes", ("PlayerId", q.Id)));
+			}
+			else
+			{
+				Die(q, p);
+			}
+		}
 	}
 
 	/// <summary>A bomb on the player's cell if it is alive, the cell is free and it has a bomb left (its count, or the cap while violent).</summary>
@@ -545,8 +581,11 @@ public sealed class Game
 	object Place(int grid, GridGood good, long playerId = 0, int score = 0, int timer = 0, int power = 0) =>
 		P.New("PlaceInfo", ("GridId", grid), ("Good", good), ("Score", score), ("PlayerId", playerId), ("Timer", timer), ("Power", power));
 
-	object BaseInfo(GamePlayer q) => P.New("UpDatePlayerBaseInfoRes", ("Player", P.New("PlayerBaseInfo", ("PlayerId", q.Id),
-		("BombNum", q.Bombs), ("Power", q.Power), ("Shoes", q.Shoes), ("Speed", Speed(q)), ("Needle", q.Needle), ("Violent", q.Violent), ("Shield", q.Shield))));
+	object BaseInfo(GamePlayer q) => P.New("UpDatePlayerBaseInfoRes", ("Player", PlayerBase(q)));
+
+	/// <summary>The player's numbers (PlayerBaseInfo, Speed × 100).</summary>
+	public object PlayerBase(GamePlayer q) => P.New("PlayerBaseInfo", ("PlayerId", q.Id),
+		("BombNum", q.Bombs), ("Power", q.Power), ("Shoes", q.Shoes), ("Speed", Speed(q)), ("Needle", q.Needle), ("Violent", q.Violent), ("Shield", q.Shield));
 
 	int ItemPoints() => rng.Next(Rules.PropPointMin, Rules.PropPointMax + 1);
 
@@ -560,9 +599,13 @@ public sealed class Game
 		goods.Remove(grid);
 		itemPoints.Remove(grid, out int points);
 		p.Score += points;
-		All(P.New("UpDatePlaceInfoRes", ("PlayerId", p.Id), ("Score", points), ("Place", new[] { Place(grid, GridGood.GRID_NONE, p.Id) })));
-		Apply(p, good);
+		p.Props++;
+		var outcome = good == GridGood.GRID_PROP_QUESTION ? QuestionOutcomes[rng.Next(QuestionOutcomes.Length)] : good;
+		Apply(p, outcome);
+		// The client's pickup tip shows the hero's numbers when the cell empties or the question mark opens: they come first.
 		All(BaseInfo(p));
+		if (outcome != good) p.Conn?.Send(P.New("UpdateUnknownRes", ("PlayerId", p.Id), ("Good", outcome)));
+		All(P.New("UpDatePlaceInfoRes", ("PlayerId", p.Id), ("Score", points), ("Place", new[] { Place(grid, GridGood.GRID_NONE, p.Id) })));
 		SendBombsLeft(p);
 	}
 
@@ -580,11 +623,6 @@ public sealed class Game
 			case GridGood.GRID_PROP_VIOLENT_BUFF: p.Violent++; break;
 			case GridGood.GRID_PROP_SECCOTINE: All(P.New("PlayerAddBuffRes", ("PlayerId", p.Id), ("BuffId", SlowBuff))); break;
 			case GridGood.GRID_PROP_REVERSE: All(P.New("PlayerAddBuffRes", ("PlayerId", p.Id), ("BuffId", ReverseBuff))); break;
-			case GridGood.GRID_PROP_QUESTION:
-				var outcome = QuestionOutcomes[rng.Next(QuestionOutcomes.Length)];
-				p.Conn?.Send(P.New("UpdateUnknownRes", ("PlayerId", p.Id), ("Good", outcome)));
-				Apply(p, outcome);
-				break;
 		}
 	}
 
@@ -641,6 +679,7 @@ public sealed class Game
 					if (good == GridGood.GRID_GOOD_BOX)
 					{
 						broken.Add(cell);
+						b.Owner.Boxes++;
 						score += rng.Next(Rules.BoxPointMin, Rules.BoxPointMax + 1);
 						if (hidden.Remove(cell, out var item))
 						{
@@ -675,12 +714,15 @@ public sealed class Game
 	/// </summary>
 	void Die(GamePlayer q, GamePlayer killer)
 	{
+		if (Allies(killer, q)) killer = q; // a teammate's bomb scores nothing
 		q.Life = Life.Dead;
 		q.Del++;
 		int victimStreak = q.Streak;
 		q.Streak = 0;
 		var drops = Drops(q, killer == q ? Rules.DeadDropRange : Rules.KillDropRange);
 		ResetStats(q);
+		int lost = Math.Min(q.Score, DeathCost?.Invoke(q) ?? 0);
+		q.Score -= lost;
 		int points = 0;
 		var notices = new List<object>();
 		if (killer != q)
@@ -688,7 +730,7 @@ public sealed class Game
 			killer.Kill++;
 			killer.Streak++;
 			killer.BestStreak = Math.Max(killer.BestStreak, killer.Streak);
-			points = Rules.KillPoint;
+			points = Rules.KillPoint + lost;
 			var kill = P.New("KillInfo", ("PlayerId", killer.Id), ("KillPlayerId", q.Id));
 			if (!firstBlood)
 			{
@@ -707,6 +749,7 @@ public sealed class Game
 				notices.Add(P.New("FinalityRes", ("Players", kill), ("Num", victimStreak)));
 			}
 			killer.Score += points;
+			Killed?.Invoke(q, killer);
 		}
 		All(P.New("PlayerDelRes", ("PlayerId", q.Id), ("Timer", Rules.RelifeMs), ("Place", drops), ("SPlayerId", killer.Id), ("Score", points)));
 		foreach (var n in notices) All(n);

@@ -1,8 +1,11 @@
 // Stand-in for the game's quick-match battle server (socket 1, namespace `room`): the login with the
 // token the matcher gave out, the heartbeat echo, the battle entry (GoGameRoomReqs → map, players,
 // bombs left), and the in-game requests, which the shared Game simulation answers. The match ends on
-// time with GameEndRes. A player whose socket drops stays in the battle and may log in again; the
+// time with GameEndRes, and each player's game is kept for the profile and rank pages (stars and beans
+// by the single-player rule the client's BattleReport also applies); a kill puts the killer on the
+// victim's rivals list. A player whose socket drops stays in the battle and may log in again; the
 // client then asks for the entry once more and gets the battle as it stands.
+using GameServer.Http;
 using room;
 
 namespace GameServer.Sockets;
@@ -11,9 +14,12 @@ public sealed class RoomSocket
 {
 	/// <summary>A battle nobody entered this long after the match was made is dropped.</summary>
 	static readonly TimeSpan NeverStarted = TimeSpan.FromSeconds(60);
+	/// <summary>GameRecord.Type of a quick match (the profile's "advanced" games).</summary>
+	public const int MeleeGame = 3;
 
 	readonly Server server;
 	readonly GameRules rules;
+	readonly StarRule starRule;
 	readonly ProtoSet proto = new ProtoSet("room");
 	readonly Dictionary<int, Game> games = new Dictionary<int, Game>();
 	readonly Dictionary<int, GameMap> maps = new Dictionary<int, GameMap>();
@@ -24,6 +30,7 @@ public sealed class RoomSocket
 	{
 		this.server = server;
 		rules = GameRules.Load(server.ResourcesDir);
+		starRule = new StarRule(server);
 		var s = server.Room;
 		s.On<RoomLoginReq>(Login);
 		s.On(InGame<RoomHeartbeatReqs>((g, p, c, m) => c.Send(new RoomHeartbeatReqs { Time = m.Time })));
@@ -60,6 +67,7 @@ public sealed class RoomSocket
 			return null;
 		}
 		var game = new Game(proto, rules, server.State.Data.OnlineBattle, usable[rng.Next(usable.Count)], nextRoomId++, players, settings.Seconds, End);
+		game.Killed = (victim, killer) => server.State.Get(victim.Id)?.Social.KilledBy(killer.Id);
 		games[game.RoomId] = game;
 		return game;
 	}
@@ -117,9 +125,40 @@ public sealed class RoomSocket
 		g.SendBombsLeft(p);
 	}
 
+	/// <summary>
+	/// At time-out: the results to all, and each player's game recorded with its rank as the client
+	/// gives it (by score; equal scores keep the seat order, as the client's sort of so short a list does).
+	/// </summary>
 	void End(Game g)
 	{
 		g.All(g.P.New("GameEndRes", ("Player", g.Accounts())));
+		int rank = 0;
+		foreach (var q in g.Players.OrderByDescending(q => q.Score).ToList())
+		{
+			rank++;
+			var user = server.State.Get(q.Id);
+			if (user == null) continue;
+			var record = new GameRecord
+			{
+				Type = MeleeGame,
+				Time = DateTime.Now,
+				StartTime = ApiRequest.Now - g.Seconds,
+				Nickname = Uri.EscapeDataString(q.Name),
+				Rank = rank,
+				Score = q.Score,
+				BoxNum = q.Boxes,
+				PropNum = q.Props,
+				KillNum = q.Kill,
+				MultiKillMax = q.BestStreak,
+				DieNum = q.Del,
+				HelpNum = q.Rescues,
+				OldStar = user.Star,
+			};
+			starRule.Apply(record);
+			user.Games.Add(record);
+			user.Star = record.NewStar;
+			user.Bean += record.Bean;
+		}
 	}
 
 	void Closed(Connection c)

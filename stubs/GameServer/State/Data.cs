@@ -43,6 +43,10 @@ public sealed class Data
 	public GameServer.Sockets.BattleSettings OnlineBattle { get; set; } = new GameServer.Sockets.BattleSettings();
 	/// <summary>The quick-match queue and battle length (Sockets/Match.cs).</summary>
 	public GameServer.Sockets.QuickMatchSettings QuickMatch { get; set; } = new GameServer.Sockets.QuickMatchSettings();
+	/// <summary>The custom rooms' round lengths and break (Sockets/PlayRoom.cs).</summary>
+	public GameServer.Sockets.PlayRoomSettings PlayRoom { get; set; } = new GameServer.Sockets.PlayRoomSettings();
+	/// <summary>Team mode: queue wait, battle length, maps, robot names (Sockets/Team.cs).</summary>
+	public GameServer.Sockets.TeamMatchSettings TeamMatch { get; set; } = new GameServer.Sockets.TeamMatchSettings();
 
 	/// <summary>Address prefixes the game names → path on this server's HTTP port (for UNITY_URL_MAP).</summary>
 	public Dictionary<string, string> UrlMap { get; set; } = new Dictionary<string, string>();

@@ -81,8 +81,8 @@ public sealed class User
 	/// <summary>Timed activities (by id): when the user first asked for it on ActivityDay, and the day its award was taken.</summary>
 	[JsonIgnore] public Dictionary<int, (DateTime Day, int Time)> ActivitySeen { get; } = new Dictionary<int, (DateTime, int)>();
 	[JsonIgnore] public Dictionary<int, DateTime> ActivityTaken { get; } = new Dictionary<int, DateTime>();
-	/// <summary>Sign activities (by type): the days signed in them, and the activity ids whose award was taken.</summary>
-	[JsonIgnore] public Dictionary<int, List<DateTime>> SignActivityDays { get; } = new Dictionary<int, List<DateTime>>();
+	/// <summary>Sign activities (by type): the days signed in them (seedable), and the activity ids whose award was taken.</summary>
+	public Dictionary<int, List<DateTime>> SignActivityDays { get; set; } = new Dictionary<int, List<DateTime>>();
 	[JsonIgnore] public List<int> SignActivityTaken { get; } = new List<int>();
 
 	public bool Owns(int goodsId, int now) => Goods.Contains(goodsId) && (!GoodsEnd.TryGetValue(goodsId, out int end) || end > now);

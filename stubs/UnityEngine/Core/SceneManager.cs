@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.SceneManagement.SceneManager (single-mode loads only). Loading a scene destroys every root
-// object that DontDestroyOnLoad does not keep; the new scene holds the children of `Scenes/<name>` under the
-// resources root (view format, Resources.cs) as its root objects, or nothing when there is no such file.
+// Stand-in for UnityEngine.SceneManagement.SceneManager (single-mode loads only). Engine scenes are not written:
+// loading a scene destroys every root object that DontDestroyOnLoad does not keep, and the new scene holds what
+// Unity puts in a new scene, a "Main Camera" tagged MainCamera.
 namespace UnityEngine.SceneManagement
 {
 	public static class SceneManager
@@ -19,11 +19,9 @@ namespace UnityEngine.SceneManagement
 		static void Activate(string sceneName)
 		{
 			Engine.DestroyScene();
-			GameObject scene = Resources.Load<GameObject>("Scenes/" + sceneName);
-			if (scene == null)
-				return;
-			foreach (Transform t in scene.transform)
-				Object.Instantiate(t.gameObject).name = t.name;
+			GameObject camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
 		}
 	}
 }

@@ -12,12 +12,18 @@ namespace UnityEngine
 		public float farClipPlane { get; set; } = 1000f;
 		public RenderTexture targetTexture { get; set; }
 
-		// The first enabled camera on an active GameObject tagged "MainCamera".
+		// Every camera made outside the prefab templates; the scene's are the live ones on active objects.
+		static readonly System.Collections.Generic.List<Camera> s_All = new System.Collections.Generic.List<Camera>();
+
+		public Camera() { if (m_GameObject != null && !m_GameObject.m_IsTemplate) s_All.Add(this); }
+
+		// The first made of the enabled cameras on active GameObjects tagged "MainCamera".
 		public static Camera main
 		{
 			get
 			{
-				foreach (Camera c in Engine.SceneComponents<Camera>())
+				s_All.RemoveAll(c => !c.IsAlive);
+				foreach (Camera c in s_All)
 					if (c.isActiveAndEnabled && c.gameObject.CompareTag("MainCamera"))
 						return c;
 				return null;

@@ -3,7 +3,8 @@
 // - The XZ plane is cut into 1x1 cells with whole-number corners: cell (i, j) covers [i, i+1) x [j, j+1) and its
 //   centre is (i+0.5, j+0.5). The battle map's cells (centre (startX-1+x+0.5, startZ+1-z-0.5)) are these cells.
 // - A cell is blocked when an enabled, carving NavMeshObstacle on an active object covers the cell's centre in XZ
-//   (its box: transform position + center, size times the scale). Every other cell is walkable floor.
+//   (its box: transform position + center, size times the scale). Every other cell is walkable floor. The blocked
+//   cells are taken once a frame, so an obstacle that appears or goes shows from the next frame (Unity carves late).
 //   Colliders do not block: in Unity they only shape the bake, and the map's blocks all carry obstacles.
 // - A path search is bounded by the box around every blocked cell, the start and the target, widened by one cell,
 //   so a map ringed by walls is searched inside the ring only.
@@ -95,8 +96,16 @@ namespace UnityEngine
 
 		internal static Vector3 Centre(int x, int z, float y) { return new Vector3(x + 0.5f, y, z + 0.5f); }
 
+		static HashSet<long> s_Blocked;
+		static int s_BlockedFrame;
+
+		static NavGrid() { Engine.Resetting += () => s_Blocked = null; }
+
+		// Taken once a frame: a change of the obstacles shows from the next frame on (Unity's carving is not immediate).
 		internal static HashSet<long> BlockedCells()
 		{
+			if (s_Blocked != null && s_BlockedFrame == Time.frameCount)
+				return s_Blocked;
 			HashSet<long> set = new HashSet<long>();
 			foreach (NavMeshObstacle o in NavMeshObstacle.Carving())
 			{
@@ -106,6 +115,8 @@ namespace UnityEngine
 					for (int z = Mathf.CeilToInt(z0 - 0.5f); z + 0.5f <= z1; z++)
 						set.Add(Key(x, z));
 			}
+			s_Blocked = set;
+			s_BlockedFrame = Time.frameCount;
 			return set;
 		}
 

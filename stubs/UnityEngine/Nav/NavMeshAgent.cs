@@ -12,7 +12,12 @@ namespace UnityEngine
 		[System.NonSerialized] int m_Next;          // index of the corner being walked to
 		[System.NonSerialized] bool m_Stopped;
 
+		// Every agent made outside the prefab templates; the scene's are the live ones on active objects.
+		static readonly System.Collections.Generic.List<NavMeshAgent> s_All = new System.Collections.Generic.List<NavMeshAgent>();
+
 		static NavMeshAgent() { Engine.Tick += TickAll; }
+
+		public NavMeshAgent() { if (m_GameObject != null && !m_GameObject.m_IsTemplate) s_All.Add(this); }
 
 		public float speed { get; set; } = 3.5f;
 		public float stoppingDistance { get; set; }
@@ -85,7 +90,8 @@ namespace UnityEngine
 
 		static void TickAll()
 		{
-			foreach (NavMeshAgent agent in Engine.SceneComponents<NavMeshAgent>())
+			s_All.RemoveAll(a => !a.IsAlive);
+			foreach (NavMeshAgent agent in s_All.ToArray())
 			{
 				if (!agent.isActiveAndEnabled)
 					agent.ResetPath();

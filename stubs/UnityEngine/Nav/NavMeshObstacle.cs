@@ -6,8 +6,13 @@ namespace UnityEngine
 {
 	public class NavMeshObstacle : Behaviour
 	{
+		// Every obstacle made outside the prefab templates; the scene's are the live ones on active objects.
+		static readonly List<NavMeshObstacle> s_All = new List<NavMeshObstacle>();
+
 		// Unity's default box is 1x1x1 (the game never sets size).
 		Vector3 m_Size = Vector3.one;
+
+		public NavMeshObstacle() { if (m_GameObject != null && !m_GameObject.m_IsTemplate) s_All.Add(this); }
 
 		public bool carving { get; set; }
 		public Vector3 center { get; set; }
@@ -15,8 +20,9 @@ namespace UnityEngine
 		// The live, enabled, carving obstacles in the scene.
 		internal static List<NavMeshObstacle> Carving()
 		{
+			s_All.RemoveAll(o => !o.IsAlive);
 			List<NavMeshObstacle> list = new List<NavMeshObstacle>();
-			foreach (NavMeshObstacle o in Engine.SceneComponents<NavMeshObstacle>())
+			foreach (NavMeshObstacle o in s_All)
 				if (o.carving && o.isActiveAndEnabled)
 					list.Add(o);
 			return list;
