@@ -1,42 +1,7 @@
-using UnityEngine;
-
 /// <summary>
 /// class   PaoPaoHelpPopPanel
-/// brief	泡泡号帮助弹窗
+/// brief	泡泡号帮助弹窗：与留言帮助弹窗相同，只是界面不同
 /// </summary>
-public class PaoPaoHelpPopPanel : Mediator
+public class PaoPaoHelpPopPanel : MessageHelpPopPanel
 {
-	private GameObject	closeBtn;			//关闭按钮
-	private GameObject  blockBtn;
-	public PaoPaoHelpPopPanel() { }
-	//--------------------override--------------------
-	public override void Init()
-	{
-		// Destroyed on close, so Init runs each time it is opened.
-		showMode = UIShowMode.destroy;
-		closeBtn = GetChild("frame/closeBtn");
-		blockBtn = GetChild("Block");
-	}
-
-	protected override void OnDispose()
-	{
-		base.OnDispose();
-		closeBtn  = null;
-		blockBtn = null;
-	}
-
-	protected override void OnShow()
-	{
-		base.OnShow();
-		// Both the close button and the backdrop dismiss the panel.
-		UIEventListener.Get(closeBtn, true).onClick = OnCloseBtnClick;
-		UIEventListener.Get(blockBtn, true).onClick = OnCloseBtnClick;
-	}
-
-	protected override void OnHide()
-	{
-		base.OnHide();
-		UIEventListener.Get(closeBtn, true).onClick = null;
-		UIEventListener.Get(blockBtn, true).onClick = null;
-	}
 }

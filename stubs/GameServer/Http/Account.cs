@@ -113,31 +113,7 @@ public sealed class AccountApi
 	{
 		if (user == null || user.Password.Length == 0 || user.Password != req["password"])
 			return ApiRequest.Error(Result.WrongPassword);
-		return LoggedIn(req, user);
-	}
-
-	/// <summary>The fields LocalDataMgr.ParseJson reads (as login/uid answers them), and the phone (NewLoginPanel).</summary>
-	static JsonObject LoggedIn(ApiRequest req, User u)
-	{
-		string session = req.State.NewSession(u);
-		return ApiRequest.Ok(new JsonObject
-		{
-			["uid"] = u.Uid.ToString(),
-			["username"] = u.Username,
-			["sex"] = u.Sex,
-			["age"] = u.Age,
-			["star"] = u.Star,
-			["ppid"] = u.Ppid,
-			["head"] = u.Head,
-			["head_image"] = u.HeadImage,
-			["head_image_version"] = u.HeadImageVersion,
-			["is_old_user"] = u.IsOldUser,
-			["is_reg"] = u.IsReg ? 1 : 0,
-			["bean"] = u.Bean,
-			["sweet"] = u.Sweet,
-			["phone"] = u.Phone,
-			["session"] = session,
-		});
+		return LoginApi.LoggedIn(req, user);
 	}
 
 	JsonObject ForgetCode(ApiRequest req)

@@ -33,8 +33,8 @@ public sealed class LoginApi
 		return LoggedIn(req, user);
 	}
 
-	/// <summary>The fields LocalDataMgr.ParseJson reads.</summary>
-	static JsonObject LoggedIn(ApiRequest req, User u)
+	/// <summary>The fields LocalDataMgr.ParseJson reads, and the phone (NewLoginPanel).</summary>
+	internal static JsonObject LoggedIn(ApiRequest req, User u)
 	{
 		string session = req.State.NewSession(u);
 		return ApiRequest.Ok(new JsonObject
@@ -52,6 +52,7 @@ public sealed class LoginApi
 			["is_reg"] = u.IsReg ? 1 : 0,
 			["bean"] = u.Bean,
 			["sweet"] = u.Sweet,
+			["phone"] = u.Phone,
 			["session"] = session,
 		});
 	}
