@@ -17,17 +17,17 @@ public class TeamTests
 			lock (server.Gate)
 				server.State.Data.TeamMatch.Seconds = 15;
 
-			Use(a).Do("click LoginPanel/TeamMode");
+			a.Do("click LoginPanel/TeamMode");
 			WaitBoth(a, b, "TeamRoomModePanel/enterGame");
-			Use(a).Do("click TeamRoomModePanel/enterGame");
+			a.Do("click TeamRoomModePanel/enterGame");
 			WaitBoth(a, b, "myFriendItem(Clone)/inviteBtn");
-			Use(a).Do("click TeamInvitePanel/Right/Scroll View/Grid/myFriendItem(Clone)/inviteBtn");
+			a.Do("click TeamInvitePanel/Right/Scroll View/Grid/myFriendItem(Clone)/inviteBtn");
 			WaitBoth(b, a, "TeamInviteAcceptPanel/root/yes");
-			Use(b).Do("click TeamInviteAcceptPanel/root/yes");
+			b.Do("click TeamInviteAcceptPanel/root/yes");
 			Assert.Contains("waitLeaderStart", WaitBoth(b, a, "(2/3)"));
 			Assert.Contains("TeamInvitePanel/beginBtn", WaitBoth(a, b, "(2/3)"));
 
-			Use(a).Do("click TeamInvitePanel/beginBtn");
+			a.Do("click TeamInvitePanel/beginBtn");
 			string matching = WaitBoth(b, a, "TeamMatchPanel/countDownBox/Label");
 			Assert.Contains("我的队伍(3/3)人", matching);
 			Assert.Equal(7, matching.Split('\n').Count(l => l.Contains("nameLb \"机器人")));
@@ -45,8 +45,8 @@ public class TeamTests
 				var gb = server.State.Get(ub).Games.Single(g => g.Type == 5);
 				Assert.Equal(ga.Rank, gb.Rank);
 			}
-			Use(a).Do("click TeamEndPanel/backBtn");
-			Use(a).WaitFor("LoginPanel/TeamMode");
+			a.Do("click TeamEndPanel/backBtn");
+			a.WaitFor("LoginPanel/TeamMode");
 		}
 	}
 
@@ -58,21 +58,21 @@ public class TeamTests
 		{
 			long ua, ub;
 			Lobby(a, b, out ua, out ub);
-			Use(a).Do("click LoginPanel/TeamMode");
+			a.Do("click LoginPanel/TeamMode");
 			WaitBoth(a, b, "TeamRoomModePanel/enterGame");
-			Use(a).Do("click TeamRoomModePanel/enterGame");
+			a.Do("click TeamRoomModePanel/enterGame");
 			Join(a, b);
 			WaitBoth(a, b, "teamItem1/root/kickOut");
-			Use(a).Do("click TeamInvitePanel/left/teamGrid/teamItem1/root/kickOut");
+			a.Do("click TeamInvitePanel/left/teamGrid/teamItem1/root/kickOut");
 			Assert.DoesNotContain("TeamInvitePanel", WaitBoth(b, a, "LoginPanel/TeamMode"));
 			Assert.Contains("teamItem1/wait", WaitBoth(a, b, "(1/3)"));
 
-			Use(a).Wait(10f); // the friend list's next check shows the kicked friend as online again
+			a.Wait(10f); // the friend list's next check shows the kicked friend as online again
 			Join(a, b);
-			Use(a).Do("click TeamInvitePanel/closeBtn");
-			Use(a).Do("click TeamInvitePanel/dismissPanel/bg/Button");
+			a.Do("click TeamInvitePanel/closeBtn");
+			a.Do("click TeamInvitePanel/dismissPanel/bg/Button");
 			Assert.DoesNotContain("TeamInvitePanel", WaitBoth(b, a, "沒有团队"));
-			Assert.DoesNotContain("TeamInvitePanel", Use(a).WaitFor("LoginPanel/TeamMode"));
+			Assert.DoesNotContain("TeamInvitePanel", a.WaitFor("LoginPanel/TeamMode"));
 		}
 	}
 
@@ -81,7 +81,7 @@ public class TeamTests
 	{
 		foreach (var g in new[] { a, b })
 		{
-			Use(g).EnterLobby();
+			g.EnterLobby();
 			g.WaitFor("SignPanel/closeBtn");
 			g.Do("click SignPanel/closeBtn");
 		}
@@ -96,8 +96,8 @@ public class TeamTests
 		}
 		for (int i = 0; i < 8; i++) // the main socket's login
 		{
-			Use(a).Wait(0.25f);
-			Use(b).Wait(0.25f);
+			a.Wait(0.25f);
+			b.Wait(0.25f);
 		}
 	}
 
@@ -105,9 +105,9 @@ public class TeamTests
 	static void Join(GameSession leader, GameSession friend)
 	{
 		WaitBoth(leader, friend, "myFriendItem(Clone)/inviteBtn");
-		Use(leader).Do("click TeamInvitePanel/Right/Scroll View/Grid/myFriendItem(Clone)/inviteBtn");
+		leader.Do("click TeamInvitePanel/Right/Scroll View/Grid/myFriendItem(Clone)/inviteBtn");
 		WaitBoth(friend, leader, "TeamInviteAcceptPanel/root/yes");
-		Use(friend).Do("click TeamInviteAcceptPanel/root/yes");
+		friend.Do("click TeamInviteAcceptPanel/root/yes");
 		WaitBoth(leader, friend, "(2/3)");
 	}
 
@@ -119,7 +119,7 @@ public class TeamTests
 			string screen = WaitBoth(g, other, 90, "TeamEndPanel/backBtn", "ContinueLbl \"点击继续\"");
 			if (screen.Contains("TeamEndPanel/backBtn"))
 				return screen;
-			Use(g).Do(screen.Contains("AchievementPanel/ContinueLbl") ? "click AchievementPanel/BG" : "click LevelTipsPanel/Block");
+			g.Do(screen.Contains("AchievementPanel/ContinueLbl") ? "click AchievementPanel/BG" : "click LevelTipsPanel/Block");
 		}
 	}
 
@@ -130,23 +130,12 @@ public class TeamTests
 	{
 		for (float t = 0; t <= maxSeconds; t += 0.5f)
 		{
-			string screen = Use(first).Show();
+			string screen = first.Show();
 			if (texts.Any(screen.Contains))
 				return screen;
 			first.Wait(0.25f);
-			Use(other).Wait(0.25f);
+			other.Wait(0.25f);
 		}
-		return Use(first).WaitFor(texts[0], 0);
-	}
-
-	/// <summary>
-	/// Points the engine's data folder at this session's own: the sessions share the process's environment, and
-	/// the engine reads UNITY_PERSISTENT_DATA_PATH whenever it needs the folder (device id, PlayerPrefs).
-	/// </summary>
-	static GameSession Use(GameSession s)
-	{
-		var dir = typeof(GameSession).GetField("dataDir", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", (string)dir.GetValue(s));
-		return s;
+		return first.WaitFor(texts[0], 0);
 	}
 }
