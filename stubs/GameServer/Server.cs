@@ -79,6 +79,11 @@ public sealed class Server
 		new TeamArea(this);
 	}
 
+	/// <summary>A player's successful login on the main socket (after its LoginRes): the modes offer a match to resume.</summary>
+	public event Action<Sockets.Connection> MainLogin;
+
+	internal void OnMainLogin(Sockets.Connection c) => MainLogin?.Invoke(c);
+
 	public ServerPorts Ports { get; private set; }
 
 	/// <summary>http://127.0.0.1:port/ — the API base (NetworkUpdater.httpURL maps here).</summary>

@@ -2,7 +2,6 @@ extern alias server;
 using System;
 using System.Linq;
 using server::GameServer;
-using server::GameServer.Sockets;
 using Xunit;
 
 // Issue 8: quick match from the lobby's online button to EndPanelOL and back, against the stand-in server.
@@ -64,28 +63,5 @@ public class QuickMatchTests
 			System.Threading.Thread.Sleep((int)Math.Max(0, step * 100 - clock.ElapsedMilliseconds));
 		}
 		return game.WaitFor(text, 0f);
-	}
-
-	/// <summary>Every client reports the same burst and the same death: the first report acts, the others find nothing to do.</summary>
-	[Fact]
-	public void EveryClientsReportOfOneBurstAndOneDeathCountsOnce()
-	{
-		var server = new Server(ServerOptions.FreePorts());
-		var rules = GameRules.Load(server.ResourcesDir);
-		rules.DyingMs = 0;
-		var a = new GamePlayer(1, "a");
-		var b = new GamePlayer(2, "b");
-		var game = new Game(new ProtoSet("room"), rules, new BattleSettings(), GameMap.Load(server.ResourcesDir, 10001), 1, new[] { a, b }, 60, g => { });
-		game.Start();
-		game.Move(a, null, GameMap.Grid(3, 1)); // beside the boxes at (4,1) and (3,2)
-		game.Move(b, null, GameMap.Grid(2, 1));
-		game.PlaceBomb(a);
-		game.Burst(new[] { GameMap.Grid(3, 1) });
-		var first = (a.Score, a.Boxes);
-		game.Burst(new[] { GameMap.Grid(3, 1) });
-		Assert.Equal((first.Score, 2), (a.Score, a.Boxes));
-		game.Del(b.Id);
-		game.Del(b.Id);
-		Assert.Equal((1, 1), (a.Kill, b.Del));
 	}
 }

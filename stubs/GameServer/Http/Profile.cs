@@ -87,17 +87,6 @@ public sealed class ProfileApi
 		h.On("social/get_game_room_log_list_for_round", RoomLogPlayers);
 	}
 
-	/// <summary>The session's user and the player named by fid; an error reply when either is missing.</summary>
-	static JsonObject MeAndTarget(ApiRequest req, out User me, out User target)
-	{
-		target = null;
-		me = req.User;
-		if (me == null)
-			return ApiRequest.Error(Result.BadSession);
-		target = req.State.Get(req["fid"]);
-		return target == null ? ApiRequest.Error(Result.NoUser) : null;
-	}
-
 	static User ByPpid(State state, string ppid) =>
 		int.TryParse(ppid, out int n) ? state.Users.Values.FirstOrDefault(u => u.Ppid == n) : null;
 
@@ -140,7 +129,7 @@ public sealed class ProfileApi
 
 	static JsonObject HeadImageInfo(ApiRequest req)
 	{
-		var err = MeAndTarget(req, out _, out var u);
+		var err = SocialRules.MeAndTarget(req, out _, out var u);
 		return err ?? ApiRequest.Ok(new JsonObject { ["head_image"] = u.HeadImage, ["head_image_version"] = u.HeadImageVersion });
 	}
 
@@ -188,7 +177,7 @@ public sealed class ProfileApi
 	/// <summary>Reports fid's head photo or voice (kind) with the reason in content; once each, not one's own.</summary>
 	static JsonObject Report(ApiRequest req, string kind)
 	{
-		var err = MeAndTarget(req, out var me, out var u);
+		var err = SocialRules.MeAndTarget(req, out var me, out var u);
 		if (err != null)
 			return err;
 		if (u == me)
@@ -200,7 +189,7 @@ public sealed class ProfileApi
 
 	static JsonObject ReportStatus(ApiRequest req, string kind)
 	{
-		var err = MeAndTarget(req, out var me, out var u);
+		var err = SocialRules.MeAndTarget(req, out var me, out var u);
 		return err ?? SocialRules.ReportStatus(me, kind + ":" + u.Uid);
 	}
 
@@ -219,7 +208,7 @@ public sealed class ProfileApi
 
 	static JsonObject FreeLikes(ApiRequest req)
 	{
-		var err = MeAndTarget(req, out var me, out var u);
+		var err = SocialRules.MeAndTarget(req, out var me, out var u);
 		return err ?? ApiRequest.Ok(new JsonObject { ["free_num"] = FreeLeft(req.State, me, u) });
 	}
 
@@ -229,7 +218,7 @@ public sealed class ProfileApi
 	/// </summary>
 	static JsonObject LikeAdd(ApiRequest req)
 	{
-		var err = MeAndTarget(req, out var me, out var u);
+		var err = SocialRules.MeAndTarget(req, out var me, out var u);
 		if (err != null)
 			return err;
 		if (u == me)
@@ -262,7 +251,7 @@ public sealed class ProfileApi
 	/// </summary>
 	static JsonObject LikeList(ApiRequest req, DateTime from)
 	{
-		var err = MeAndTarget(req, out _, out var u);
+		var err = SocialRules.MeAndTarget(req, out _, out var u);
 		if (err != null)
 			return err;
 		var likers = u.Likes.Where(l => l.Time >= from).GroupBy(l => l.From)
@@ -290,7 +279,7 @@ public sealed class ProfileApi
 	/// <summary>The subscription to fid's invitations: set (true), cleared (false) or asked (null); status 1 subscribed.</summary>
 	static JsonObject Subscribe(ApiRequest req, bool? set)
 	{
-		var err = MeAndTarget(req, out var me, out var u);
+		var err = SocialRules.MeAndTarget(req, out var me, out var u);
 		if (err != null)
 			return err;
 		if (set == true && u == me)
@@ -321,7 +310,7 @@ public sealed class ProfileApi
 
 	static JsonObject VoiceInfo(ApiRequest req)
 	{
-		var err = MeAndTarget(req, out _, out var u);
+		var err = SocialRules.MeAndTarget(req, out _, out var u);
 		if (err != null)
 			return err;
 		var s = u.Social;
@@ -336,7 +325,7 @@ public sealed class ProfileApi
 	/// <summary>A play of fid's voice intro by someone else counts.</summary>
 	static JsonObject PlayVoice(ApiRequest req)
 	{
-		var err = MeAndTarget(req, out var me, out var u);
+		var err = SocialRules.MeAndTarget(req, out var me, out var u);
 		if (err != null)
 			return err;
 		if (u.Social.VoiceVersion == 0)
@@ -362,7 +351,7 @@ public sealed class ProfileApi
 	/// <summary>Totals of fid's games of one mode (single-player: with its best stars, beans and sweets).</summary>
 	static JsonObject ModeData(ApiRequest req, int type)
 	{
-		var err = MeAndTarget(req, out _, out var u);
+		var err = SocialRules.MeAndTarget(req, out _, out var u);
 		if (err != null)
 			return err;
 		var games = u.Games.Where(g => g.Type == type).ToList();
@@ -394,7 +383,7 @@ public sealed class ProfileApi
 	/// <summary>Totals of fid's team games. The record holds the player's own score only, so the team's best is the best of those.</summary>
 	static JsonObject TeamData(ApiRequest req)
 	{
-		var err = MeAndTarget(req, out _, out var u);
+		var err = SocialRules.MeAndTarget(req, out _, out var u);
 		if (err != null)
 			return err;
 		var games = u.Games.Where(g => g.Type == TeamGame).ToList();
@@ -418,14 +407,14 @@ public sealed class ProfileApi
 
 	static JsonObject GameStar(ApiRequest req)
 	{
-		var err = MeAndTarget(req, out _, out var u);
+		var err = SocialRules.MeAndTarget(req, out _, out var u);
 		return err ?? ApiRequest.Ok(new JsonObject { ["uid"] = u.Uid.ToString(), ["star"] = u.Star });
 	}
 
 	/// <summary>fid's latest games of every mode, newest first.</summary>
 	static JsonObject GameLog(ApiRequest req)
 	{
-		var err = MeAndTarget(req, out _, out var u);
+		var err = SocialRules.MeAndTarget(req, out _, out var u);
 		if (err != null)
 			return err;
 		var list = new JsonArray();
@@ -448,7 +437,7 @@ public sealed class ProfileApi
 	/// <summary>fid's latest custom-room games with fid's result in each, newest first.</summary>
 	static JsonObject RoomLog(ApiRequest req)
 	{
-		var err = MeAndTarget(req, out _, out var u);
+		var err = SocialRules.MeAndTarget(req, out _, out var u);
 		if (err != null)
 			return err;
 		var list = new JsonArray();

@@ -96,6 +96,17 @@ public sealed class SocialData
 /// <summary>Rules the friend, profile and board areas share.</summary>
 public static class SocialRules
 {
+	/// <summary>The session's user and the player named by fid; an error reply when either is missing.</summary>
+	public static JsonObject MeAndTarget(ApiRequest req, out User me, out User target)
+	{
+		target = null;
+		me = req.User;
+		if (me == null)
+			return ApiRequest.Error(Result.BadSession);
+		target = req.State.Get(req["fid"]);
+		return target == null ? ApiRequest.Error(Result.NoUser) : null;
+	}
+
 	/// <summary>As the client reads it: 0 none, 1 other follows me, 2 I follow other, 3 both.</summary>
 	public static int Relation(User me, User other) =>
 		(me.Follows.ContainsKey(other.Uid) ? 2 : 0) + (other.Follows.ContainsKey(me.Uid) ? 1 : 0);
@@ -200,17 +211,6 @@ public sealed class RelationApi
 		h.On("social/get_share_sweet", ShareSweet);
 	}
 
-	/// <summary>The session's user and the player named by fid; an error reply when either is missing.</summary>
-	static JsonObject MeAndTarget(ApiRequest req, out User me, out User target)
-	{
-		target = null;
-		me = req.User;
-		if (me == null)
-			return ApiRequest.Error(Result.BadSession);
-		target = req.State.Get(req["fid"]);
-		return target == null ? ApiRequest.Error(Result.NoUser) : null;
-	}
-
 	/// <summary>
 	/// Follows fid (and takes it off one's black list); replies the new relation. From a game's result list
 	/// (forGame) the first follow of a player pays Data.FollowGameBean beans (reply "bean"). The followed player
@@ -218,7 +218,7 @@ public sealed class RelationApi
 	/// </summary>
 	static JsonObject Follow(ApiRequest req, bool forGame)
 	{
-		var err = MeAndTarget(req, out var me, out var target);
+		var err = SocialRules.MeAndTarget(req, out var me, out var target);
 		if (err != null)
 			return err;
 		if (target == me)
@@ -247,7 +247,7 @@ public sealed class RelationApi
 
 	static JsonObject Unfollow(ApiRequest req)
 	{
-		var err = MeAndTarget(req, out var me, out var target);
+		var err = SocialRules.MeAndTarget(req, out var me, out var target);
 		if (err != null)
 			return err;
 		me.Follows.Remove(target.Uid);
@@ -257,7 +257,7 @@ public sealed class RelationApi
 	/// <summary>Blocking someone ends the follows both ways.</summary>
 	static JsonObject BlackAdd(ApiRequest req)
 	{
-		var err = MeAndTarget(req, out var me, out var target);
+		var err = SocialRules.MeAndTarget(req, out var me, out var target);
 		if (err != null)
 			return err;
 		if (target == me)
@@ -270,7 +270,7 @@ public sealed class RelationApi
 
 	static JsonObject BlackDel(ApiRequest req)
 	{
-		var err = MeAndTarget(req, out var me, out var target);
+		var err = SocialRules.MeAndTarget(req, out var me, out var target);
 		if (err != null)
 			return err;
 		me.Social.Black.Remove(target.Uid);
@@ -280,7 +280,7 @@ public sealed class RelationApi
 	/// <summary>A remark is kept for players one follows (the client asks to follow first); empty clears it.</summary>
 	static JsonObject ChangeRemark(ApiRequest req)
 	{
-		var err = MeAndTarget(req, out var me, out var target);
+		var err = SocialRules.MeAndTarget(req, out var me, out var target);
 		if (err != null)
 			return err;
 		if (!me.Follows.ContainsKey(target.Uid))
@@ -307,7 +307,7 @@ public sealed class RelationApi
 
 	static JsonObject Counts(ApiRequest req)
 	{
-		var err = MeAndTarget(req, out _, out var target);
+		var err = SocialRules.MeAndTarget(req, out _, out var target);
 		if (err != null)
 			return err;
 		return ApiRequest.Ok(new JsonObject

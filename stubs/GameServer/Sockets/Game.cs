@@ -341,6 +341,34 @@ public sealed class Game
 	public bool Over { get; private set; }
 	bool Running => Started && !Over;
 
+	/// <summary>
+	/// q's game kept as its user's record (the profile's records and the rank boards), with the stars and beans the
+	/// mode's rule gives, which go to the user.
+	/// </summary>
+	public void Record(User user, GamePlayer q, int type, int rank, Action<GameRecord> starRule)
+	{
+		var record = new GameRecord
+		{
+			Type = type,
+			Time = DateTime.Now,
+			StartTime = GameServer.Http.ApiRequest.Now - Seconds,
+			Nickname = Uri.EscapeDataString(q.Name),
+			Rank = rank,
+			Score = q.Score,
+			BoxNum = q.Boxes,
+			PropNum = q.Props,
+			KillNum = q.Kill,
+			MultiKillMax = q.BestStreak,
+			DieNum = q.Del,
+			HelpNum = q.Rescues,
+			OldStar = user.Star,
+		};
+		starRule(record);
+		user.Games.Add(record);
+		user.Star = record.NewStar;
+		user.Bean += record.Bean;
+	}
+
 	/// <summary>Seconds left on the clock (the whole length before Start).</summary>
 	public int SecondsLeft => !Started ? Seconds : Math.Max(0, (int)Math.Ceiling((endAt - DateTime.UtcNow).TotalSeconds));
 

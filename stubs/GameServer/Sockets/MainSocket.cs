@@ -44,6 +44,7 @@ public sealed class MainSocket
 			if (!string.IsNullOrEmpty(m.Name)) user.Nickname = m.Name;
 		}
 		c.Send(new LoginRes { Code = code });
+		if (code == Code.SUCCESSED) server.OnMainLogin(c);
 	}
 
 	void ChangeNickname(Connection c, ChangeNicknameReq m)

@@ -121,7 +121,7 @@ public sealed class QuickMatch
 		foreach (var c in group)
 			c.Send(new GoRoomInfoRes
 			{
-				Server = new ServerInfo { Ip = "127.0.0.1", Porp = server.Room.Port, Token = game.Player(c.PlayerId).Token, RoomId = game.RoomId },
+				Server = rooms.Address(game, game.Player(c.PlayerId)),
 			});
 		if (queue.Count > 0) SendList(null);
 	}

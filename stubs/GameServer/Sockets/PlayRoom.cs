@@ -48,8 +48,6 @@ public sealed class PlayRooms
 	/// <summary>Players marked as hung up (挂机) in a room: they get no room sweets.</summary>
 	readonly HashSet<(long Uid, int Room)> hangUps = new HashSet<(long, int)>();
 	readonly Dictionary<long, Sweets> sweets = new Dictionary<long, Sweets>();
-	/// <summary>Main-socket logins already looked at (the main socket has no login event: Tick looks for new ones).</summary>
-	readonly HashSet<Connection> told = new HashSet<Connection>();
 	readonly Random rng = new Random();
 
 	sealed class Seat
@@ -107,7 +105,7 @@ public sealed class PlayRooms
 		var m = server.Main;
 		m.On(MainSocket.LoggedIn<CreationPlayRoomReq>(Create));
 		m.On(MainSocket.LoggedIn<FindPlayRoomReq>(Find));
-		m.OnClose(c => told.Remove(c));
+		server.MainLogin += Resume;
 
 		var s = server.PlayRoom;
 		s.On<PR.PlayRoomLoginReq>(Login);
@@ -467,11 +465,9 @@ public sealed class PlayRooms
 		return w;
 	}
 
-	/// <summary>Offers new logins their match; ends rounds on time, starts the next round after the break, drops waiting or finished rooms left empty.</summary>
+	/// <summary>Ends rounds on time, starts the next round after the break, drops waiting or finished rooms left empty.</summary>
 	void Tick()
 	{
-		foreach (var c in server.Main.Connections)
-			if (c.PlayerId != 0 && told.Add(c)) Resume(c);
 		var now = DateTime.UtcNow;
 		foreach (var r in rooms.Values.ToList())
 		{

@@ -50,6 +50,7 @@ public sealed class RoomSocket
 		s.On(InGame<ChatInfoReqs>((g, p, c, m) => g.All(m)));
 		s.OnClose(Closed);
 		server.Every(TimeSpan.FromMilliseconds(100), Tick);
+		server.MainLogin += Resume;
 	}
 
 	/// <summary>
@@ -138,27 +139,23 @@ public sealed class RoomSocket
 			rank++;
 			var user = server.State.Get(q.Id);
 			if (user == null) continue;
-			var record = new GameRecord
-			{
-				Type = MeleeGame,
-				Time = DateTime.Now,
-				StartTime = ApiRequest.Now - g.Seconds,
-				Nickname = Uri.EscapeDataString(q.Name),
-				Rank = rank,
-				Score = q.Score,
-				BoxNum = q.Boxes,
-				PropNum = q.Props,
-				KillNum = q.Kill,
-				MultiKillMax = q.BestStreak,
-				DieNum = q.Del,
-				HelpNum = q.Rescues,
-				OldStar = user.Star,
-			};
-			starRule.Apply(record);
-			user.Games.Add(record);
-			user.Star = record.NewStar;
-			user.Bean += record.Bean;
+			g.Record(user, q, MeleeGame, rank, starRule.Apply);
 		}
+	}
+
+	/// <summary>Where the player logs in to the battle: this socket, the battle's room id and the player's token.</summary>
+	public msg.ServerInfo Address(Game g, GamePlayer p) =>
+		new msg.ServerInfo { Ip = "127.0.0.1", Porp = server.Room.Port, Token = p.Token, RoomId = g.RoomId };
+
+	/// <summary>A player who logs in while his quick match runs without him is offered to resume it.</summary>
+	void Resume(Connection c)
+	{
+		foreach (var g in games.Values)
+			if (g.Started && !g.Over && g.Player(c.PlayerId) is GamePlayer p && (p.Conn == null || !p.Conn.IsOpen))
+			{
+				c.Send(new msg.AgainGameRes { Room = msg.RoomType.CHAOS, Server = Address(g, p) });
+				return;
+			}
 	}
 
 	void Closed(Connection c)

@@ -36,8 +36,6 @@ public sealed class TeamArea
 	readonly Dictionary<int, Group> groups = new Dictionary<int, Group>();
 	readonly Dictionary<long, Group> groupOf = new Dictionary<long, Group>();
 	readonly List<Group> queue = new List<Group>();
-	/// <summary>Main-socket logins already checked for a team battle to resume.</summary>
-	readonly HashSet<Connection> told = new HashSet<Connection>();
 	int nextGroupId = 1;
 	DateTime firstQueued;
 
@@ -69,9 +67,14 @@ public sealed class TeamArea
 		s.On(MainSocket.LoggedIn<GroupRoomGoGameReqs>(GoGame));
 		s.OnClose(c =>
 		{
-			told.Remove(c);
 			if (c.PlayerId != 0 && server.Main.Find(c.PlayerId) == null) Leave(c.PlayerId);
 		});
+		// A player who logs in while a team battle of his runs without him is offered to resume it.
+		server.MainLogin += c =>
+		{
+			if (battles.Resume(c.PlayerId) is ServerInfo info)
+				c.Send(new AgainGameRes { Room = RoomType.GROUPROOM, Server = info });
+		};
 		server.Every(TimeSpan.FromMilliseconds(200), Tick);
 		server.Http.On("social/get_both_follow_list_by_team", req => FriendList(req, false));
 		server.Http.On("social/get_both_follow_list_by_team_online", req => FriendList(req, true));
@@ -157,19 +160,23 @@ public sealed class TeamArea
 		c.Send(res);
 	}
 
+	/// <summary>The group c leads, or null after telling c it has no group or does not lead it.</summary>
+	Group LeadersGroup(Connection c)
+	{
+		if (!groupOf.TryGetValue(c.PlayerId, out var g))
+			c.Send(new ErrorRes { Err = Error.GROUPROOM_NO_GROUP });
+		else if (g.Leader != c.PlayerId)
+			c.Send(new ErrorRes { Err = Error.GROUPROOM_NO_HOUSEHOLDER });
+		else
+			return g;
+		return null;
+	}
+
 	/// <summary>The leader takes a member out: the member is told with the same message, the others get the new list.</summary>
 	void Kick(Connection c, KickGroupRoomPlayerReqs m)
 	{
-		if (!groupOf.TryGetValue(c.PlayerId, out var g))
-		{
-			c.Send(new ErrorRes { Err = Error.GROUPROOM_NO_GROUP });
-			return;
-		}
-		if (g.Leader != c.PlayerId)
-		{
-			c.Send(new ErrorRes { Err = Error.GROUPROOM_NO_HOUSEHOLDER });
-			return;
-		}
+		var g = LeadersGroup(c);
+		if (g == null) return;
 		if (m.PlayerId == c.PlayerId || !g.Members.Remove(m.PlayerId)) return;
 		groupOf.Remove(m.PlayerId);
 		SendTo(m.PlayerId, new KickGroupRoomPlayerReqs { PlayerId = m.PlayerId });
@@ -199,30 +206,19 @@ public sealed class TeamArea
 	/// <summary>The leader puts the group in the team queue.</summary>
 	void GoGame(Connection c, GroupRoomGoGameReqs m)
 	{
-		if (!groupOf.TryGetValue(c.PlayerId, out var g))
-		{
-			c.Send(new ErrorRes { Err = Error.GROUPROOM_NO_GROUP });
-			return;
-		}
-		if (g.Leader != c.PlayerId)
-		{
-			c.Send(new ErrorRes { Err = Error.GROUPROOM_NO_HOUSEHOLDER });
-			return;
-		}
+		var g = LeadersGroup(c);
+		if (g == null) return;
 		if (queue.Contains(g)) return;
 		if (queue.Count == 0) firstQueued = DateTime.UtcNow;
 		queue.Add(g);
 		if (queue.Count >= Teams) Start();
 	}
 
-	/// <summary>Offers each new login its team battle if that runs without it (AgainGameRes), then starts the queue's match when it is due.</summary>
+	/// <summary>Starts the queue's match when it is due.</summary>
 	void Tick()
 	{
 		try
 		{
-			foreach (var c in server.Main.Connections)
-				if (c.PlayerId != 0 && told.Add(c) && battles.Resume(c.PlayerId) is ServerInfo info)
-					c.Send(new AgainGameRes { Room = RoomType.GROUPROOM, Server = info });
 			if (queue.Count > 0 && DateTime.UtcNow - firstQueued >= TimeSpan.FromSeconds(Settings.WaitSeconds)) Start();
 		}
 		catch (Exception e)

@@ -303,26 +303,7 @@ public sealed class TeamRoom
 			var user = server.State.Get(q.Id);
 			if (user == null) continue;
 			int rank = 1 + totals.Values.Count(s => s > totals[q.Group]);
-			var record = new GameRecord
-			{
-				Type = TeamGame,
-				Time = DateTime.Now,
-				StartTime = ApiRequest.Now - g.Seconds,
-				Nickname = Uri.EscapeDataString(q.Name),
-				Rank = rank,
-				Score = q.Score,
-				BoxNum = q.Boxes,
-				PropNum = q.Props,
-				KillNum = q.Kill,
-				MultiKillMax = q.BestStreak,
-				DieNum = q.Del,
-				HelpNum = q.Rescues,
-				OldStar = user.Star,
-			};
-			starRule.Apply(record);
-			user.Games.Add(record);
-			user.Star = record.NewStar;
-			user.Bean += record.Bean;
+			g.Record(user, q, TeamGame, rank, starRule.Apply);
 		}
 	}
 

@@ -11,11 +11,10 @@
 //                             input, scene loads, the Resources cache, PlayerPrefs' memory, log listeners and the
 //                             quit request, so each test starts clean.
 //   Engine.QuitRequested      set by Application.Quit(); Frame() then does nothing and returns false.
-//   Engine.SendApplicationFocus(bool)   OnApplicationFocus on every live script.
 //   Engine.Tick               event run every frame after the scripts' Update (for stand-ins that need a tick).
 //   Engine.Resetting          event run at the start of Reset() (for stand-ins with static state).
 //   Input setters: Input.PressKey / ReleaseKey / PressMouseButton / ReleaseMouseButton / SetMousePosition /
-//   SetTouch (Input.cs); screen size: Screen.SetResolution; resources root: UNITY_RESOURCES_PATH (Resources.cs).
+//   SetTouch (Input.cs); resources root: UNITY_RESOURCES_PATH (Resources.cs).
 //   For the other stand-ins of this assembly: SceneObjects() and SceneComponents<T>() walk the live scene.
 //
 // One frame: pending scene loads and async loads → Start of scripts not yet started → Update → Tick →
@@ -174,15 +173,6 @@ namespace UnityEngine
 				Debug.LogException(e);
 			}
 			return null;
-		}
-
-		public static void SendApplicationFocus(bool focus)
-		{
-			foreach (MonoBehaviour mb in s_Scripts.ToArray())
-			{
-				MethodInfo m = mb.Life.OnApplicationFocus;
-				if (m != null && mb.m_Registered) SafeCall(mb, m, new object[] { focus });
-			}
 		}
 
 		// Application.Quit: OnApplicationQuit on every live script, then the loop stops.

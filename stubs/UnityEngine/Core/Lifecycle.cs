@@ -14,7 +14,7 @@ namespace UnityEngine
 		static readonly Dictionary<Type, Lifecycle> s_Cache = new Dictionary<Type, Lifecycle>();
 		static readonly Dictionary<string, MethodInfo[]> s_Named = new Dictionary<string, MethodInfo[]>();
 
-		public MethodInfo Awake, Start, Update, LateUpdate, OnEnable, OnDisable, OnDestroy, OnGUI, OnApplicationQuit, OnApplicationFocus;
+		public MethodInfo Awake, Start, Update, LateUpdate, OnEnable, OnDisable, OnDestroy, OnGUI, OnApplicationQuit;
 
 		public bool StartIsCoroutine { get { return Start != null && typeof(IEnumerator).IsAssignableFrom(Start.ReturnType); } }
 
@@ -35,7 +35,6 @@ namespace UnityEngine
 					l.OnDestroy = Find(type, "OnDestroy");
 					l.OnGUI = Find(type, "OnGUI");
 					l.OnApplicationQuit = Find(type, "OnApplicationQuit");
-					l.OnApplicationFocus = Find(type, "OnApplicationFocus", typeof(bool));
 					s_Cache[type] = l;
 				}
 				return l;

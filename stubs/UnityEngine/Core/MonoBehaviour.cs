@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.MonoBehaviour: a script component. The engine calls its magic methods by reflection,
 // whatever their visibility (Awake, Start, Update, LateUpdate, OnEnable, OnDisable, OnDestroy, OnGUI,
-// OnApplicationQuit, OnApplicationFocus(bool)); see Engine.cs for when. Coroutines and Invoke timers run on the
+// OnApplicationQuit); see Engine.cs for when. Coroutines and Invoke timers run on the
 // frame loop.
 using System.Collections;
 
