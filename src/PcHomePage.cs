@@ -278,8 +278,8 @@ public class PcHomePage : UIBaseItem
 
         tipBox.gameObject.SetActive(false);
 
-        // Page-level status is reset on every show. The value -1 means not yet queried.
-        subscribeStatus = -1;
+        // The shown user's status is reset on every show. The value -1 means not yet queried.
+        userVo.subscribeStatus = -1;
 
         likeBtn.SetData(uid);
         itemList.SetActive(false);

@@ -38,6 +38,10 @@ public class RelationPageBase : UIBaseItem
 		}
 		totalCount = count;
 		pageCtrl.Update();
+		if (onTotalChanged != null)
+		{
+			onTotalChanged(pageIndex);
+		}
 	}
 
 	protected override void OnConfig ()

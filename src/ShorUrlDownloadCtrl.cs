@@ -4,13 +4,16 @@ using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>
-/// 分享用的短链接，结果存在 LocalDataMgr.MyURL。平台给了短链接（platform_url）时直接保存；
+/// 分享用的短链接，结果存在 LocalDataMgr.MyURL。平台给了短链接（platform_url）时直接保存，
+/// 退出登录清空 MyURL 后下次请求仍交回它；
 /// 否则用 host（服务器配置的 website）加上玩家 uid 和渠道拼成长链接，经短链接服务
 /// （NetworkUpdater.HttpReqShortUrl）缩短。
 /// </summary>
 public class ShorUrlDownloadCtrl
 {
 	public static string host;
+
+	private string platformUrl;
 
 	private static ShorUrlDownloadCtrl instance;
 
@@ -32,6 +35,10 @@ public class ShorUrlDownloadCtrl
 	/// </summary>
 	public void GetShortUrl(Action<string> callBack = null)
 	{
+		if (string.IsNullOrEmpty(LocalDataMgr.MyURL) && !string.IsNullOrEmpty(platformUrl))
+		{
+			LocalDataMgr.MyURL = platformUrl;
+		}
 		if (!string.IsNullOrEmpty(LocalDataMgr.MyURL))
 		{
 			if (callBack != null)
@@ -69,6 +76,7 @@ public class ShorUrlDownloadCtrl
 
 	public void SavePlatformShortUrl(string url)
 	{
+		platformUrl = url;
 		LocalDataMgr.MyURL = url;
 	}
 }

@@ -71,6 +71,11 @@ public class AccountTests
 			game.Do("click MiniDialogPopPanel/frame/yesBtn");
 			for (int i = 0; i < 40 && game.Show().Contains(me); i++) game.Wait(0.25f);
 			Assert.DoesNotContain(me, game.Show());
+			game.Do("click UserPanel/CloseBtn");
+			game.Do("click LoginPanel/ShareBtn");
+			game.WaitFor("awardPage/myurlBox/valueLb \"http");
+			game.Do("click PaoPaoTangPanel/frame/closeBtn");
+			game.Do("click LoginPanel/SetBtn");
 
 			SwitchUser(game, "13912345678", "secret123");
 			game.WaitFor(me);

@@ -94,6 +94,26 @@ public class ProfileTests
 		}
 	}
 
+	// Issue 20: the subscribe state is asked for on each show, so one made in an earlier game reads 取消订阅.
+	[Fact]
+	public void AnEarlierSubscriptionReadsUnsubscribeAndOneClickEndsIt()
+	{
+		using (var game = new GameSession())
+		{
+			Lobby(game);
+			lock (game.Server.Gate)
+				Me(game).Social.Subscribes.Add(10002);
+			OpenFromRank(game, "小炸弹");
+			game.Do("click " + Home + "btnList/button (5)");
+			game.WaitFor(Home + "menuListBox/Grid/button (1)/Label \"取消订阅\"");
+			game.Do("click " + Home + "menuListBox/Grid/button (1)");
+			for (int i = 0; i < 20 && !game.Server.ReceivedNames("http").Contains("social/del_subscribe"); i++) game.Wait(0.25f);
+			Assert.DoesNotContain("social/add_subscribe", game.Server.ReceivedNames("http"));
+			lock (game.Server.Gate)
+				Assert.Empty(Me(game).Social.Subscribes);
+		}
+	}
+
 	/// <summary>The session's player on the server (the only device user there).</summary>
 	static server::GameServer.User Me(GameSession game)
 	{

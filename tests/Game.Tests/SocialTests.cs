@@ -26,6 +26,24 @@ public class SocialTests
 		}
 	}
 
+	// Issue 20: a page's new total reaches its tab's label.
+	[Fact]
+	public void UnblockingAPlayerCountsTheBlackListTabDown()
+	{
+		using (var game = new GameSession())
+		{
+			string me = Regex.Match(game.EnterLobby(), "UserInfo/account \"(.*)\"").Groups[1].Value;
+			lock (game.Server.Gate)
+				game.Server.State.Users.Values.Single(u => u.Username == me).Social.Black[10003] = 0;
+			game.Do("click LoginPanel/Friend");
+			game.WaitFor("RelationPanel/blackBtn/Label \"黑名单\\n1\"");
+			game.Do("click RelationPanel/blackBtn");
+			game.WaitFor("blackPage/itemList/item (1)/nameLb \"阿呆\"");
+			game.Do("click RelationPanel/frame/blackPage/itemList/item (1)/followBtn");
+			game.WaitFor("RelationPanel/blackBtn/Label \"黑名单\\n0\"");
+		}
+	}
+
 	[Fact]
 	public void LevelRankListsThePlayersByStars()
 	{
