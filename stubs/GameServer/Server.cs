@@ -84,6 +84,12 @@ public sealed class Server
 
 	internal void OnMainLogin(Sockets.Connection c) => MainLogin?.Invoke(c);
 
+	/// <summary>Bomb-effect goods (GoodsConfig type 4) → the BombFxConfig id of its value; ShopApi fills it.</summary>
+	internal readonly Dictionary<int, int> BombFxOfGoods = new Dictionary<int, int>();
+
+	/// <summary>The bomb effect a battle is given for the goods in use: the BombFxConfig id (0 = the game's default).</summary>
+	public int BombFx(int goodsId) => BombFxOfGoods.GetValueOrDefault(goodsId, goodsId);
+
 	public ServerPorts Ports { get; private set; }
 
 	/// <summary>http://127.0.0.1:port/ — the API base (NetworkUpdater.httpURL maps here).</summary>

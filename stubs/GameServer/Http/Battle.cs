@@ -35,7 +35,7 @@ public sealed class BattleApi
 			["user_skin"] = InUse(1, d.UserSkin),
 			["bomb_skin"] = InUse(2, d.BombSkin),
 			["user_effect"] = InUse(3, d.UserEffect),
-			["bomb_effect"] = InUse(4, d.BombEffect),
+			["bomb_effect"] = req.Server.BombFx(InUse(4, d.BombEffect)),
 			["timestamp"] = now,
 			["play_secret"] = Convert.ToHexStringLower(RandomNumberGenerator.GetBytes(16)),
 		});

@@ -40,6 +40,8 @@ public sealed class ShopApi
 			var star = System.Text.RegularExpressions.Regex.Match(r["condition"], @"\{1,(\d+)\}");
 			goods[r.Int("goods_id")] = new Goods(r.Int("goods_id"), r.Int("type"), r.Int("expire_time"), r.Int("start_time"), r.Int("end_time"),
 				r.Int("get_type") == 1, r.Int("cost_type"), r.Int("cost_num"), star.Success ? int.Parse(star.Groups[1].Value) : 0);
+			if (r.Int("type") == 4)
+				server.BombFxOfGoods[r.Int("goods_id")] = r.Int("value");
 		}
 		foreach (var r in Tables.Rows(server, "online_config/RechargeConfig"))
 			recharge[r.Int("id")] = r["money"];

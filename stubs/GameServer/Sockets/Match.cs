@@ -95,7 +95,7 @@ public sealed class QuickMatch
 		var d = server.State.Data.CombatBase;
 		int now = Http.ApiRequest.Now;
 		int InUse(int type, int none) => u != null && u.GoodsInUse.TryGetValue(type, out int id) && u.Owns(id, now) ? id : none;
-		return new GamePlayer(uid, NameOf(uid)) { Role = InUse(1, d.UserSkin), BombSkin = InUse(2, d.BombSkin), Effect = InUse(3, d.UserEffect), BombEffect = InUse(4, d.BombEffect) };
+		return new GamePlayer(uid, NameOf(uid)) { Role = InUse(1, d.UserSkin), BombSkin = InUse(2, d.BombSkin), Effect = InUse(3, d.UserEffect), BombEffect = server.BombFx(InUse(4, d.BombEffect)) };
 	}
 
 	void Tick()

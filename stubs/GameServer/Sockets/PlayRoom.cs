@@ -494,7 +494,7 @@ public sealed class PlayRooms
 		return new Seat
 		{
 			Uid = uid, Name = u == null ? uid.ToString() : u.Nickname.Length > 0 ? u.Nickname : u.Username,
-			Role = InUse(1, d.UserSkin), BombSkin = InUse(2, d.BombSkin), Effect = InUse(3, d.UserEffect), BombEffect = InUse(4, d.BombEffect),
+			Role = InUse(1, d.UserSkin), BombSkin = InUse(2, d.BombSkin), Effect = InUse(3, d.UserEffect), BombEffect = server.BombFx(InUse(4, d.BombEffect)),
 		};
 	}
 

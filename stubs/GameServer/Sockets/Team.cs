@@ -78,6 +78,8 @@ public sealed class TeamArea
 		server.Every(TimeSpan.FromMilliseconds(200), Tick);
 		server.Http.On("social/get_both_follow_list_by_team", req => FriendList(req, false));
 		server.Http.On("social/get_both_follow_list_by_team_online", req => FriendList(req, true));
+		server.Http.On("single/game_team_link_invite", req => req.User == null ? ApiRequest.Error(Result.BadSession)
+			: groupOf.ContainsKey(req.User.Uid) ? ApiRequest.Ok() : ApiRequest.Error(Result.BadRequest));
 	}
 
 	TeamMatchSettings Settings => server.State.Data.TeamMatch;
@@ -259,7 +261,7 @@ public sealed class TeamArea
 		var d = server.State.Data.CombatBase;
 		int now = ApiRequest.Now;
 		int InUse(int type, int none) => u != null && u.GoodsInUse.TryGetValue(type, out int id) && u.Owns(id, now) ? id : none;
-		return new GamePlayer(uid, NameOf(uid)) { Role = InUse(1, d.UserSkin), BombSkin = InUse(2, d.BombSkin), Effect = InUse(3, d.UserEffect), BombEffect = InUse(4, d.BombEffect) };
+		return new GamePlayer(uid, NameOf(uid)) { Role = InUse(1, d.UserSkin), BombSkin = InUse(2, d.BombSkin), Effect = InUse(3, d.UserEffect), BombEffect = server.BombFx(InUse(4, d.BombEffect)) };
 	}
 
 	// ---- the invite screen's friend lists

@@ -8,7 +8,9 @@
 //                               OnClick to it if that is go. Returns true if it clicked.
 //   UICamera.Click(go)          Press(go, true) then Press(go, false): press, release, click. True if it clicked.
 //                               Click(null) is a tap on empty space.
-//   UICamera.Type(go, text)     a tap on the UIInput go (which selects it), its value set to text (one onChange),
+//   UICamera.Type(go, text)     a tap on the UIInput go (which selects it), its value set to text as its validation
+//                               keeps it (one onChange; when it keeps none of text the value stays, as on a
+//                               keyboard without those keys),
 //                               Submit (onSubmit), then the keyboard closes (the input is deselected).
 //   UICamera.CanHit(go)         whether a touch can hit go.
 // A touch hits an object only if it is active in the hierarchy, has an enabled Collider (so a disabled UIButton,
@@ -135,7 +137,8 @@ public class UICamera : MonoBehaviour
 	{
 		UIInput input = go != null ? go.GetComponent<UIInput>() : null;
 		if (input == null || !Click(go)) return false;
-		input.value = text;
+		string typed = input.Validate(text);
+		if (typed.Length > 0 || text.Length == 0) input.value = typed;
 		input.Submit();
 		input.isSelected = false;
 		return true;

@@ -2,7 +2,9 @@
 // onSubmit (what the keyboard's Done / Return does). The input is selected (has the keyboard) while it is
 // UICamera.selectedObject: a tap selects it, isSelected = true selects it, a tap elsewhere deselects it.
 // The label (the child UILabel if none is set) shows the value, or defaultText while the value is empty and the
-// input is not selected; defaultText is at first the label's own text. The host types with UICamera.Type.
+// input is not selected; defaultText is at first the label's own text. The host types with UICamera.Type: typed
+// text keeps only the characters the validation allows (Integer: digits, a minus sign only first); a value set by
+// code is taken as it is.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,7 +13,14 @@ public class UIInput : MonoBehaviour
 	public static UIInput current;
 	public static UIInput selection;
 
+	public enum Validation
+	{
+		None,
+		Integer,
+	}
+
 	public UILabel label;
+	public Validation validation = Validation.None;
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
@@ -76,6 +85,17 @@ public class UIInput : MonoBehaviour
 			if (value) UICamera.selectedObject = gameObject;
 			else if (isSelected) UICamera.selectedObject = null;
 		}
+	}
+
+	/// <summary>The typed text with what the validation refuses left out.</summary>
+	public string Validate(string text)
+	{
+		text = text ?? "";
+		if (validation == Validation.None) return text;
+		System.Text.StringBuilder kept = new System.Text.StringBuilder();
+		foreach (char c in text)
+			if (char.IsAsciiDigit(c) || (c == '-' && kept.Length == 0)) kept.Append(c);
+		return kept.ToString();
 	}
 
 	public void Submit()
