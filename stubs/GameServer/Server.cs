@@ -87,8 +87,17 @@ public sealed class Server
 	/// <summary>Bomb-effect goods (GoodsConfig type 4) → the BombFxConfig id of its value; ShopApi fills it.</summary>
 	internal readonly Dictionary<int, int> BombFxOfGoods = new Dictionary<int, int>();
 
-	/// <summary>The bomb effect a battle is given for the goods in use: the BombFxConfig id (0 = the game's default).</summary>
-	public int BombFx(int goodsId) => BombFxOfGoods.GetValueOrDefault(goodsId, goodsId);
+	/// <summary>
+	/// The look of a type (1 role, 2 bomb, 3 role effect, 4 bomb effect) a battle is given for a player: the goods he
+	/// has in use and still owns (the seed's default for a type with none), a bomb effect as its BombFxConfig id.
+	/// </summary>
+	public int InUse(User u, int type)
+	{
+		var d = State.Data.CombatBase;
+		int none = type == 1 ? d.UserSkin : type == 2 ? d.BombSkin : type == 3 ? d.UserEffect : d.BombEffect;
+		int id = u != null && u.GoodsInUse.TryGetValue(type, out int goods) && u.Owns(goods, ApiRequest.Now) ? goods : none;
+		return type == 4 ? BombFxOfGoods.GetValueOrDefault(id, id) : id;
+	}
 
 	public ServerPorts Ports { get; private set; }
 

@@ -27,16 +27,13 @@ public sealed class BattleApi
 		var user = req.User;
 		if (user == null)
 			return ApiRequest.Error(Result.BadSession);
-		var d = req.State.Data.CombatBase;
-		int now = ApiRequest.Now;
-		int InUse(int type, int none) => user.GoodsInUse.TryGetValue(type, out int id) && user.Owns(id, now) ? id : none;
 		return ApiRequest.Ok(new JsonObject
 		{
-			["user_skin"] = InUse(1, d.UserSkin),
-			["bomb_skin"] = InUse(2, d.BombSkin),
-			["user_effect"] = InUse(3, d.UserEffect),
-			["bomb_effect"] = req.Server.BombFx(InUse(4, d.BombEffect)),
-			["timestamp"] = now,
+			["user_skin"] = req.Server.InUse(user, 1),
+			["bomb_skin"] = req.Server.InUse(user, 2),
+			["user_effect"] = req.Server.InUse(user, 3),
+			["bomb_effect"] = req.Server.InUse(user, 4),
+			["timestamp"] = ApiRequest.Now,
 			["play_secret"] = Convert.ToHexStringLower(RandomNumberGenerator.GetBytes(16)),
 		});
 	}

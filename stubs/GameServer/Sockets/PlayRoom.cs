@@ -488,13 +488,10 @@ public sealed class PlayRooms
 	Seat NewSeat(long uid)
 	{
 		var u = server.State.Get(uid);
-		var d = server.State.Data.CombatBase;
-		int now = ApiRequest.Now;
-		int InUse(int type, int none) => u != null && u.GoodsInUse.TryGetValue(type, out int id) && u.Owns(id, now) ? id : none;
 		return new Seat
 		{
 			Uid = uid, Name = u == null ? uid.ToString() : u.Nickname.Length > 0 ? u.Nickname : u.Username,
-			Role = InUse(1, d.UserSkin), BombSkin = InUse(2, d.BombSkin), Effect = InUse(3, d.UserEffect), BombEffect = server.BombFx(InUse(4, d.BombEffect)),
+			Role = server.InUse(u, 1), BombSkin = server.InUse(u, 2), Effect = server.InUse(u, 3), BombEffect = server.InUse(u, 4),
 		};
 	}
 

@@ -258,10 +258,7 @@ public sealed class TeamArea
 	GamePlayer Seat(long uid)
 	{
 		var u = server.State.Get(uid);
-		var d = server.State.Data.CombatBase;
-		int now = ApiRequest.Now;
-		int InUse(int type, int none) => u != null && u.GoodsInUse.TryGetValue(type, out int id) && u.Owns(id, now) ? id : none;
-		return new GamePlayer(uid, NameOf(uid)) { Role = InUse(1, d.UserSkin), BombSkin = InUse(2, d.BombSkin), Effect = InUse(3, d.UserEffect), BombEffect = server.BombFx(InUse(4, d.BombEffect)) };
+		return new GamePlayer(uid, NameOf(uid)) { Role = server.InUse(u, 1), BombSkin = server.InUse(u, 2), Effect = server.InUse(u, 3), BombEffect = server.InUse(u, 4) };
 	}
 
 	// ---- the invite screen's friend lists
