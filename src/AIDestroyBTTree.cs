@@ -122,9 +122,9 @@ public class AIDestroyBTTree : AIPlayerBT
         if (player.DataModel.BombNumLeft < 1)
             return false;
 
-        // The route is dropped as soon as CheckPath(true, …) is true, which is the opposite test
-        // from the dodge and patrol trees.
-        if (CheckPath(true, null))
+        // The route is dropped as soon as CheckPath(true, …) fails, the same test as in the
+        // dodge and patrol trees.
+        if (!CheckPath(true, null))
             return false;
 
         if (player.motionInfo.IsVirtualMoving())
