@@ -158,7 +158,8 @@ public class AIRescueBTTree : AIPlayerBT {
     protected override bool CheckDestroBox() {
         bool hasBox = false;
         posParser.gridId = player.GetPosGridId();
-        // playerPos holds the grid last assigned in CheckBegin's scan. No bomb is placed when that
+        playerPos.gridId = friend.GetPosGridId();
+        // playerPos holds the grid of the friend being rescued. No bomb is placed when that
         // grid is in line within blast range, e.g. power 3 and distance 2.
         if (posParser.GridX == playerPos.GridX || posParser.GridZ == playerPos.GridZ) {
             if (posParser.MaxSide(playerPos) <= player.DataModel.TotalBallPower) {
