@@ -43,8 +43,8 @@ public class ActivityAwardConfig
 
     public static ActivityAwardConfig Get(int Key)
     {
-        // Throws if called before Parse has created the dictionary.
-        if (Dictionary.ContainsKey(Key))
+        // Returns null if called before Parse has created the dictionary.
+        if (Dictionary != null && Dictionary.ContainsKey(Key))
         {
             ActivityAwardConfig vo = Dictionary[Key];
             return vo;
