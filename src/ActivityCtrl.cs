@@ -384,11 +384,11 @@ public class ActivityCtrl
                 actBnCtrlDic[info.type].ShowEffect(true, info.type);
             }
             List<ActivityVO> vo = null;
-            foreach (var type in activityDic.Keys)
+            if (activityDic.ContainsKey(1001))
             {
-                vo = activityDic[type];
+                vo = activityDic[1001];
             }
-            if (vo != null)
+            if (vo != null && vo.Count > 1)
             {
                 // This chains to GetActivityInfo2, which makes the final effect decision. The list
                 // used needs at least two entries.
