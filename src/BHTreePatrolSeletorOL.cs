@@ -39,13 +39,11 @@ using UnityEngine;
                 SceneInterfaceOL.Instance.GetStandRange(SceneInterfaceOL.Instance.CellPosToVector3(player.DataModel.CellX, player.DataModel.CellZ), walkableRange, GameConfig.AIWalkRange, false, true);
                 // Drops the player's own cell so the chosen target always needs movement.
                 walkableRange.Remove(new GridCell((byte)player.DataModel.CellX, (byte)player.DataModel.CellZ));
-                List<int> tmpIndex = new List<int>();
+                List<GridCell> tmpCells = new List<GridCell>();
                 // Picks random cells and drops those with no complete nav path, until three
                 // reachable candidates are collected or the list runs out.
-                do
+                while (tmpCells.Count < 3 && walkableRange.Count > 0)
                 {
-                    // The list is never empty here: the loop condition and the first entry both
-                    // require Count > 0 at the start of each pass.
                     int index = player.PlayerRandom.Next(0, walkableRange.Count);
                     Vector3 targetNavPos = SceneInterfaceOL.Instance.CellPosToVector3(walkableRange[index].X, walkableRange[index].Z);
                     NavMeshPath path = new NavMeshPath();
@@ -54,14 +52,9 @@ using UnityEngine;
                         walkableRange.RemoveAt(index);
                         continue;
                     }
-                    // Records indices into walkableRange; a later RemoveAt in this loop shifts the
-                    // entries these indices refer to.
-                    tmpIndex.Add(index);
-                } while (tmpIndex.Count < 3 && walkableRange.Count > 0);
-                for (int i = 0; i < walkableRange.Count; i++)
-                {
-                    if (!tmpIndex.Contains(i)) walkableRange.RemoveAt(i);
+                    tmpCells.Add(walkableRange[index]);
                 }
+                walkableRange.RemoveAll(c => !tmpCells.Contains(c));
                 // When nothing is left, the patrol falls through to the base check, which returns
                 // null.
                 if (walkableRange.Count > 0)
