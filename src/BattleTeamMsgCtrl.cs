@@ -517,6 +517,7 @@ public class BattleTeamMsgCtrl : GameCtrlBase
         if (e is ByteBuffer)
         {
             Singleton<SceneMgrOL>.Instance.StopAI();
+            IsPlaying = false;
             ByteBuffer buf = e as ByteBuffer;
             grouproom.GameEndRes msg = Serializer.Deserialize<grouproom.GameEndRes>(new MemoryStream(buf.ReadProtobufBytes()));
 
@@ -688,7 +689,8 @@ public class BattleTeamMsgCtrl : GameCtrlBase
             }
             else if (msg.BuffId == 2005)
             {
-                Singleton<BuffMgrOL>.Instance.AddBuff(msg.PlayerId, 2005, 0, 0, 1 - target.DataModel.TotalSpeed, 1 - target.DataModel.TotalShoeNum);
+                if (target != null)
+                    Singleton<BuffMgrOL>.Instance.AddBuff(msg.PlayerId, 2005, 0, 0, 1 - target.DataModel.TotalSpeed, 1 - target.DataModel.TotalShoeNum);
             }
             else
             {
@@ -775,7 +777,7 @@ public class BattleTeamMsgCtrl : GameCtrlBase
             PlayerOL target = Singleton<PlayerMgrOL>.Instance.GetPlayer(msg.Players.PlayerId);
             PlayerOL target2 = Singleton<PlayerMgrOL>.Instance.GetPlayer(msg.Players.KillPlayerId);
             KillTipsConfigOL killConfig = KillTipsConfigOL.Get(msg.Num);
-            if (killConfig != null)
+            if (killConfig != null && target != null && target2 != null)
             {
                 Singleton<PopMessageItemMgr>.Instance.ShowMsg(target.DataModel.PlayerName + msg.Num, target.DataModel.PlayerName, target2.DataModel.PlayerName, killConfig.Res, killConfig.Sound);
             }
@@ -790,7 +792,8 @@ public class BattleTeamMsgCtrl : GameCtrlBase
             grouproom.FirstKillRes msg = Serializer.Deserialize<grouproom.FirstKillRes>(new MemoryStream(buf.ReadProtobufBytes()));
             PlayerOL target = Singleton<PlayerMgrOL>.Instance.GetPlayer(msg.Players.PlayerId);
             PlayerOL target2 = Singleton<PlayerMgrOL>.Instance.GetPlayer(msg.Players.KillPlayerId);
-            Singleton<PopMessageItemMgr>.Instance.ShowMsg(target.DataModel.PlayerName + 1 + "FB", target.DataModel.PlayerName, target2.DataModel.PlayerName, "z-diyidixue", "FB");
+            if (target != null && target2 != null)
+                Singleton<PopMessageItemMgr>.Instance.ShowMsg(target.DataModel.PlayerName + 1 + "FB", target.DataModel.PlayerName, target2.DataModel.PlayerName, "z-diyidixue", "FB");
         }
     }
 
@@ -856,7 +859,8 @@ public class BattleTeamMsgCtrl : GameCtrlBase
             grouproom.FinalityRes msg = Serializer.Deserialize<grouproom.FinalityRes>(new MemoryStream(buf.ReadProtobufBytes()));
             PlayerOL target = Singleton<PlayerMgrOL>.Instance.GetPlayer(msg.Players.PlayerId);
             PlayerOL target2 = Singleton<PlayerMgrOL>.Instance.GetPlayer(msg.Players.KillPlayerId);
-            Singleton<PopMessageItemMgr>.Instance.ShowMsg(target.DataModel.PlayerName + msg.Num + "ShutDown", target.DataModel.PlayerName, target2.DataModel.PlayerName, "z-zhongjie", "ShutDown");
+            if (target != null && target2 != null)
+                Singleton<PopMessageItemMgr>.Instance.ShowMsg(target.DataModel.PlayerName + msg.Num + "ShutDown", target.DataModel.PlayerName, target2.DataModel.PlayerName, "z-zhongjie", "ShutDown");
         }
     }
 
@@ -1031,6 +1035,11 @@ public class BattleTeamMsgCtrl : GameCtrlBase
             {
                 LocalMsg.PlayerBaseInfo item = LocalMsg.PlayerBaseInfo.Change(msg.Player[i]);
                 PlayerOL target = pmOL.GetPlayer(item.PlayerId);
+                if (target == null)
+                {
+                    pmOL.AddAI(item.PlayerId);
+                    continue;
+                }
                 target.SetBombNum(item.BombNum);
                 target.SetPowerNum(item.Power);
                 target.SetShoeNum(item.Shoes);
