@@ -66,9 +66,9 @@ public class Converter{
 	public static float GetBigEndian(float value){
 		if (BitConverter.IsLittleEndian)
 		{
-			// The float is cast to int before swapping, which drops the fraction and swaps the
-			// integer value instead of the float's bit pattern.
-			return swapByteOrder(((int)value));
+			// The float's bit pattern is read as an int before swapping, so the fraction is kept
+			// and the float's own bytes are reversed.
+			return BitConverter.ToSingle(BitConverter.GetBytes(swapByteOrder(BitConverter.ToInt32(BitConverter.GetBytes(value), 0))), 0);
 		}
 		else
 		{
