@@ -89,7 +89,7 @@ public class EndPanelOL : Mediator
         // sprites are used.
         int killNum = myReport.Rank;
         // The tens index is capped at 9 so the table lookup stays in range.
-        string killTenSpName = CommonValue.numSpNameF[killNum <= 9 ? killNum : 9];
+        string killTenSpName = CommonValue.numSpNameF[killNum / 10 <= 9 ? killNum / 10 : 9];
         string killOneSpName = CommonValue.numSpNameF[killNum % 10];
 
         if (killNum < 10)
