@@ -390,6 +390,8 @@ public class EndPanelOLRoom : Mediator
     /// </summary>
     private void SetButtons(bool visible)
     {
+        // Back and share stay hidden while the tip is up, until the final settlement is shown.
+        visible = visible && !tipLb.gameObject.activeSelf;
         backBtn.SetActive(visible);
         showBtn.SetActive(visible);
     }
