@@ -6,6 +6,7 @@ public class EventManager : Singleton<EventManager>
 {
 	private Dictionary<string, List<EventHandler>> dictEv = new Dictionary<string, List<EventHandler>>();
 	private Dictionary<EventHandler, string> deleteMap = new Dictionary<EventHandler, string>();
+	private List<KeyValuePair<EventHandler, string>> deleteExtra = new List<KeyValuePair<EventHandler, string>>();
 	private bool mIsFireEvent = false;
 	public EventManager()
 	{
@@ -24,11 +25,15 @@ public class EventManager : Singleton<EventManager>
 			listEvent = new List<EventHandler>();
 			dictEv.Add(eventName, listEvent);			
 		}
-		listEvent.Add(evHandle);
 		// Adding a handler back cancels a queued removal, but only if the removal was queued for
-		// this same event name.
-		if(deleteMap.ContainsKey(evHandle) && deleteMap[evHandle] == eventName)
+		// this same event name. A handler that is then still in the list is not added again.
+		bool queued = deleteMap.ContainsKey(evHandle) && deleteMap[evHandle] == eventName;
+		if(queued)
 			deleteMap.Remove(evHandle);
+		else
+			queued = deleteExtra.Remove(new KeyValuePair<EventHandler, string>(evHandle, eventName));
+		if(!queued || !listEvent.Contains(evHandle))
+			listEvent.Add(evHandle);
 	}
 
 	/// <summary>
@@ -44,10 +49,11 @@ public class EventManager : Singleton<EventManager>
 			if(mIsFireEvent)
 			{
 				// deleteMap holds one event name per handler. Queuing the same handler for a
-				// second event replaces the first, so only the last removal takes effect.
+				// second event stores that removal in deleteExtra.
 				if(deleteMap.ContainsKey(evHandle))
 				{
-					deleteMap[evHandle] = eventName;
+					if(deleteMap[evHandle] != eventName)
+						deleteExtra.Add(new KeyValuePair<EventHandler, string>(evHandle, eventName));
 				}
 				else
 				{
@@ -64,7 +70,7 @@ public class EventManager : Singleton<EventManager>
 		// Removals requested during dispatch are only applied here, at the start of the next
 		// outermost FireEvent, and never while handlers run. Until that happens the removed
 		// handler stays in its list.
-		if(!mIsFireEvent && deleteMap.Count > 0)
+		if(!mIsFireEvent && (deleteMap.Count > 0 || deleteExtra.Count > 0))
 		{
 			//在事件激发的时候不能修改事件列表
 			//真正删除对象
@@ -78,6 +84,12 @@ public class EventManager : Singleton<EventManager>
 				}				
 			}
 			deleteMap.Clear();
+			foreach(KeyValuePair<EventHandler, string> pair in deleteExtra)
+			{
+				if(dictEv.ContainsKey(pair.Value))
+					dictEv[pair.Value].Remove(pair.Key);
+			}
+			deleteExtra.Clear();
 		}
 		
 		
