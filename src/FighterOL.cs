@@ -73,6 +73,7 @@ public class FighterOL : UnitBase
 			// clip already playing.
 			if (animator != null && lastActionName == runActionName)
 			{
+				animator.speed = runActionSpeed;
 				animator.CrossFade(runActionName, 0);
 			}
 		}
