@@ -41,10 +41,11 @@ public class FindGridPos : GridPosVo
             ++poolIndex;
             pos.Reset();
         } else {
-            // While the pool is growing, new nodes go to the end but poolIndex does not move, so
-            // the next call with index < Count hands out pool[0] again.
+            // While the pool is growing, new nodes go to the end and poolIndex moves with them, so
+            // no node is handed out twice before the next ResetPool.
             pos = new FindGridPos();
             pool.Add(pos);
+            ++poolIndex;
         }
         pos.gridId = gridId;
         return pos;
