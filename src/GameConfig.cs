@@ -42,8 +42,8 @@ public class GameConfig
     }
     /// <summary>
     /// A missing key returns default(T), such as 0, false or null. A present value that cannot be
-    /// converted makes ChangeType throw. Numbers are converted with the current culture, so "0.5"
-    /// depends on the decimal separator in use.
+    /// converted makes ChangeType throw. Numbers are converted with the invariant culture, so "0.5"
+    /// reads the same whatever the machine's decimal separator.
     /// </summary>
     public static T Get<T>(string Key)
     {
@@ -53,7 +53,7 @@ public class GameConfig
             KeyValueVo keyValueVo = (KeyValueVo)Dictionary[Key];
 
 
-            return (T)System.Convert.ChangeType(keyValueVo.Value, type);
+            return (T)System.Convert.ChangeType(keyValueVo.Value, type, System.Globalization.CultureInfo.InvariantCulture);
         }
         return default(T);
     }
