@@ -12,6 +12,7 @@ public class HeadIconBox : System.IDisposable
     private int imageVersion;
     private HttpLoader loader;
     private string uid;
+    private int headRequest;
 
 
     public HeadIconBox(UISprite icon, UITexture image)
@@ -78,6 +79,7 @@ public class HeadIconBox : System.IDisposable
     {
         this.uid = uid;
         this.imageVersion = imageVersion;
+        this.headRequest++;
         if (this.headIcon != null)
         {
             this.headIcon.gameObject.SetActive(true);
@@ -109,7 +111,8 @@ public class HeadIconBox : System.IDisposable
             else
             {
 
-                DownloadHeadImage.Instance.LoadHeadImage(uid, LoadHeadFinish, imageVersion);
+                int request = this.headRequest;
+                DownloadHeadImage.Instance.LoadHeadImage(uid, t => { if (request == this.headRequest) LoadHeadFinish(t); }, imageVersion);
 
             }
 
@@ -136,6 +139,10 @@ public class HeadIconBox : System.IDisposable
 
     void LoadHeadFinish(Texture2D text)
     {
+        if (headImage == null)
+        {
+            return;
+        }
         headImage.mainTexture = text;
     }
 
