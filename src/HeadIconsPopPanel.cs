@@ -199,6 +199,10 @@ public class HeadIconsPopPanel : Mediator
 	/// </summary>
 	private void LoadHeadFinish(Texture2D text)
 	{
+		if(headImageUITexture == null)
+		{
+			return;
+		}
 		headImageUITexture.mainTexture = text;
 		if(text == null)
 		{
