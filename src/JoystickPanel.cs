@@ -75,6 +75,7 @@ public class JoystickPanel : Mediator
     protected override void OnDispose()
     {
         base.OnDispose();
+        StopTimer();
         bombBtn = null;
         needleBtn = null;
         skillBtn = null;
