@@ -1064,6 +1064,7 @@ public class LoginCtrl : GameCtrlBase
 					d.text = "你的帐号在别处登陆！";
 					d.yesLabel = "我知道了";
 					d.flags = DialogViewData.YES;
+					Singleton<UIManager>.Instance.ShowUI(GamePanelResName.MiniDialogPopPanel, d);
 					break;
 				case Error.GROUPROOM_FULL:
 					Singleton<PopMessageItemMgr>.Instance.ShowMsg("团战队伍满员",PopType.Common);
