@@ -24,6 +24,7 @@ public class MainEntry : MonoBehaviour
     private uint timeID;
     private uint tryCount;
     private bool IsLoginSuccess;
+    private bool IsUIDLoginRetried;
 
 
     [DllImport("__Internal")]
@@ -255,11 +256,16 @@ public class MainEntry : MonoBehaviour
     #region Custom Function
 
     /// <summary>
-    /// Uses AndroidJavaClass directly, so this setup assumes an Android player.
+    /// The push setup uses AndroidJavaClass directly, so it runs only on an Android player.
     /// </summary>
     private void InitUMeng()
     {
         Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_APP_KEY", CommonValue.ChannelName);
+
+        if (Application.platform != RuntimePlatform.Android)
+        {
+            return;
+        }
 
         AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
@@ -339,8 +345,19 @@ public class MainEntry : MonoBehaviour
         else
         {
             // On failure the saved password is cleared and the login is retried with the UID-only
-            // overload. Its callback is this same method, so the retry repeats for as long as the
-            // result is not 1.
+            // overload. Its callback is this same method; if that retry also fails, the login
+            // error confirm is shown instead.
+            if (IsUIDLoginRetried)
+            {
+                IsUIDLoginRetried = false;
+                Singleton<UIManager>.Instance.ShowUI(GamePanelResName.ConfirmPanel, new ConfirmMsg()
+                {
+                    text = "登录异常！",
+                    ToDo = ConfirmToDo.LoginException
+                });
+                return;
+            }
+            IsUIDLoginRetried = true;
             LocalDataMgr.Password = string.Empty;
             NetworkUpdater.Instance.HttpReqUIDLogin(ReqLoginCallBack);
         }
