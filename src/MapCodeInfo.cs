@@ -251,6 +251,8 @@ public class MapCodeInfo
             return to;
         }
 
+        to.x = from.x;
+        to.z = from.z;
         for (int i = 1; i <= maxSide; i++) {
             float ratez = (float)from.x + del.x * i / maxSide;
             float rateZ = (float)from.z + del.z * i / maxSide;
