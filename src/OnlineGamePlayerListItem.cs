@@ -65,6 +65,7 @@ public class OnlineGamePlayerListItem : UIBaseItem
         this.sexIcon = null;
         this.levelInfoBox = null;
         this.toggle = null;
+        this.currUid = string.Empty;
     }
 
     public override void SetData(object data)
@@ -101,6 +102,7 @@ public class OnlineGamePlayerListItem : UIBaseItem
                 }
                 else
                 {
+                    this.toggle.selectedIndex = 0;
                     NetworkUpdater.Instance.HttpReqUserInfoByUID(OnHttpResult, vo.uid);
                 }
             }
