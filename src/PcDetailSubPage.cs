@@ -388,6 +388,10 @@ public class PcDetailSubPage : UIBaseItem
             // into the else branch. baseJson must already be set.
             if (this.AdvanceJson == null)
             {
+                if (this.baseJson == null)
+                {
+                    return;
+                }
                 this.AdvanceJson = json;
                 int num2 = int.Parse(this.baseJson["play_sum"].ToString());
                 int num3 = int.Parse(this.AdvanceJson["play_sum"].ToString());
@@ -405,6 +409,12 @@ public class PcDetailSubPage : UIBaseItem
                 int num10 = int.Parse(this.baseJson["today_best_sum"].ToString());
                 int num11 = int.Parse(this.AdvanceJson["today_best_sum"].ToString());
                 this.OnTeamResult(num4.ToString(), num7 + "%", (num8 + num9).ToString(), (num10 + num11).ToString());
+                if (this.teamJson != null)
+                {
+                    JsonData json2 = this.teamJson;
+                    this.teamJson = null;
+                    this.OnTeamDataResult(json2);
+                }
             }
             else
             {
@@ -456,12 +466,20 @@ public class PcDetailSubPage : UIBaseItem
         int num = int.Parse(json["result"].ToString());
         if (num == 1)
         {
-            // The first team reply sums all three modes and reads AdvanceJson, so the advanced
-            // reply must have arrived first. The MVP and today-best counts add only base and team
-            // values.
+            // The first team reply sums all three modes and reads AdvanceJson; until the advanced
+            // reply arrives the json is only stored, and the advanced reply replays it here. The
+            // MVP and today-best counts add all three modes too.
             if (this.teamJson == null)
             {
+                if (this.baseJson == null)
+                {
+                    return;
+                }
                 this.teamJson = json;
+                if (this.AdvanceJson == null)
+                {
+                    return;
+                }
                 int num2 = int.Parse(this.baseJson["play_sum"].ToString());
                 int num3 = int.Parse(this.teamJson["play_sum"].ToString());
                 int num4 = int.Parse(this.AdvanceJson["play_sum"].ToString());
@@ -478,7 +496,9 @@ public class PcDetailSubPage : UIBaseItem
                 int num11 = int.Parse(this.teamJson["mvp_sum"].ToString());
                 int num12 = int.Parse(this.baseJson["today_best_sum"].ToString());
                 int num13 = int.Parse(this.teamJson["today_best_sum"].ToString());
-                this.OnTeamResult(num5.ToString(), num9 + "%", (num10 + num11).ToString(), (num12 + num13).ToString());
+                int num21 = int.Parse(this.AdvanceJson["mvp_sum"].ToString());
+                int num22 = int.Parse(this.AdvanceJson["today_best_sum"].ToString());
+                this.OnTeamResult(num5.ToString(), num9 + "%", (num10 + num11 + num21).ToString(), (num12 + num13 + num22).ToString());
             }
             else
             {
