@@ -125,6 +125,11 @@ public class PcHomePage : UIBaseItem
     {
         // Handlers are removed first, while every referenced object is still assigned.
         removeEvents();
+        if (playTimeId > 0)
+        {
+            TimerHeap.DelTimer(playTimeId);
+            playTimeId = 0;
+        }
 
         userInfo.Dispose();
         itemList.Dispose();
@@ -399,6 +404,11 @@ public class PcHomePage : UIBaseItem
 
     private void onHide()
     {
+        if (playTimeId > 0)
+        {
+            TimerHeap.DelTimer(playTimeId);
+            playTimeId = 0;
+        }
         userVo.RemoveEvent(UserInfoVo.INFO_CHANGED, onInfoChanged);
         AudioListener.pause = false;
     }
@@ -660,10 +670,10 @@ public class PcHomePage : UIBaseItem
 
     private void OnFollowBtnClick(GameObject go)
     {
-        // Disabled until OnHttpFollowStateChanged answers. Relation 0 sends a follow, and any
-        // other value sends an unfollow.
+        // Disabled until OnHttpFollowStateChanged answers. A relation below 2 sends a follow, and
+        // any other value sends an unfollow.
         followStateUI.isEnabled = false;
-        if (userVo.relation == 0)
+        if (userVo.relation < 2)
         {
             NetworkUpdater.Instance.HttpReqGetFollowAdd(OnHttpFollowStateChanged, userInfo.uid);
         }
