@@ -59,6 +59,7 @@ public class PlayerDataModel
         {
             serialId++;
             longToIntMap.Add(id, serialId);
+            intToLongMap[serialId] = id;
             return serialId;
         }
     }
