@@ -58,8 +58,8 @@ public class PlayerMgrOL : Singleton<PlayerMgrOL> {
         if (this.mRankList == null) {
             this.mRankList = new List<GameRankVo>();
         }
-        else if (mRankList.Count > this.OtherPlayers.Count ) {
-            mRankList.RemoveRange(this.OtherPlayers.Count, this.mRankList.Count - this.OtherPlayers.Count);
+        else if (mRankList.Count > this.PlayerList.Count ) {
+            mRankList.RemoveRange(this.PlayerList.Count, this.mRankList.Count - this.PlayerList.Count);
         }
 
         for (int i = 0; i < this.PlayerList.Count; i++) {
