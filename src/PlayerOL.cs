@@ -429,6 +429,8 @@ public class PlayerOL : FighterOL
                 toPos = motionInfo.currentPos;
             }
             motionInfo.MoveLine(toPos, toPos);
+            posParser.GridX = gridX;
+            posParser.GridZ = gridZ;
         }
 
         DataModel.SetGridPos(gridX, gridZ, false);
