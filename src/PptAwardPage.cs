@@ -16,6 +16,7 @@ public class PptAwardPage : UIBaseItem
     private string myUrl;
     private GameObject loadingIcon;
     private HttpLoader loader;
+    private bool isShowing;
 
     public PptAwardPage(GameObject go)
         : base(go)
@@ -90,6 +91,7 @@ public class PptAwardPage : UIBaseItem
 
     private void onShow()
     {
+        isShowing = true;
         loadingIcon.SetActive(true);
 
         // Save stays disabled until the QR texture arrives, so the cast in OnQrcodeBtnClick never
@@ -100,6 +102,7 @@ public class PptAwardPage : UIBaseItem
 
     private void onHide()
     {
+        isShowing = false;
         if (loader != null)
             loader.Cancel(OnImageLoaded);
     }
@@ -142,6 +145,8 @@ public class PptAwardPage : UIBaseItem
 
     private void OnHttpResult(LitJson.JsonData json)
     {
+        if (!isShowing || todayLb == null)
+            return;
         int result = int.Parse(json["result"].ToString());
         if (result == 1)
         {
@@ -152,6 +157,8 @@ public class PptAwardPage : UIBaseItem
             // code show the same link.
             ShorUrlDownloadCtrl.Instance.GetShortUrl((url) =>
                 {
+                    if (!isShowing || myurlLb == null)
+                        return;
                     myurlLb.text = LocalDataMgr.MyURL;
                     LoadQrCodeImage();
 
