@@ -233,6 +233,11 @@ public class RoomReadyPanel : Mediator
 
         InitRoomInfo();
 
+        if (RoomModeData.Instance.playerList.Count == 1)
+        {
+            BeginCountDown();
+        }
+
         //关闭所有打开的面板
         UIManager.Instance.CloseUI(GamePanelResName.SignPanel);
         UIManager.Instance.CloseUI(GamePanelResName.LoadingPanel);
@@ -340,6 +345,8 @@ public class RoomReadyPanel : Mediator
         AudioListener.pause = false;
 
         RoomModeData.Instance.SetInRoomReady(false);
+
+        StopCountDown();
     }
 
     private void UpdateReward()
