@@ -291,6 +291,7 @@ public class RpFollowListPage : RelationPageBase
                 itemList.SetActive(true);
             }
 
+            isShowFindResult = true;
             searchResultList.Clear();
             JsonData items = json["list"];
             for (int i = 0; i < items.Count; i++)
