@@ -83,10 +83,10 @@ public class SocketReceiveTask
                 readLen += received;
             }
             uint wantReadLen = MsgPacketUtil.readUint(headBuffer);
-            // The uint is cast to int, so a head above int.MaxValue becomes negative and passes
-            // the size check.
+            // The uint is cast to int, so a head above int.MaxValue becomes negative; the size
+            // check rejects negative values as well.
             needReadBuffLen = (int)wantReadLen;
-            if (needReadBuffLen > maxRecvSize)
+            if (needReadBuffLen < 0 || needReadBuffLen > maxRecvSize)
             {
                 if (DisconnectSocket != null)
                 {
