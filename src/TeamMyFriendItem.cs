@@ -148,7 +148,7 @@ public class TeamMyFriendItem{
         {
             starGrid.SetActive(false);
             starNumGo.SetActive(true);
-            starNumLabel.text = lvConfig.Stars.ToString();
+            starNumLabel.text = num.ToString();
         }
         else
         {
