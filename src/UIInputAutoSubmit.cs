@@ -38,6 +38,11 @@ public class UIInputAutoSubmit : UIBaseItem
 	protected override void OnDispose()
 	{
 		undoList.Clear();
+		if (timerId > 0)
+		{
+			TimerHeap.DelTimer(timerId);
+			timerId = 0;
+		}
 		base.OnDispose();
 		inputText = null;
 	}
