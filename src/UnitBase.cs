@@ -163,6 +163,7 @@ public class UnitBase : IDisposable
         {
             Singleton<GameResPool>.Instance.ReturnUnitRes(this);
             _resModel = null;
+            _resModelTF = null;
         }
     }
 
