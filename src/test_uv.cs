@@ -14,8 +14,8 @@ public class test_uv : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        v1.x += Time.fixedDeltaTime * x1speed;
-        v1.y += Time.fixedDeltaTime * y1speed;
+        v1.x += Time.deltaTime * x1speed;
+        v1.y += Time.deltaTime * y1speed;
         // Reading Renderer.materials gives this renderer its own material instances, so only this
         // object's texture scrolls.
         GetComponent<Renderer>().materials[0].mainTextureOffset = v1;
