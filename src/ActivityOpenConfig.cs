@@ -71,8 +71,8 @@ public class ActivityOpenConfig
 
     public static ActivityOpenConfig Get(int Key)
     {
-        // Throws if called before Parse has created the dictionary.
-        if (Dictionary.ContainsKey(Key))
+        // Returns null if called before Parse has created the dictionary.
+        if (Dictionary != null && Dictionary.ContainsKey(Key))
         {
             ActivityOpenConfig vo = Dictionary[Key];
             return vo;
