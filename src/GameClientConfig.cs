@@ -39,7 +39,7 @@ public class GameClientConfig
         {
             KeyValueVo vo = Dictionary[Key];
             // Convert.ChangeType throws FormatException when the text does not match T.
-            return (T)Convert.ChangeType(vo.Value, typeof(T));
+            return (T)Convert.ChangeType(vo.Value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
         }
         return default(T);
     }

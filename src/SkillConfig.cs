@@ -39,7 +39,7 @@ public class SkillConfig
                 {
                     SkillConfig config = new SkillConfig();
                     config.Id = int.Parse(item.GetAttribute("Id"));
-                    config.SkillActTime = float.Parse(item.GetAttribute("SkillActTime"));
+                    config.SkillActTime = float.Parse(item.GetAttribute("SkillActTime"), System.Globalization.CultureInfo.InvariantCulture);
                     config.SkillCDTime = float.Parse(item.GetAttribute("SkillCDTime"));
                     config.EffectConfigs = new List<EffectConfig>();
                     string[] effects = item.GetAttribute("Effects").Split(';');
