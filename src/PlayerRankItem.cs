@@ -22,8 +22,8 @@ public class PlayerRankItem:RankItem
     private void OnDoFollow(GameObject go)
     {
         UserInfoVo vo = UserInfoVo.GetData(uid);
-        // Relation 0 means not yet followed; only then is a follow request sent.
-        if (vo.relation == 0)
+        // A relation below 2 means not yet followed; only then is a follow request sent.
+        if (vo.relation < 2)
         {//不是好友,发送加好友消息
             NetworkUpdater.Instance.HttpReqGetFollowAdd(new HttpCallBack(this.OnHttpFollowStateChanged), uid);
         }
