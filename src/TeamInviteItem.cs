@@ -154,7 +154,7 @@ public class TeamInviteItem
 		{
 			starsGrid.SetActive(false);
 			starsGo.SetActive(true);
-			starsNumLabel.text = config.Stars.ToString();
+			starsNumLabel.text = count.ToString();
 		}
 		else
 		{
