@@ -842,7 +842,8 @@ public class BattleMsgCtrl : GameCtrlBase
             PlayerOL p2 = PlayerMgrOL.Instance.GetPlayer(result.Players.KillPlayerId);
             // The key combines the name, the digit 1 and "FB", so it differs from the keys built
             // for streak and shutdown messages.
-            PopMessageItemMgr.Instance.ShowMsg(p1.DataModel.PlayerName + 1 + "FB", p1.DataModel.PlayerName, p2.DataModel.PlayerName, "z-diyidixue", "FB");
+            if (p1 != null && p2 != null)
+                PopMessageItemMgr.Instance.ShowMsg(p1.DataModel.PlayerName + 1 + "FB", p1.DataModel.PlayerName, p2.DataModel.PlayerName, "z-diyidixue", "FB");
         }
     }
 
@@ -859,7 +860,7 @@ public class BattleMsgCtrl : GameCtrlBase
 
             // Streak counts that have no tip config produce no message.
             KillTipsConfigOL info = KillTipsConfigOL.Get(result.Num);
-            if (info != null)
+            if (info != null && p1 != null && p2 != null)
             {
                 PopMessageItemMgr.Instance.ShowMsg(p1.DataModel.PlayerName +result.Num, p1.DataModel.PlayerName, p2.DataModel.PlayerName, info.Res, info.Sound);
             }
@@ -876,7 +877,8 @@ public class BattleMsgCtrl : GameCtrlBase
 
             PlayerOL p1 = PlayerMgrOL.Instance.GetPlayer(result.Players.PlayerId);
             PlayerOL p2 = PlayerMgrOL.Instance.GetPlayer(result.Players.KillPlayerId);
-            PopMessageItemMgr.Instance.ShowMsg(p1.DataModel.PlayerName + result.Num + "ShutDown", p1.DataModel.PlayerName, p2.DataModel.PlayerName, "z-zhongjie", "ShutDown");
+            if (p1 != null && p2 != null)
+                PopMessageItemMgr.Instance.ShowMsg(p1.DataModel.PlayerName + result.Num + "ShutDown", p1.DataModel.PlayerName, p2.DataModel.PlayerName, "z-zhongjie", "ShutDown");
         }
     }
 
@@ -968,7 +970,8 @@ public class BattleMsgCtrl : GameCtrlBase
             }
             else if(result.BuffId == 2005)
             {
-                BuffMgrOL.Instance.AddBuff(result.PlayerId, 2005, 0, 0, 1 - p.DataModel.TotalSpeed, 1 - p.DataModel.TotalShoeNum);
+                if (p != null)
+                    BuffMgrOL.Instance.AddBuff(result.PlayerId, 2005, 0, 0, 1 - p.DataModel.TotalSpeed, 1 - p.DataModel.TotalShoeNum);
             }
             else
             {

@@ -1440,7 +1440,8 @@ public class BattleRoomMsgCtrl : GameCtrlBase
             PlayerOL loser = PlayerMgrOL.Instance.GetPlayer(msg.Players.KillPlayerId);
             // The first key combines the killer's name with "1FB", so one player shows this notice
             // once.
-            Singleton<PopMessageItemMgr>.Instance.ShowMsg(killer.DataModel.PlayerName + 1.ToString() + "FB", killer.DataModel.PlayerName, loser.DataModel.PlayerName, "z-diyidixue", "FB");
+            if (killer != null && loser != null)
+                Singleton<PopMessageItemMgr>.Instance.ShowMsg(killer.DataModel.PlayerName + 1.ToString() + "FB", killer.DataModel.PlayerName, loser.DataModel.PlayerName, "z-diyidixue", "FB");
         }
     }
 
@@ -1455,7 +1456,7 @@ public class BattleRoomMsgCtrl : GameCtrlBase
             PlayerOL loser = PlayerMgrOL.Instance.GetPlayer(msg.Players.KillPlayerId);
             KillTipsConfigOL killTips = KillTipsConfigOL.Get(msg.Num);
             // Streak counts with no KillTipsConfigOL entry show no notice.
-            if (killTips!=null)
+            if (killTips!=null && killer != null && loser != null)
             {
                 Singleton<PopMessageItemMgr>.Instance.ShowMsg(killer.DataModel.PlayerName + msg.Num.ToString(), killer.DataModel.PlayerName, loser.DataModel.PlayerName, killTips.Res, killTips.Sound);
             }
@@ -1471,7 +1472,8 @@ public class BattleRoomMsgCtrl : GameCtrlBase
             FinalityRes msg = Serializer.Deserialize<FinalityRes>(new MemoryStream(buf.ReadProtobufBytes()));
             PlayerOL killer = PlayerMgrOL.Instance.GetPlayer(msg.Players.PlayerId);
             PlayerOL loser = PlayerMgrOL.Instance.GetPlayer(msg.Players.KillPlayerId);
-            Singleton<PopMessageItemMgr>.Instance.ShowMsg(killer.DataModel.PlayerName + msg.Num.ToString() + "ShutDown", killer.DataModel.PlayerName, loser.DataModel.PlayerName, "z-zhongjie", "ShutDown");
+            if (killer != null && loser != null)
+                Singleton<PopMessageItemMgr>.Instance.ShowMsg(killer.DataModel.PlayerName + msg.Num.ToString() + "ShutDown", killer.DataModel.PlayerName, loser.DataModel.PlayerName, "z-zhongjie", "ShutDown");
         }
     }
 
@@ -1570,7 +1572,8 @@ public class BattleRoomMsgCtrl : GameCtrlBase
             }
             else if (msg.BuffId == 2005)
             {
-                BuffMgrOL.Instance.AddBuff(msg.PlayerId, 2005, 0, 0, 1 - player.DataModel.TotalSpeed, 1 - player.DataModel.TotalShoeNum);
+                if (player != null)
+                    BuffMgrOL.Instance.AddBuff(msg.PlayerId, 2005, 0, 0, 1 - player.DataModel.TotalSpeed, 1 - player.DataModel.TotalShoeNum);
             }
             else
             {
