@@ -83,6 +83,25 @@ public class AccountTests
 		});
 	}
 
+	[Fact]
+	public void ALoginElsewhereIsToldOnTheFirstDevice()
+	{
+		Play(a =>
+		{
+			a.Do("click LoginPanel/SetBtn");
+			SwitchUser(a, "测试玩家", "12345678");
+			a.WaitFor("LoginPanel/UserInfo/account \"测试玩家\"");
+			using (var b = new GameSession(a.Server))
+			{
+				b.EnterLobby();
+				b.Do("click LoginPanel/SetBtn");
+				SwitchUser(b, "测试玩家", "12345678");
+				b.WaitFor("LoginPanel/UserInfo/account \"测试玩家\"");
+				a.WaitFor("MiniDialogPopPanel/frame/textLb \"你的帐号在别处登陆！\"");
+			}
+		});
+	}
+
 	// The code's requests take no refused reply (HttpClient.New(…, false)): neither a wrong code nor a refused
 	// name reaches the callbacks that store the new name.
 	[Fact]

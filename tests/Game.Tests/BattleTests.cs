@@ -325,6 +325,18 @@ public class BattleTests
 		}
 
 		[Fact]
+		public void PathSearchOnAnOpenMapGoesStraightToItsTarget()
+		{
+			FindGridPos.pool = null;
+			var map = new MapCodeInfoX();
+			map.SetSize(10, 10);
+			map.AddKey((int)MapCode.Nothing);
+			map.SetRect(0, 0, 10, 10, MapCode.Nothing);
+			List<GridPosVo> path = map.AStarFind(map.GetFindKey((int)MapCode.Nothing), new GridPosVo(1, 1), new GridPosVo(5, 1), 0);
+			Assert.Equal(new[] { "5,1", "4,1", "3,1", "2,1", "1,1" }, path.Select(p => p.GridX + "," + p.GridZ));
+		}
+
+		[Fact]
 		public void PatrolEndsAtItsCellAndFindsNothingWhenWalledIn()
 		{
 			// (3,3) is closed in by four boxes

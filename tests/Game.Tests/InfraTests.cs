@@ -138,6 +138,53 @@ public class InfraTests
 		Assert.Equal(new[] { "later" }, calls);
 	}
 
+	[Fact]
+	public void EventHandlersRemovedAndAddedBackDuringAFireRunOnceAndLeaveEveryEventTheyLeft()
+	{
+		var events = new EventManager();
+		int again = 0, fresh = 0, left = 0;
+		EventHandler added = (s, a) => again++;
+		EventHandler never = (s, a) => fresh++;
+		EventHandler leaving = (s, a) => left++;
+		EventHandler first = (s, a) =>
+		{
+			events.RemoveEventListener("e", added);
+			events.AddEventListener("e", added);
+			events.RemoveEventListener("e", never);
+			events.AddEventListener("e", never);
+			events.RemoveEventListener("x", leaving);
+			events.RemoveEventListener("y", leaving);
+		};
+		events.AddEventListener("e", first);
+		events.AddEventListener("e", added);
+		events.AddEventListener("x", leaving);
+		events.AddEventListener("y", leaving);
+		events.FireEvent("e");
+		events.RemoveEventListener("e", first);
+		again = 0;
+		events.FireEvent("e");
+		events.FireEvent("x");
+		events.FireEvent("y");
+		Assert.Equal((1, 1, 0), (again, fresh, left));
+	}
+
+	// A machine whose decimal separator is a comma reads the tables' "0.5" as 0.5 too.
+	[Fact]
+	public void TableDecimalsReadTheSameUnderACommaCulture()
+	{
+		System.Globalization.CultureInfo old = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			GameConfig.Parse(Singleton<GameResMgr>.Instance.GetXmlByName(GameConfig.urlKey).SelectSingleNode("Config"));
+			Assert.Equal(0.5f, GameConfig.Get<float>("ShoeAddSpeed"));
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = old;
+		}
+	}
+
 	class Row : UIBaseItem
 	{
 		public override void SetData(object data)

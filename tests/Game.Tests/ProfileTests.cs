@@ -35,6 +35,9 @@ public class ProfileTests
 		using (var game = new GameSession())
 		{
 			Lobby(game);
+			// 小炸弹 already follows this player, who does not follow back: the button still follows.
+			lock (game.Server.Gate)
+				game.Server.State.Users[10002].Follows[Me(game).Uid] = System.DateTime.Now;
 			OpenFromRank(game, "小炸弹");
 			game.WaitFor(Home + "fansList/button (2)/valueLb \"1\"");
 			game.Do("click " + Home + "btnList/button (1)");

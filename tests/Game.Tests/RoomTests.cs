@@ -42,6 +42,10 @@ public class RoomTests
 		// burst's boxes gave).
 		a.Do("key Space");
 		string end = WaitFor(a, b, "EndPanelOLRoom/tip \"点击屏幕返回\"", 300);
+		// Saving the record between rounds leaves the way out hidden until the final settlement.
+		a.Do("click EndPanelOLRoom/saveBtn");
+		a.Wait(0.5f);
+		Assert.DoesNotContain("EndPanelOLRoom/backBtn", a.Show());
 		a.Do("click EndPanelOLRoom/tap2");
 		a.WaitFor("EndPanelOLRoom/title \"最终结算\"");
 
