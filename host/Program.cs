@@ -88,7 +88,7 @@ public static class Program
 		}
 	}
 
-	// What the start scene held (gaps/infra.md §1.0): the NGUI root with its camera, the main camera, and the object
+	// What the start scene held: the NGUI root with its camera, the main camera, and the object
 	// with ShareSDK and then MainEntry (its Awake reads the ShareSDK). That object is not named "GameMain":
 	// HeadImageCtrl makes "GameMain" for the head picture loader only if there is none yet.
 	public static void BuildStartScene()

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// Issue 11: the account screens behind the lobby's SetBtn (UserPanel). The server sends no SMS: its auth codes are
+// The account screens behind the lobby's SetBtn (UserPanel). The server sends no SMS: its auth codes are
 // read from its trace ("auth code <kind> <phone>: <code>").
 public class AccountTests
 {

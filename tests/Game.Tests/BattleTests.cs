@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Issues 6 and 7: the single-player battle from the lobby to the end screen, then its rules on the game's own map 1
+// The single-player battle from the lobby to the end screen, then its rules on the game's own map 1
 // (15x11, walls round the edge and on every even (x,z), boxes between):
 //    012345678901234
 //  0 ###############
@@ -270,7 +270,7 @@ public class BattleTests
 			Assert.Equal(beans, report.GoldBean);
 		}
 
-		// ---- issue 7: the AI's decisions ----
+		// ---- the AI's decisions ----
 
 		[Fact]
 		public void DodgeRunsOutOfTheBlastCross()

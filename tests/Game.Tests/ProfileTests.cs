@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Issues 12 and 13: the profile (PersonalCenterPanel) of another player and its message board.
+// The profile (PersonalCenterPanel) of another player and its message board.
 public class ProfileTests
 {
 	const string Rank = "RankPanel/frame/levelPage/Scroll View/itemList/item ";
@@ -97,7 +97,7 @@ public class ProfileTests
 		}
 	}
 
-	// Issue 20: the subscribe state is asked for on each show, so one made in an earlier game reads 取消订阅.
+	// The subscribe state is asked for on each show, so one made in an earlier game reads 取消订阅.
 	[Fact]
 	public void AnEarlierSubscriptionReadsUnsubscribeAndOneClickEndsIt()
 	{

@@ -4,7 +4,7 @@ using System.Linq;
 using server::GameServer;
 using Xunit;
 
-// Issue 8: quick match from the lobby's online button to EndPanelOL and back, against the stand-in server.
+// Quick match from the lobby's online button to EndPanelOL and back, against the stand-in server.
 public class QuickMatchTests
 {
 	[Fact]

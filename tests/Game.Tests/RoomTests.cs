@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Issue 9: custom rooms from the lobby's room button, two players against one stand-in server.
+// Custom rooms from the lobby's room button, two players against one stand-in server.
 public class RoomTests
 {
 	[Fact]

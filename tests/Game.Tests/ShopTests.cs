@@ -2,7 +2,7 @@ extern alias server;
 using System.Linq;
 using Xunit;
 
-// Issues 16 and 17: daily sign-in, the shop, and the share panel's gift code.
+// Daily sign-in, the shop, and the share panel's gift code.
 public class ShopTests
 {
 	const string Item = "MagicRoomPanel/Scroll View/itemList/item ";

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Issues 14 (friends) and 15 (rank and mail), against the seeded players of the stand-in server's data.json.
+// Friends, rank and mail, against the seeded players of the stand-in server's data.json.
 public class SocialTests
 {
 	[Fact]
@@ -26,7 +26,7 @@ public class SocialTests
 		}
 	}
 
-	// Issue 20: a page's new total reaches its tab's label.
+	// A page's new total reaches its tab's label.
 	[Fact]
 	public void UnblockingAPlayerCountsTheBlackListTabDown()
 	{

@@ -10,7 +10,7 @@ using ProtoBuf;
 using UnityEngine;
 using Xunit;
 
-// Issue 3: each of the four sockets carries a message through SocketClient to a peer on 127.0.0.1 and back, and
+// Each of the four sockets carries a message through SocketClient to a peer on 127.0.0.1 and back, and
 // NetworkMgr hands the reply to the listener registered for its id.
 public class SocketTests
 {

@@ -1,6 +1,6 @@
 using Xunit;
 
-// Issue 5: from the start scene to the lobby, logged in on the main socket.
+// From the start scene to the lobby, logged in on the main socket.
 public class StartTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 
-// Issue 10: team mode – two friends make a team, match against robot teams, play and see the team results.
+// Team mode – two friends make a team, match against robot teams, play and see the team results.
 public class TeamTests
 {
 	[Fact]

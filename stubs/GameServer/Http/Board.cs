@@ -1,4 +1,4 @@
-// Stand-in for the game server's message board and photo wall (gaps/ui.md jobs 22, 23): posts on a
+// Stand-in for the game server's message board and photo wall: posts on a
 // player's board, replies to a post, likes, delete (the board's owner or the author), reports and the list
 // of replies to one's own posts; photos in the wall's slots (the picture storage is not here: an upload
 // brings the address the photo was stored under), views, likes, delete and reports. Every request needs

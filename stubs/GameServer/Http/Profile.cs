@@ -1,4 +1,4 @@
-// Stand-in for the game server's profile API (gaps/ui.md jobs 16, 18-21, 24, 25): a player's home page
+// Stand-in for the game server's profile API: a player's home page
 // info (by uid, name or number), head icon and head photo, intro text, likes (free ones a day, then paid
 // with a bean) and who liked, invitation subscriptions, the voice intro, reports of a head photo or voice,
 // and the game records: totals per mode, stars, the game log and the custom-room log. The picture and voice

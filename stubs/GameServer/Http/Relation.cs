@@ -1,4 +1,4 @@
-// Stand-in for the game server's friend API (gaps/ui.md jobs 26-28): follow and unfollow, the black list,
+// Stand-in for the game server's friend API: follow and unfollow, the black list,
 // remarks, the follow / fans / rival / black lists and their counts, search in one's follows, the notify
 // list, the address book (the client sends the numbers of its contacts) with the invite reward, and the
 // share sweets. Also the social data every user carries (User.Social) and the rules the profile and board

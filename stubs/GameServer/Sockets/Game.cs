@@ -1,6 +1,6 @@
 // Stand-in for the game server's battle: one match on one map, shared by the three battle sockets
 // (quick match `room`, custom room `playroom`, team `grouproom`). It keeps the plain rules the client
-// expects from a server (gaps/online.md §1.5, §3.3, §3.6): boxes and hidden items from the map file,
+// expects from a server: boxes and hidden items from the map file,
 // bomb placement, the burst along the grid (walls stop it, a box is broken and stops it, bombs in reach
 // chain, items on the floor are destroyed, players in reach are trapped), pick-ups from the moves,
 // death, drops, kills and streaks, needle, shield, violent, revive, scores and the clock. Every client

@@ -1,5 +1,6 @@
 // Stand-in for the game's main ("msg") server: the socket login with the HTTP session, the server's
-// heartbeat, ping echo and nickname changes. Later issues add matching, rooms and teams here.
+// heartbeat, ping echo and nickname changes. Matching, rooms and teams add
+// their own handlers to this socket.
 using msg;
 
 namespace GameServer.Sockets;

@@ -1,4 +1,4 @@
-// Stand-in for the game's quick-match queue on the main ("msg") server (gaps/online.md §3.2):
+// Stand-in for the game's quick-match queue on the main ("msg") server:
 // GoMatchingReqs queues the player (echo, the seat list to it, the new list to the others),
 // ExitMatchingReqs or a closed socket leaves the queue. When the queue is full, or a short wait after
 // its first player, the players in it get a battle on the quick-match socket: GoRoomInfoRes with this

@@ -1,4 +1,4 @@
-// Stand-in for the game's custom-room service (gaps/online.md §1.2, §3.4; gaps/network.md §3.5 B).
+// Stand-in for the game's custom-room service.
 // On the main ("msg") socket a player creates a room (CreationPlayRoomReq: a six-digit number, the
 // creator is its householder) or finds one by its number (FindPlayRoomReq), and gets the custom-room
 // socket's address with a token of its own (GoRoomInfoRes). On the custom-room socket (`playroom`) the

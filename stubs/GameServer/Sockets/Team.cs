@@ -1,4 +1,4 @@
-// Stand-in for the game's team mode on the main ("msg") server (gaps/online.md §1.3, §3.5; gaps/network.md §3.5 C):
+// Stand-in for the game's team mode on the main ("msg") server:
 // group rooms of up to three players (create, invite an online player, join with the room's token, kick, exit or
 // dismiss, voice and face chat), the team queue (the leader starts; a short wait after the first group, then up to
 // three groups play, each a team, robots filling every team to three), the offer to resume a team battle that runs

@@ -1,5 +1,5 @@
 // Stand-in for the game server's database and operator settings: the seed read from data.json
-// (keys in snake_case, as the HTTP replies). Later issues add what their endpoints use.
+// (keys in snake_case, as the HTTP replies).
 using System.Text.Json;
 using System.Text.Json.Serialization;
 

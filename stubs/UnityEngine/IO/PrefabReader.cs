@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: reads a prefab in the text view format (DESIGN.md, "Views") into a template
+// Part of the Unity engine stand-in: reads a prefab in the text view format into a template
 // GameObject tree that is outside every scene. One line per object, in sibling order:
 //     [-]path [: Component, Component(key=value, key=value), ...]
 // - `.` is the root (named after the file); `a/b` names a child path, creating the objects it names. A path that
