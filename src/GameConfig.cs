@@ -50,7 +50,7 @@ public class GameConfig
         System.Type type = typeof(T);
         if (Dictionary.ContainsKey(Key))
         {
-            KeyValueVo keyValueVo = (KeyValueVo)Dictionary[Key];
+            KeyValueVo keyValueVo = Dictionary[Key];
 
 
             return (T)System.Convert.ChangeType(keyValueVo.Value, type, System.Globalization.CultureInfo.InvariantCulture);

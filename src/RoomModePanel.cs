@@ -233,7 +233,6 @@ public class RoomModePanel : Mediator
         this.msgSender.RemoveMsgListener(ProtocolConfig.GetMsgId(typeof(GoRoomInfoRes)), new EventListener(this.OnGoRoomInfoResResult));
         if (e is ByteBuffer)
         {
-            ByteBuffer input = (ByteBuffer)e;
             // Enters the play room and then closes this panel.
             this.msgSender.SendMessage(GameEvent.ENTER_ROOM, LocalRoomType.PLAYROOM);
             this.OnCloseBtnClick(null);

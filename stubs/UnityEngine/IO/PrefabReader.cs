@@ -179,8 +179,7 @@ namespace UnityEngine
 				return;
 			}
 			object parsed;
-			int number;
-			if (target is GameObject && member.Name == "layer" && !int.TryParse(value, out number))
+			if (target is GameObject && member.Name == "layer" && !int.TryParse(value, out _))
 				value = LayerMask.NameToLayer(value).ToString(CultureInfo.InvariantCulture);
 			if (!TryParse(value, type, null, out parsed))
 			{
