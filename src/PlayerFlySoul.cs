@@ -81,8 +81,8 @@ public class PlayerFlySoul : MonoBehaviour
                 ++_nCurStep;
             else
             {
-                // The object stays active in the pool's hands, so no step state is kept past this
-                // point.
+                // ReturnUnitRes deactivates the object, so Update stops until Init sets the steps
+                // again.
                 Singleton<GameResPool>.Instance.ReturnUnitRes("fx_jisha", gameObject);
             }
         }
