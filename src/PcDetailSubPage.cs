@@ -173,8 +173,8 @@ public class PcDetailSubPage : UIBaseItem
     {
         for (int i = 0; i < itemList.Count; i++)
         {
-            UIBaseItem itemAt = itemList.GetItemAt(i);
-            itemAt.SetActive((float)i <= value);
+            UIBaseItem item = itemList.GetItemAt(i);
+            item.SetActive((float)i <= value);
         }
     }
 
@@ -210,20 +210,20 @@ public class PcDetailSubPage : UIBaseItem
     private void ShowZeroTip(int playSum)
     {
         // With no matches played the radar is hidden and the tip label shown instead.
-        bool flag = playSum > 0;
-        this.tipLb.gameObject.SetActive(!flag);
-        this.ssg1.gameObject.SetActive(flag);
-        this.ssg2.gameObject.SetActive(flag);
-        this.ssg3.gameObject.SetActive(flag);
-        this.ssg4.gameObject.SetActive(flag);
-        this.ssg5.gameObject.SetActive(flag);
+        bool hasPlayed = playSum > 0;
+        this.tipLb.gameObject.SetActive(!hasPlayed);
+        this.ssg1.gameObject.SetActive(hasPlayed);
+        this.ssg2.gameObject.SetActive(hasPlayed);
+        this.ssg3.gameObject.SetActive(hasPlayed);
+        this.ssg4.gameObject.SetActive(hasPlayed);
+        this.ssg5.gameObject.SetActive(hasPlayed);
     }
 
     protected void OnBaseDataResult(JsonData json)
     {
         Singleton<UIManager>.Instance.CloseUI(GamePanelResName.OperatingPanel);
-        int num = int.Parse(json["result"].ToString());
-        if (num == 1)
+        int result = int.Parse(json["result"].ToString());
+        if (result == 1)
         {
             // The list stays hidden until data arrives; the isActived check keeps a reply that
             // lands after the page closed from reopening it.
@@ -231,45 +231,43 @@ public class PcDetailSubPage : UIBaseItem
             {
                 this.dataItemList.SetActive(true);
             }
-            string text = json["play_sum"].ToString();
+            string playSumText = json["play_sum"].ToString();
             List<object> list = new List<object>();
             list.Add(new PcBaseVo("最高段位：", json["star_max"].ToString(), 2));
             list.Add(new PcBaseVo("金豆：", json["bean"].ToString(), 1));
             list.Add(new PcBaseVo("泡泡糖：", json["sweet"].ToString(), 1));
-            list.Add(new PcBaseVo("场次：", text, 0));
-            int num2 = int.Parse(json["win_sum"].ToString());
-            int num3 = int.Parse(text);
-            int num4 = 0;
-            if (num3 != 0)
+            list.Add(new PcBaseVo("场次：", playSumText, 0));
+            int winSum = int.Parse(json["win_sum"].ToString());
+            int playSum = int.Parse(playSumText);
+            int winRate = 0;
+            if (playSum != 0)
             {
                 // Win rate is a truncated percent, e.g. 7 wins of 9 matches gives 77. It is
                 // clamped to 100 in case the server reports more wins than matches.
-                num4 = (int)((float)num2 / (float)num3 * 100f);
-                if (num4 > 100)
+                winRate = (int)((float)winSum / (float)playSum * 100f);
+                if (winRate > 100)
                 {
-                    num4 = 100;
+                    winRate = 100;
                 }
             }
-            string text2 = num4 + "%";
-            list.Add(new PcBaseVo("胜率：", text2, 0));
-            this.ShowZeroTip(num3);
+            string winRateText = winRate + "%";
+            list.Add(new PcBaseVo("胜率：", winRateText, 0));
+            this.ShowZeroTip(playSum);
             list.Add(new PcBaseVo("最高积分：", json["round_score_max"].ToString(), 0));
             list.Add(new PcBaseVo("最高连杀：", json["round_multi_kill_max"].ToString(), 0));
             list.Add(new PcBaseVo("最大击杀：", json["round_kill_max"].ToString(), 0));
-            string text3 = json["mvp_sum"].ToString();
-            list.Add(new PcBaseVo("MVP：", text3, 0));
+            list.Add(new PcBaseVo("MVP：", json["mvp_sum"].ToString(), 0));
             list.Add(new PcBaseVo("超神：", json["super_god_sum"].ToString() + "次", 0));
-            string text4 = json["today_best_sum"].ToString();
-            list.Add(new PcBaseVo("今日最佳：", text4, 0));
-            int num5 = int.Parse(json["kill_sum"].ToString());
+            list.Add(new PcBaseVo("今日最佳：", json["today_best_sum"].ToString(), 0));
+            int killSum = int.Parse(json["kill_sum"].ToString());
             list.Add(new PcBaseVo("累计击杀：", json["kill_sum"].ToString(), 0));
-            int num6 = int.Parse(json["die_sum"].ToString());
-            list.Add(new PcBaseVo("累计死亡：", num6.ToString(), 0));
+            int dieSum = int.Parse(json["die_sum"].ToString());
+            list.Add(new PcBaseVo("累计死亡：", dieSum.ToString(), 0));
             this.dataItemList.SetDataList(list);
-            int num7 = int.Parse(json["help_sum"].ToString());
-            int num8 = int.Parse(json["prop_sum"].ToString());
-            int num9 = int.Parse(json["score_sum"].ToString());
-            this.CalSkillScore(num3, num5, num6, num9, num8);
+            int helpSum = int.Parse(json["help_sum"].ToString());
+            int propSum = int.Parse(json["prop_sum"].ToString());
+            int scoreSum = int.Parse(json["score_sum"].ToString());
+            this.CalSkillScore(playSum, killSum, dieSum, scoreSum, propSum);
             // Only the first base reply is cached and triggers the advanced and team requests.
             // Replaying the cached json from button 1 skips this block, so the other requests are
             // never repeated.
@@ -287,101 +285,99 @@ public class PcDetailSubPage : UIBaseItem
     }
 
     /// <summary>
-    /// Turns totals into four axis scores in 0..1200 and their sum. The weight num2 is 0.5 below
-    /// 200 matches and 1.0 at 200, because num / 200 is integer division: 150 matches gives 0.5,
-    /// 200 or more gives 1.0.
+    /// Turns totals into four axis scores in 0..1200 and their sum. The weight is 0.5 below
+    /// 200 matches and 1.0 at 200, because cappedCount / 200 is integer division: 150 matches
+    /// gives 0.5, 200 or more gives 1.0.
     /// </summary>
     private void CalSkillScore(int totalCount, int kill_sum, int die_sum, int score_sum, int prop_sum)
     {
-        int num = totalCount;
-        if (num > 200)
+        int cappedCount = totalCount;
+        if (cappedCount > 200)
         {
-            num = 200;
+            cappedCount = 200;
         }
-        float num2 = 0.5f + (float)(num / 200) * 0.5f;
-        int num3 = 0;
+        float weight = 0.5f + (float)(cappedCount / 200) * 0.5f;
+        int attack = 0;
         if (totalCount > 0)
         {
-            float num4 = (float)kill_sum / (float)totalCount;
+            float killsPerMatch = (float)kill_sum / (float)totalCount;
             // An average of 20 kills per match maps to the full 1200, e.g. 5 kills per match gives
             // 300 before the weight.
-            float num5 = num4 / 20f * 1200f;
-            if (num5 > 1200f)
+            float attackValue = killsPerMatch / 20f * 1200f;
+            if (attackValue > 1200f)
             {
-                num5 = 1200f;
+                attackValue = 1200f;
             }
-            if (num5 < 0f)
+            if (attackValue < 0f)
             {
-                num5 = 0f;
+                attackValue = 0f;
             }
-            num5 *= num2;
-            num3 = (int)num5;
+            attackValue *= weight;
+            attack = (int)attackValue;
         }
-        int num6 = 0;
+        int live = 0;
         if (totalCount > 0)
         {
-            float num7 = (float)kill_sum / (float)totalCount;
-            float num8 = (float)die_sum / (float)totalCount;
+            float liveKillsPerMatch = (float)kill_sum / (float)totalCount;
+            float deathsPerMatch = (float)die_sum / (float)totalCount;
             // Each death per match costs 1.5 kills, times 100: 3 kills and 1 death per match give
             // (3 - 1.5) * 100 = 150. Negative results clamp to 0.
-            float num9 = (num7 - num8 * 1.5f) * 100f;
-            if (num9 > 1200f)
+            float liveValue = (liveKillsPerMatch - deathsPerMatch * 1.5f) * 100f;
+            if (liveValue > 1200f)
             {
-                num9 = 1200f;
+                liveValue = 1200f;
             }
-            if (num9 < 0f)
+            if (liveValue < 0f)
             {
-                num9 = 0f;
+                liveValue = 0f;
             }
-            num9 *= num2;
-            num6 = (int)num9;
+            liveValue *= weight;
+            live = (int)liveValue;
         }
-        int num10 = 0;
+        int score = 0;
         if (totalCount > 0)
         {
-            float num11 = (float)score_sum / (float)totalCount;
+            float scorePerMatch = (float)score_sum / (float)totalCount;
             // An average of 4000 score per match maps to 1200, e.g. 2000 gives 600.
-            float num12 = num11 / 4000f * 1200f;
-            if (num12 > 1200f)
+            float scoreValue = scorePerMatch / 4000f * 1200f;
+            if (scoreValue > 1200f)
             {
-                num12 = 1200f;
+                scoreValue = 1200f;
             }
-            if (num12 < 0f)
+            if (scoreValue < 0f)
             {
-                num12 = 0f;
+                scoreValue = 0f;
             }
-            num12 *= num2;
-            num10 = (int)num12;
+            scoreValue *= weight;
+            score = (int)scoreValue;
         }
-        int num13 = 0;
+        int pop = 0;
         if (totalCount > 0)
         {
-            float num14 = (float)prop_sum / (float)totalCount;
+            float propsPerMatch = (float)prop_sum / (float)totalCount;
             // 100 props per match map to 1200, e.g. 25 gives 300.
-            float num15 = num14 / 100f * 1200f;
-            if (num15 > 1200f)
+            float popValue = propsPerMatch / 100f * 1200f;
+            if (popValue > 1200f)
             {
-                num15 = 1200f;
+                popValue = 1200f;
             }
-            if (num15 < 0f)
+            if (popValue < 0f)
             {
-                num15 = 0f;
+                popValue = 0f;
             }
-            num15 *= num2;
-            num13 = (int)num15;
+            popValue *= weight;
+            pop = (int)popValue;
         }
         // The team axis is always 0 here, so the total is the sum of the other four.
-        int num16 = 0;
-        int num17 = num3 + num6 + num10 + num13 + num16;
-        // Argument order differs from the locals: the kill/death result goes in as live and the
-        // score result as score.
-        this.OnTechniqueResult(num17, num3, num10, num6, num13, num16);
+        int team = 0;
+        int total = attack + live + score + pop + team;
+        this.OnTechniqueResult(total, attack, score, live, pop, team);
     }
 
     protected void OnAdvanceDataResult(JsonData json)
     {
-        int num = int.Parse(json["result"].ToString());
-        if (num == 1)
+        int result = int.Parse(json["result"].ToString());
+        if (result == 1)
         {
             // The first advanced reply only fills the summary row with base plus advanced totals;
             // the detailed list for this mode is drawn when the button replays the cached json
@@ -393,27 +389,27 @@ public class PcDetailSubPage : UIBaseItem
                     return;
                 }
                 this.AdvanceJson = json;
-                int num2 = int.Parse(this.baseJson["play_sum"].ToString());
-                int num3 = int.Parse(this.AdvanceJson["play_sum"].ToString());
-                float num4 = (float)(num2 + num3);
-                int num5 = int.Parse(this.baseJson["win_sum"].ToString());
-                int num6 = int.Parse(this.AdvanceJson["win_sum"].ToString());
-                int num7 = 0;
-                if (num4 > 0f)
+                int basePlaySum = int.Parse(this.baseJson["play_sum"].ToString());
+                int advancePlaySum = int.Parse(this.AdvanceJson["play_sum"].ToString());
+                float playSum = (float)(basePlaySum + advancePlaySum);
+                int baseWinSum = int.Parse(this.baseJson["win_sum"].ToString());
+                int advanceWinSum = int.Parse(this.AdvanceJson["win_sum"].ToString());
+                int winRate = 0;
+                if (playSum > 0f)
                 {
                     // Summed win rate as a truncated percent, e.g. 30 wins of 45 matches gives 66.
-                    num7 = (int)(100 * (num5 + num6) / num4);
+                    winRate = (int)(100 * (baseWinSum + advanceWinSum) / playSum);
                 }
-                int num8 = int.Parse(this.baseJson["mvp_sum"].ToString());
-                int num9 = int.Parse(this.AdvanceJson["mvp_sum"].ToString());
-                int num10 = int.Parse(this.baseJson["today_best_sum"].ToString());
-                int num11 = int.Parse(this.AdvanceJson["today_best_sum"].ToString());
-                this.OnTeamResult(num4.ToString(), num7 + "%", (num8 + num9).ToString(), (num10 + num11).ToString());
+                int baseMvpSum = int.Parse(this.baseJson["mvp_sum"].ToString());
+                int advanceMvpSum = int.Parse(this.AdvanceJson["mvp_sum"].ToString());
+                int baseTodayBestSum = int.Parse(this.baseJson["today_best_sum"].ToString());
+                int advanceTodayBestSum = int.Parse(this.AdvanceJson["today_best_sum"].ToString());
+                this.OnTeamResult(playSum.ToString(), winRate + "%", (baseMvpSum + advanceMvpSum).ToString(), (baseTodayBestSum + advanceTodayBestSum).ToString());
                 if (this.teamJson != null)
                 {
-                    JsonData json2 = this.teamJson;
+                    JsonData pendingTeamJson = this.teamJson;
                     this.teamJson = null;
-                    this.OnTeamDataResult(json2);
+                    this.OnTeamDataResult(pendingTeamJson);
                 }
             }
             else
@@ -422,40 +418,38 @@ public class PcDetailSubPage : UIBaseItem
                 {
                     this.dataItemList.SetActive(true);
                 }
-                string text = json["play_sum"].ToString();
+                string playSumText = json["play_sum"].ToString();
                 List<object> list = new List<object>();
-                list.Add(new PcBaseVo("场次：", text, 0));
-                int num12 = int.Parse(json["win_sum"].ToString());
-                int num13 = int.Parse(text);
-                int num14 = 0;
-                if (num13 != 0)
+                list.Add(new PcBaseVo("场次：", playSumText, 0));
+                int winSum = int.Parse(json["win_sum"].ToString());
+                int playSum = int.Parse(playSumText);
+                int winRate = 0;
+                if (playSum != 0)
                 {
-                    num14 = (int)((float)num12 / (float)num13 * 100f);
-                    if (num14 > 100)
+                    winRate = (int)((float)winSum / (float)playSum * 100f);
+                    if (winRate > 100)
                     {
-                        num14 = 100;
+                        winRate = 100;
                     }
                 }
-                string text2 = num14 + "%";
-                list.Add(new PcBaseVo("胜率：", text2, 0));
-                this.ShowZeroTip(num13);
+                string winRateText = winRate + "%";
+                list.Add(new PcBaseVo("胜率：", winRateText, 0));
+                this.ShowZeroTip(playSum);
                 list.Add(new PcBaseVo("最高积分：", json["round_score_max"].ToString(), 0));
                 list.Add(new PcBaseVo("最高连杀：", json["round_multi_kill_max"].ToString(), 0));
                 list.Add(new PcBaseVo("最大击杀：", json["round_kill_max"].ToString(), 0));
-                string text3 = json["mvp_sum"].ToString();
-                list.Add(new PcBaseVo("MVP：", text3, 0));
+                list.Add(new PcBaseVo("MVP：", json["mvp_sum"].ToString(), 0));
                 list.Add(new PcBaseVo("超神：", json["super_god_sum"].ToString() + "次", 0));
-                string text4 = json["today_best_sum"].ToString();
-                list.Add(new PcBaseVo("今日最佳：", text4, 0));
-                int num15 = int.Parse(json["kill_sum"].ToString());
-                list.Add(new PcBaseVo("累计击杀：", num15.ToString(), 0));
-                int num16 = int.Parse(json["die_sum"].ToString());
-                list.Add(new PcBaseVo("累计死亡：", num16.ToString(), 0));
+                list.Add(new PcBaseVo("今日最佳：", json["today_best_sum"].ToString(), 0));
+                int killSum = int.Parse(json["kill_sum"].ToString());
+                list.Add(new PcBaseVo("累计击杀：", killSum.ToString(), 0));
+                int dieSum = int.Parse(json["die_sum"].ToString());
+                list.Add(new PcBaseVo("累计死亡：", dieSum.ToString(), 0));
                 this.dataItemList.SetDataList(list);
-                int num17 = int.Parse(json["help_sum"].ToString());
-                int num18 = int.Parse(json["prop_sum"].ToString());
-                int num19 = int.Parse(json["score_sum"].ToString());
-                this.CalSkillScore(num13, num15, num16, num19, num18);
+                int helpSum = int.Parse(json["help_sum"].ToString());
+                int propSum = int.Parse(json["prop_sum"].ToString());
+                int scoreSum = int.Parse(json["score_sum"].ToString());
+                this.CalSkillScore(playSum, killSum, dieSum, scoreSum, propSum);
                 this.scrollView.ResetPosition();
             }
         }
@@ -463,8 +457,8 @@ public class PcDetailSubPage : UIBaseItem
 
     protected void OnTeamDataResult(JsonData json)
     {
-        int num = int.Parse(json["result"].ToString());
-        if (num == 1)
+        int result = int.Parse(json["result"].ToString());
+        if (result == 1)
         {
             // The first team reply sums all three modes and reads AdvanceJson; until the advanced
             // reply arrives the json is only stored, and the advanced reply replays it here. The
@@ -480,25 +474,25 @@ public class PcDetailSubPage : UIBaseItem
                 {
                     return;
                 }
-                int num2 = int.Parse(this.baseJson["play_sum"].ToString());
-                int num3 = int.Parse(this.teamJson["play_sum"].ToString());
-                int num4 = int.Parse(this.AdvanceJson["play_sum"].ToString());
-                float num5 = (float)(num2 + num3 + num4);
-                int num6 = int.Parse(this.baseJson["win_sum"].ToString());
-                int num7 = int.Parse(this.teamJson["win_sum"].ToString());
-                int num8 = int.Parse(this.AdvanceJson["win_sum"].ToString());
-                int num9 = 0;
-                if (num5 > 0f)
+                int basePlaySum = int.Parse(this.baseJson["play_sum"].ToString());
+                int teamPlaySum = int.Parse(this.teamJson["play_sum"].ToString());
+                int advancePlaySum = int.Parse(this.AdvanceJson["play_sum"].ToString());
+                float playSum = (float)(basePlaySum + teamPlaySum + advancePlaySum);
+                int baseWinSum = int.Parse(this.baseJson["win_sum"].ToString());
+                int teamWinSum = int.Parse(this.teamJson["win_sum"].ToString());
+                int advanceWinSum = int.Parse(this.AdvanceJson["win_sum"].ToString());
+                int winRate = 0;
+                if (playSum > 0f)
                 {
-                    num9 = (int)(100 * (num6 + num7 + num8) / num5);
+                    winRate = (int)(100 * (baseWinSum + teamWinSum + advanceWinSum) / playSum);
                 }
-                int num10 = int.Parse(this.baseJson["mvp_sum"].ToString());
-                int num11 = int.Parse(this.teamJson["mvp_sum"].ToString());
-                int num12 = int.Parse(this.baseJson["today_best_sum"].ToString());
-                int num13 = int.Parse(this.teamJson["today_best_sum"].ToString());
-                int num21 = int.Parse(this.AdvanceJson["mvp_sum"].ToString());
-                int num22 = int.Parse(this.AdvanceJson["today_best_sum"].ToString());
-                this.OnTeamResult(num5.ToString(), num9 + "%", (num10 + num11 + num21).ToString(), (num12 + num13 + num22).ToString());
+                int baseMvpSum = int.Parse(this.baseJson["mvp_sum"].ToString());
+                int teamMvpSum = int.Parse(this.teamJson["mvp_sum"].ToString());
+                int baseTodayBestSum = int.Parse(this.baseJson["today_best_sum"].ToString());
+                int teamTodayBestSum = int.Parse(this.teamJson["today_best_sum"].ToString());
+                int advanceMvpSum = int.Parse(this.AdvanceJson["mvp_sum"].ToString());
+                int advanceTodayBestSum = int.Parse(this.AdvanceJson["today_best_sum"].ToString());
+                this.OnTeamResult(playSum.ToString(), winRate + "%", (baseMvpSum + teamMvpSum + advanceMvpSum).ToString(), (baseTodayBestSum + teamTodayBestSum + advanceTodayBestSum).ToString());
             }
             else
             {
@@ -506,23 +500,23 @@ public class PcDetailSubPage : UIBaseItem
                 {
                     this.dataItemList.SetActive(true);
                 }
-                string text = json["play_sum"].ToString();
+                string playSumText = json["play_sum"].ToString();
                 List<object> list = new List<object>();
-                list.Add(new PcBaseVo("场次：", text, 0));
-                int num14 = int.Parse(json["win_sum"].ToString());
-                int num15 = int.Parse(text);
-                int num16 = 0;
-                if (num15 != 0)
+                list.Add(new PcBaseVo("场次：", playSumText, 0));
+                int winSum = int.Parse(json["win_sum"].ToString());
+                int playSum = int.Parse(playSumText);
+                int winRate = 0;
+                if (playSum != 0)
                 {
-                    num16 = (int)((float)num14 / (float)num15 * 100f);
-                    if (num16 > 100)
+                    winRate = (int)((float)winSum / (float)playSum * 100f);
+                    if (winRate > 100)
                     {
-                        num16 = 100;
+                        winRate = 100;
                     }
                 }
-                string text2 = num16 + "%";
-                list.Add(new PcBaseVo("胜率：", text2, 0));
-                this.ShowZeroTip(num15);
+                string winRateText = winRate + "%";
+                list.Add(new PcBaseVo("胜率：", winRateText, 0));
+                this.ShowZeroTip(playSum);
                 list.Add(new PcBaseVo("队伍最高得分：", json["team_score_max"].ToString(), 0));
                 list.Add(new PcBaseVo("个人最高得分：", json["score_max"].ToString(), 0));
                 list.Add(new PcBaseVo("MVP：", json["mvp_sum"].ToString(), 0));
@@ -530,17 +524,17 @@ public class PcDetailSubPage : UIBaseItem
                 list.Add(new PcBaseVo("最高击杀：", json["kill_max"].ToString() + "次", 0));
                 list.Add(new PcBaseVo("最高连杀：", json["multi_kill_max"].ToString(), 0));
                 list.Add(new PcBaseVo("最高救人：", json["help_max"].ToString(), 0));
-                list.Add(new PcBaseVo("累计击杀：", json["kill_sum"].ToString().ToString(), 0));
+                list.Add(new PcBaseVo("累计击杀：", json["kill_sum"].ToString(), 0));
                 list.Add(new PcBaseVo("累计死亡：", json["die_sum"].ToString(), 0));
                 list.Add(new PcBaseVo("累计救人：", json["help_sum"].ToString(), 0));
                 this.dataItemList.SetDataList(list);
-                int num17 = int.Parse(json["kill_sum"].ToString());
-                int num18 = int.Parse(json["die_sum"].ToString());
-                int num19 = int.Parse(json["help_sum"].ToString());
-                int num20 = int.Parse(json["score_max"].ToString());
+                int killSum = int.Parse(json["kill_sum"].ToString());
+                int dieSum = int.Parse(json["die_sum"].ToString());
+                int helpSum = int.Parse(json["help_sum"].ToString());
+                int scoreMax = int.Parse(json["score_max"].ToString());
                 // The team mode has no score total or prop count: the best single score is passed
                 // as the score total and props as 0, so the prop axis is always 0 here.
-                this.CalSkillScore(num15, num17, num18, num20, 0);
+                this.CalSkillScore(playSum, killSum, dieSum, scoreMax, 0);
                 this.scrollView.ResetPosition();
             }
         }
@@ -622,10 +616,10 @@ public class PcDetailSubPage : UIBaseItem
         // finished timer.
         TimerHeap.DelTimer(this.timerId);
         this.timerId = 0u;
-        string text = "PcDetailSubPage.png";
-        if (PhotoUtil.CaptureAndSaveScreenshot(text))
+        string fileName = "PcDetailSubPage.png";
+        if (PhotoUtil.CaptureAndSaveScreenshot(fileName))
         {
-            ImplUtil.ShareContent(text);
+            ImplUtil.ShareContent(fileName);
         }
         // The button and logo are restored whether or not the capture succeeded.
         this.shareBtn.SetActive(true);
