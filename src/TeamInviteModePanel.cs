@@ -631,9 +631,9 @@ public class TeamInviteModePanel : Mediator
         HttpLoadOnlineFriendData(onlineFriendPage);
         UpdateMyFriendInTeamState();
     }
-    Dictionary<long, MyFriendjasonInfo> onlineFriendInfoDic = new Dictionary<long, MyFriendjasonInfo>();
+    Dictionary<long, MyFriendJsonInfo> onlineFriendInfoDic = new Dictionary<long, MyFriendJsonInfo>();
     int onlineFriendPage = 1;
-    List<MyFriendjasonInfo> myFriendInfosList = new List<MyFriendjasonInfo>();
+    List<MyFriendJsonInfo> myFriendInfosList = new List<MyFriendJsonInfo>();
     void HttpLoadOnlineFriendData(int page)
     {
         NetworkUpdater.Instance.HttpReqTeamOnlineFriendList(new HttpCallBack(OnOnlineFriendListCallBack), page);
@@ -646,7 +646,7 @@ public class TeamInviteModePanel : Mediator
     /// </summary>
     void OnOnlineFriendListCallBack(JsonData data)
     {
-        MyFriendJasonData jsonData = ReadJson(data);
+        MyFriendJsonData jsonData = ReadJson(data);
 
         //添加获取到的信息到onlineFriendInfoDic
         foreach (var item in jsonData.list)
@@ -678,7 +678,7 @@ public class TeamInviteModePanel : Mediator
     void UpdateMyFriendOnlineState()
     {
 
-        foreach (MyFriendjasonInfo item in myFriendInfosList)
+        foreach (MyFriendJsonInfo item in myFriendInfosList)
         {
             if (onlineFriendInfoDic.ContainsKey(item.fid))
             {
@@ -694,10 +694,10 @@ public class TeamInviteModePanel : Mediator
     /// </summary>
     void SortFrinendInfoDataByOnlineState()
     {
-        List<MyFriendjasonInfo> newList = new List<MyFriendjasonInfo>();
-        List<MyFriendjasonInfo> offList = new List<MyFriendjasonInfo>();
+        List<MyFriendJsonInfo> newList = new List<MyFriendJsonInfo>();
+        List<MyFriendJsonInfo> offList = new List<MyFriendJsonInfo>();
 
-        foreach (MyFriendjasonInfo item in myFriendInfosList)
+        foreach (MyFriendJsonInfo item in myFriendInfosList)
         {
             if (item.status == 0)
             {
@@ -719,7 +719,7 @@ public class TeamInviteModePanel : Mediator
     /// Items are reused by position, so the infos must line up one-to-one with the items created in
     /// OnHttpFriendListCallBack. If the counts differ, nothing is updated.
     /// </summary>
-    void UpdateFriendItemData(List<MyFriendjasonInfo> infos)
+    void UpdateFriendItemData(List<MyFriendJsonInfo> infos)
     {
         if (myFriendItemList.Count != infos.Count)
         {
@@ -734,7 +734,7 @@ public class TeamInviteModePanel : Mediator
     }
 
     //数据全部在线则要请求下一页
-    bool NeedGetNextPageOLFriend(List<MyFriendjasonInfo> infos)
+    bool NeedGetNextPageOLFriend(List<MyFriendJsonInfo> infos)
     {
         //数据量不够下一页
         if (infos.Count < friendInfoPerPage)
@@ -743,7 +743,7 @@ public class TeamInviteModePanel : Mediator
         }
 
         //存在一个好友离线则不再请求下一页
-        foreach (MyFriendjasonInfo item in infos)
+        foreach (MyFriendJsonInfo item in infos)
         {
             if (item.status == 0)
             {
@@ -758,7 +758,7 @@ public class TeamInviteModePanel : Mediator
     #region 请求好友列表
     void OnHttpFriendListCallBack(JsonData data)
     {
-        MyFriendJasonData jsonData = ReadJson(data);
+        MyFriendJsonData jsonData = ReadJson(data);
 
         // A page shorter than the page size means this is the last page.
         if (jsonData.list.Count < friendInfoPerPage)
@@ -799,11 +799,11 @@ public class TeamInviteModePanel : Mediator
         UpdateMyFriendInTeamState();
     }
 
-    MyFriendJasonData ReadJson(JsonData data)
+    MyFriendJsonData ReadJson(JsonData data)
     {
-        MyFriendJasonData jasonData = new MyFriendJasonData();
-        jasonData.result = int.Parse(data["result"].ToString());
-        jasonData.page = int.Parse(data["page"].ToString());
+        MyFriendJsonData jsonData = new MyFriendJsonData();
+        jsonData.result = int.Parse(data["result"].ToString());
+        jsonData.page = int.Parse(data["page"].ToString());
         // The page size comes from the server's page_num on every response. It sets both the
         // end-of-list test and the threshold for requesting the next page.
         friendInfoPerPage = int.Parse(data["page_num"].ToString());
@@ -813,7 +813,7 @@ public class TeamInviteModePanel : Mediator
         for (int i = 0; i < info.Count; i++)
         {
             JsonData jsonInfo = info[i];
-            MyFriendjasonInfo itemInfo = new MyFriendjasonInfo();
+            MyFriendJsonInfo itemInfo = new MyFriendJsonInfo();
             itemInfo.fid = long.Parse(jsonInfo["fid"].ToString());
             itemInfo.relation = int.Parse(jsonInfo["relation"].ToString());
             itemInfo.username = jsonInfo["username"].ToString();
@@ -825,9 +825,9 @@ public class TeamInviteModePanel : Mediator
             itemInfo.status = int.Parse(jsonInfo["status"].ToString());
             itemInfo.status_time = int.Parse(jsonInfo["status_time"].ToString());
             itemInfo.time = int.Parse(jsonInfo["time"].ToString());
-            jasonData.list.Add(itemInfo);
+            jsonData.list.Add(itemInfo);
         }
-        return jasonData;
+        return jsonData;
     }
 
 

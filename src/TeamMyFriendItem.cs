@@ -29,7 +29,7 @@ public class TeamMyFriendItem{
     public List<UISprite> starList = new List<UISprite>();
     uint timerId;
 
-    MyFriendjasonInfo mVo;
+    MyFriendJsonInfo mVo;
 
     private GameCtrlBase voiceProto = new GameCtrlBase();
     
@@ -116,7 +116,7 @@ public class TeamMyFriendItem{
     	OnInviteBtnShow();
     }
 	
-	public void SetData(MyFriendjasonInfo vo){
+	public void SetData(MyFriendJsonInfo vo){
         mVo = vo;
         playerId = vo.fid;
         UpdateVo(vo);
@@ -132,7 +132,7 @@ public class TeamMyFriendItem{
         UpdateVo(mVo);
     }
 
-    void UpdateVo(MyFriendjasonInfo vo)
+    void UpdateVo(MyFriendJsonInfo vo)
     {
         iconBox.SetHeadId(vo.fid.ToString(),vo.head, vo.head_image, vo.head_image_version);
         name.text = vo.username;

@@ -2,7 +2,7 @@
 /// Friend entry with user id, relation, profile, star and online status. The relation codes 0 to 4
 /// are listed beside the field.
 /// </summary>
-public class MyFriendjasonInfo
+public class MyFriendJsonInfo
 {
     public long fid;      // 好友UserID
     public int relation;       // 0不是好友 1是好友 2等待同意
