@@ -64,14 +64,14 @@ public class LevelInfoBox : UIBaseItem
 
 	public void SetTotalStar(int total)
 	{
-		uint config;
-		LevelConfig _data;
-		uint _level;
-		MathUtil.GetLevel((uint)total, out config, out _level, out _data);
-		int stars = (int)_level;//计算星星种类
-		int len = (int)_data.Stars;
+		uint level;
+		LevelConfig levelConfig;
+		uint starInLevel;
+		MathUtil.GetLevel((uint)total, out level, out starInLevel, out levelConfig);
+		int stars = (int)starInLevel;//计算星星种类
+		int len = (int)levelConfig.Stars;
 
-		levelIcon.spriteName = _data.Icon;
+		levelIcon.spriteName = levelConfig.Icon;
 
 		string starNumStr = string.Empty;
 
@@ -101,9 +101,9 @@ public class LevelInfoBox : UIBaseItem
         
         // Without a separate level label the name and number share starLb.
         if(levelLb == null){
-			starLb.text		= string.Format("{0} {1}", _data.Name, starNumStr);
+			starLb.text		= string.Format("{0} {1}", levelConfig.Name, starNumStr);
 		}else{
-			levelLb.text = _data.Name;
+			levelLb.text = levelConfig.Name;
 			starLb.text		= starNumStr;
 		}
 

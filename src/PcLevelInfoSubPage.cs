@@ -144,9 +144,9 @@ public class PcLevelInfoSubPage : UIBaseItem
         if (currUid == LocalDataMgr.UID)
         {
             LevelConfig lvCfg;
-            uint l = 0;
-            uint s = 0;
-            MathUtil.GetLevel((uint)LocalDataMgr.Star, out l, out s, out lvCfg);
+            uint level = 0;
+            uint starInLevel = 0;
+            MathUtil.GetLevel((uint)LocalDataMgr.Star, out level, out starInLevel, out lvCfg);
             // The page limit is taken from the tier one above the current one, capped at 21, so
             // the next tier can be previewed.
             int lvid = lvCfg.lev + 1;
@@ -191,11 +191,11 @@ public class PcLevelInfoSubPage : UIBaseItem
     private void ShowStar(int totalStar)
     {
         LevelConfig lvCfg;
-        uint l, s;
-        MathUtil.GetLevel((uint)totalStar, out l, out s, out lvCfg);
+        uint level, starInLevel;
+        MathUtil.GetLevel((uint)totalStar, out level, out starInLevel, out lvCfg);
 
-        currLevel = (int)l;
-        currStar = (int)s;
+        currLevel = (int)level;
+        currStar = (int)starInLevel;
 
         pageCtrlBox.page = lvCfg.Id;
 

@@ -76,8 +76,8 @@ public class TeamInviteAcceptPanel : Mediator
     {
         // Only result 1 updates the view. The reply's "fid" selects the cached UserInfoVo that is
         // filled and shown.
-        var flag = int.Parse(json["result"].ToString());
-        if (flag == 1)
+        var result = int.Parse(json["result"].ToString());
+        if (result == 1)
         {
             var data = UserInfoVo.GetData(json["fid"].ToString());
             data.ParseJson(json);
@@ -88,15 +88,15 @@ public class TeamInviteAcceptPanel : Mediator
     private void UpdateVo(UserInfoVo vo)
     {
         nameLabel.text = vo.userName;
-        uint num;
-        uint num2;
-        LevelConfig data;
-        // The grid shows num out of the level's data.Stars, and the name and icon come from the
-        // returned LevelConfig.
-        MathUtil.GetLevel((uint)vo.star, out num2, out num, out data);
-        levelName.text = data.Name;
-        levelSp.spriteName = data.Icon;
-        starGrid.SetStarCount((int)num, (int)data.Stars);
+        uint starInLevel;
+        uint level;
+        LevelConfig levelConfig;
+        // The grid shows starInLevel out of the level's levelConfig.Stars, and the name and icon
+        // come from the returned LevelConfig.
+        MathUtil.GetLevel((uint)vo.star, out level, out starInLevel, out levelConfig);
+        levelName.text = levelConfig.Name;
+        levelSp.spriteName = levelConfig.Icon;
+        starGrid.SetStarCount((int)starInLevel, (int)levelConfig.Stars);
         iconBox.SetHeadId(vo.uid.ToString(), vo.headIcon, vo.headImage, vo.headImageVersion);
     }
 

@@ -143,8 +143,8 @@ public class TeamInviteItem
 
 		nameLabel.text = vo.userName;
 		LevelConfig config;
-		uint count; uint totalstar;
-		MathUtil.GetLevel((uint)vo.star, out totalstar, out count, out config);
+		uint starInLevel; uint level;
+		MathUtil.GetLevel((uint)vo.star, out level, out starInLevel, out config);
 		levelName.text = config.Name;
 		levelIcon.spriteName = config.Icon;
 
@@ -154,15 +154,15 @@ public class TeamInviteItem
 		{
 			starsGrid.SetActive(false);
 			starsGo.SetActive(true);
-			starsNumLabel.text = count.ToString();
+			starsNumLabel.text = starInLevel.ToString();
 		}
 		else
 		{
 			starsGrid.SetActive(true);
 			starsGo.SetActive(false);
-			// OpenStar indexes starList directly, so config.Stars and count must not exceed seven
-			// here; count beyond config.Stars would light sprites left hidden.
-			this.OpenStar((int)count, (int)config.Stars);
+			// OpenStar indexes starList directly, so config.Stars and starInLevel must not exceed
+			// seven here; starInLevel beyond config.Stars would light sprites left hidden.
+			this.OpenStar((int)starInLevel, (int)config.Stars);
 		}
 
 		sex.spriteName = vo.sex != 1 ? "g-nv" : "g-nan";

@@ -136,10 +136,10 @@ public class TeamMyFriendItem{
     {
         iconBox.SetHeadId(vo.fid.ToString(),vo.head, vo.head_image, vo.head_image_version);
         name.text = vo.username;
-        uint num, totalNum;
+        uint starInLevel, level;
         LevelConfig lvConfig;
         // Converts the star total into a level config and the stars earned within that level.
-        MathUtil.GetLevel((uint)vo.star, out totalNum, out num, out lvConfig);
+        MathUtil.GetLevel((uint)vo.star, out level, out starInLevel, out lvConfig);
         levelIcon.spriteName = lvConfig.Icon;
         levelName.text = lvConfig.Name;
         sex.spriteName = vo.sex == 1 ? "g-nan" : "g-nv";
@@ -148,13 +148,13 @@ public class TeamMyFriendItem{
         {
             starGrid.SetActive(false);
             starNumGo.SetActive(true);
-            starNumLabel.text = num.ToString();
+            starNumLabel.text = starInLevel.ToString();
         }
         else
         {
             starGrid.SetActive(true); 
             starNumGo.SetActive(false);
-            OpenStar((int)num, (int)lvConfig.Stars);
+            OpenStar((int)starInLevel, (int)lvConfig.Stars);
             }
         // Status 0 is offline, 1 online and invitable unless already in the team, 10 in a game;
         // other values leave the tags as they were.
