@@ -165,9 +165,9 @@ public class SocketBaseCtrl : GameCtrlBase
         base.AddMsgListeners();
         // Each event code is merged with socketId, so only this socket's events reach these
         // handlers. Removal must use the same socketId.
-        AddMsgListener (ProtocolConfig.MergeKey (10001, socketId), this.OnConnectEventHandler);
-        AddMsgListener (ProtocolConfig.MergeKey (10003, socketId), this.OnDisconnectEventHandler);
-        AddMsgListener (ProtocolConfig.MergeKey (10002, socketId), this.OnExceptionEventHandler);
+        AddMsgListener (ProtocolConfig.MergeKey (Protocol.Connect, socketId), this.OnConnectEventHandler);
+        AddMsgListener (ProtocolConfig.MergeKey (Protocol.Disconnect, socketId), this.OnDisconnectEventHandler);
+        AddMsgListener (ProtocolConfig.MergeKey (Protocol.Exception, socketId), this.OnExceptionEventHandler);
 	}
 
 
@@ -179,9 +179,9 @@ public class SocketBaseCtrl : GameCtrlBase
 		base.RemoveMsgListeners();
 		// Removing message listeners also ends the heartbeat, even when Stop is not called.
 		StopHeartBeatTimer();
-		RemoveMsgListener (ProtocolConfig.MergeKey (10001, socketId), this.OnConnectEventHandler);
-		RemoveMsgListener (ProtocolConfig.MergeKey (10003, socketId), this.OnDisconnectEventHandler);
-		RemoveMsgListener (ProtocolConfig.MergeKey (10002, socketId), this.OnExceptionEventHandler);
+		RemoveMsgListener (ProtocolConfig.MergeKey (Protocol.Connect, socketId), this.OnConnectEventHandler);
+		RemoveMsgListener (ProtocolConfig.MergeKey (Protocol.Disconnect, socketId), this.OnDisconnectEventHandler);
+		RemoveMsgListener (ProtocolConfig.MergeKey (Protocol.Exception, socketId), this.OnExceptionEventHandler);
 	}
 
 

@@ -250,9 +250,10 @@ public class TeamInviteModePanel : Mediator
 
         voiceProto.AddMsgListener(ProtocolConfig.GetMsgId(typeof(msg.GroupRoomChatLockReqs)), OnVoiceRecordResult);
         voiceProto.AddMsgListener(ProtocolConfig.GetMsgId(typeof(msg.GroupRoomChatInfoReqs)), OnChatInfoMsgResult);
-        // Login socket messages 10003 and 10002 share one handler. OnHide removes them again.
-        voiceProto.AddMsgListener(ProtocolConfig.MergeKey(10003, SocketInfo.Login), OnDisconnectEventHandler);
-        voiceProto.AddMsgListener(ProtocolConfig.MergeKey(10002, SocketInfo.Login), OnDisconnectEventHandler);
+        // The login socket's Protocol.Disconnect and Protocol.Exception share one handler. OnHide
+        // removes them again.
+        voiceProto.AddMsgListener(ProtocolConfig.MergeKey(Protocol.Disconnect, SocketInfo.Login), OnDisconnectEventHandler);
+        voiceProto.AddMsgListener(ProtocolConfig.MergeKey(Protocol.Exception, SocketInfo.Login), OnDisconnectEventHandler);
 
         InitTeamInviteItemData();
 
@@ -454,8 +455,8 @@ public class TeamInviteModePanel : Mediator
         voiceProto.RemoveMsgListener(ProtocolConfig.GetMsgId(typeof(msg.GroupRoomChatInfoReqs)), OnChatInfoMsgResult);
         voiceProto.RemoveMsgListener(ProtocolConfig.GetMsgId(typeof(msg.GroupRoomChatLockReqs)), OnVoiceRecordResult);
         voiceProto.RemoveMsgListener(ProtocolConfig.GetMsgId(typeof(msg.KickGroupRoomPlayerReqs)), OnKickedTeam);
-        voiceProto.RemoveMsgListener(ProtocolConfig.MergeKey(10003, SocketInfo.Login), OnDisconnectEventHandler);
-        voiceProto.RemoveMsgListener(ProtocolConfig.MergeKey(10002, SocketInfo.Login), OnDisconnectEventHandler);
+        voiceProto.RemoveMsgListener(ProtocolConfig.MergeKey(Protocol.Disconnect, SocketInfo.Login), OnDisconnectEventHandler);
+        voiceProto.RemoveMsgListener(ProtocolConfig.MergeKey(Protocol.Exception, SocketInfo.Login), OnDisconnectEventHandler);
 
         //组队界面关闭，则显示登陆界面
         Singleton<UIManager>.Instance.ShowUI(GamePanelResName.LoginPanel);
