@@ -71,7 +71,7 @@ public class AddressBookListItem : UIBaseItem
 			int headImage = vo.headImage;
 			headIconBox.SetHeadId (uid, headIcon, headImage, vo.imageVersion);
 			nameLb.text = vo.name;
-			bool canInvite = !vo.IsTimeout ();
+			bool canInvite = !vo.IsRegistered ();
 			
 			if (string.IsNullOrEmpty (vo.username))
 			{

@@ -1242,8 +1242,8 @@ public class BattlePanel : MonoBehaviour
         }
     }
 
-    WaitForSeconds wp75s = new WaitForSeconds(0.4F);
-    WaitForSeconds wp15s = new WaitForSeconds(0.2F);
+    WaitForSeconds w0p4s = new WaitForSeconds(0.4F);
+    WaitForSeconds w0p2s = new WaitForSeconds(0.2F);
 
     List<GameObject> addPointNotRecycle = new List<GameObject>();
     private int addPointMoveCount;
@@ -1287,9 +1287,9 @@ public class BattlePanel : MonoBehaviour
         tp.style = UITweener.Style.Once;
         // After 0.2 s the next queued label may start. This label stays for another 0.4 s, then
         // its tween is removed and it goes back to the pool.
-        yield return wp15s;
+        yield return w0p2s;
         this.addPointMoveCount--;
-        yield return wp75s;
+        yield return w0p4s;
         Destroy(tp);
         addPointNotRecycle.Remove(g);
         ReturnBattlePanelRes("addLabel", g);

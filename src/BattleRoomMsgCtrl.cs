@@ -381,7 +381,7 @@ public class BattleRoomMsgCtrl : GameCtrlBase
         RoomModeData.Instance.waitRoomId = 0;
     }
 
-    private int roomId2;
+    private int joinRoomId;
     /// <summary>
     /// 加入指定房间ID的房间
     /// </summary>
@@ -392,15 +392,13 @@ public class BattleRoomMsgCtrl : GameCtrlBase
         int endTime = AgainGameMgr.Instance.GetLocalEndTime(LocalRoomType.PLAYROOM);
         int betWeenValue = endTime - MathUtil.GetServerTimestamp();
         Debug.Log("endTime:"+endTime+","+ MathUtil.GetServerTimestamp() + "," + betWeenValue);
-        // This local shadows the roomId2 field and holds the saved room number. The field is set
-        // only at line 379, after the checks pass.
-        int roomId2 = PlayerPrefs.GetInt("PlayRoomRoomNum" + LocalDataMgr.PlayerId, 0);
+        int savedRoomId = PlayerPrefs.GetInt("PlayRoomRoomNum" + LocalDataMgr.PlayerId, 0);
         // The current match counts as still running while more than 1 second remains before the
         // saved end time. A missing end time (0) gives a negative value and skips this block.
         if (betWeenValue > 1)
         {
             MainEntry.roomId = 0;
-            if (roomId2 == roomId)
+            if (savedRoomId == roomId)
             {
                 // Rejoining the same room is ignored only when already in the play-room game
                 // stage. Otherwise the join goes ahead.
@@ -419,7 +417,7 @@ public class BattleRoomMsgCtrl : GameCtrlBase
             }
         }
 
-        this.roomId2 = roomId;
+        this.joinRoomId = roomId;
         // When already in a room's ready state, that game is ended first. The join is retried 200
         // ms later through JoinRoom2.
         if (RoomModeData.Instance.GetInRoomReady())
@@ -448,7 +446,7 @@ public class BattleRoomMsgCtrl : GameCtrlBase
         // reply.
         AddMsgListener(ProtocolConfig.GetMsgId(typeof(FindPlayRoomRes)), OnFindPlayRoomResult);
         FindPlayRoomReq msg = new FindPlayRoomReq();
-        msg.PlayRoomId = roomId2;
+        msg.PlayRoomId = joinRoomId;
         SendProtocol(msg);
         Singleton<UIManager>.Instance.ShowUI(GamePanelResName.OperatingPanel);
         AddMsgListener(ProtocolConfig.GetMsgId(typeof(GoRoomInfoRes)), OnGoRoomInfoResResult);

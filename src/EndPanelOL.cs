@@ -87,12 +87,12 @@ public class EndPanelOL : Mediator
 
         // Rank is shown as digit sprites. For 7, only killCount1_ shows "7". For 12, the two-digit
         // sprites are used.
-        int killNum = myReport.Rank;
+        int rank = myReport.Rank;
         // The tens index is capped at 9 so the table lookup stays in range.
-        string killTenSpName = CommonValue.numSpNameF[killNum / 10 <= 9 ? killNum / 10 : 9];
-        string killOneSpName = CommonValue.numSpNameF[killNum % 10];
+        string rankTenSpName = CommonValue.numSpNameF[rank / 10 <= 9 ? rank / 10 : 9];
+        string rankOneSpName = CommonValue.numSpNameF[rank % 10];
 
-        if (killNum < 10)
+        if (rank < 10)
         {
             this.killCount10.gameObject.SetActive(false);
             this.killCount1.gameObject.SetActive(false);
@@ -104,9 +104,9 @@ public class EndPanelOL : Mediator
             this.killCount1.gameObject.SetActive(true);
             this.killCount1_.gameObject.SetActive(false);
         }
-        killCount10.spriteName = killTenSpName;
-        killCount1.spriteName = killOneSpName;
-        killCount1_.spriteName = killOneSpName;
+        killCount10.spriteName = rankTenSpName;
+        killCount1.spriteName = rankOneSpName;
+        killCount1_.spriteName = rankOneSpName;
         this.itemList.SetDataList(brList);
 
         // The player's status is set back to online once the results are shown.

@@ -129,11 +129,11 @@ public class GridPosVo
     public static int GetSqrDistance(GridPosVo from, GridPosVo to)
     {
         // A null target means the origin, so sqrMagnitude() measures from (0,0).
-        int x0 = to != null ? to.GridX : 0;
-        int x1 = to != null ? to.GridZ : 0;
-        x0 -= from.GridX;
-        x1 -= from.GridZ;
-        return x0 * x0 + x1 * x1;
+        int dx = to != null ? to.GridX : 0;
+        int dz = to != null ? to.GridZ : 0;
+        dx -= from.GridX;
+        dz -= from.GridZ;
+        return dx * dx + dz * dz;
     }
 
     public static float GetDistance(GridPosVo from, GridPosVo to)
@@ -167,9 +167,9 @@ public class GridPosVo
 
     public static int GetSqrDistance(int bx, int bz, int tx, int tz)
     {
-        int x = tx - bx;
-        int y = tz - bz;
-        return x * x + y * y;
+        int dx = tx - bx;
+        int dz = tz - bz;
+        return dx * dx + dz * dz;
     }
 
     public string ToString()

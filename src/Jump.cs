@@ -24,15 +24,14 @@ public class Jump : Effect {
     {
         base.OnBegin();
         dir = MathUtil.CheckSkillDir(player.modelContainerTF.forward);
-        // temp holds the jump length in cells: 2, 1, or 0 for a failed jump.
-        int temp = 2;
+        int jumpCells = 2;
         // 目标为停建、炸弹、障碍物被挡住 且 可落脚点为可通行区域直接失败   
         Vector3 realPos = Singleton<SceneInterface>.Instance.CellPosToVector3(player.DataModel.CellX, player.DataModel.CellZ);
         int cellX = 0;
         int cellZ = 0;
         Singleton<SceneInterface>.Instance.GetCell(realPos + dir * 2, ref cellX, ref cellZ);
         // A landing cell two cells ahead that is off the map falls back to one cell.
-        temp = Singleton<SceneInterface>.Instance.CheckPosInMap(realPos + dir * 2) ? 2 : 1;
+        jumpCells = Singleton<SceneInterface>.Instance.CheckPosInMap(realPos + dir * 2) ? 2 : 1;
         int gridId = GridPosVo.MergeGridId(cellX, cellZ);
         // 判断障碍
         if (Singleton<NpcMgr>.Instance.FixedNpcsDic.ContainsKey(gridId))
@@ -41,31 +40,31 @@ public class Jump : Effect {
             // Grass does not block landing; other live fixed cells do.
             if (build.m_blIsAlive && build.DataModel.m_CellType !=  MapCellData.MapCellType.Grass)
             {
-                temp = 1;
+                jumpCells = 1;
             }
         }
         // 判断泡泡
-        if (temp == 2)
+        if (jumpCells == 2)
         {
             gridId = GridPosVo.MergeGridId(cellX, cellZ);
             if (Singleton<BombMgr>.Instance.BombsDic.ContainsKey(gridId) && Singleton<BombMgr>.Instance.BombsDic[gridId].m_blIsAlive)
             {
-                temp = 1;
+                jumpCells = 1;
             }
         }
 
         int cellX1 = 0;
         int cellZ1 = 0;
-        if (temp == 1)
+        if (jumpCells == 1)
         {
             Vector3 standPos1 = Singleton<SceneInterface>.Instance.CellPosToVector3(player.DataModel.CellX, player.DataModel.CellZ);
             
             Singleton<SceneInterface>.Instance.GetCell(standPos1 + dir * 1, ref cellX1, ref cellZ1);
 			// The one-cell fallback repeats the same map, obstacle and bubble checks.
-			temp = Singleton<SceneInterface>.Instance.CheckPosInMap(standPos1 + dir * 1) ? 1 : 0; 
+			jumpCells = Singleton<SceneInterface>.Instance.CheckPosInMap(standPos1 + dir * 1) ? 1 : 0; 
 
             //判断BUILD
-            if (temp == 1)
+            if (jumpCells == 1)
             {
                 gridId = GridPosVo.MergeGridId(cellX1, cellZ1);
                 if (Singleton<NpcMgr>.Instance.FixedNpcsDic.ContainsKey(gridId))
@@ -73,23 +72,23 @@ public class Jump : Effect {
                     FixedNpc build = Singleton<NpcMgr>.Instance.FixedNpcsDic[gridId];
                     if (build.m_blIsAlive && build.DataModel.m_CellType != MapCellData.MapCellType.Grass)
                     {
-                        temp = 0;
+                        jumpCells = 0;
                     }
                 }
             }
 
             gridId = GridPosVo.MergeGridId(cellX1, cellZ1);
-            if (temp == 1 && Singleton<BombMgr>.Instance.BombsDic.ContainsKey(gridId) && Singleton<BombMgr>.Instance.BombsDic[gridId].m_blIsAlive)
+            if (jumpCells == 1 && Singleton<BombMgr>.Instance.BombsDic.ContainsKey(gridId) && Singleton<BombMgr>.Instance.BombsDic[gridId].m_blIsAlive)
             {
-                temp = 0;
+                jumpCells = 0;
             }
         }
         // The cooldown event fires only for a valid jump; a blocked jump ends with no cooldown.
-        if (temp > 0)
+        if (jumpCells > 0)
         {
             Singleton<EventManager>.Instance.FireEvent("SkillCDReset", this, null);
             //两米
-            if (temp == 2)
+            if (jumpCells == 2)
             {
                 targetPos = Singleton<SceneInterface>.Instance.CellPosToVector3(cellX, cellZ);
             }

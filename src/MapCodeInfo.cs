@@ -350,21 +350,20 @@ public class MapCodeInfo
     {
         Vector3 result = Vector3.zero;
         float radian = angle * Mathf.PI / 180;
-        // The names are swapped on purpose: 0 degrees points along +X and 90 along +Z.
-        float _sin = Mathf.Cos(radian);
-        float _cos = Mathf.Sin(radian);
+        float _cos = Mathf.Cos(radian);
+        float _sin = Mathf.Sin(radian);
         // Values within 0.0001 of zero are snapped to 0 so axis-aligned angles give exact unit
         // steps.
-        if (_cos < MINF && _cos > -MINF)
-        {
-            _cos = 0;
-        }
         if (_sin < MINF && _sin > -MINF)
         {
             _sin = 0;
         }
-        result.x = _sin;
-        result.z = _cos;
+        if (_cos < MINF && _cos > -MINF)
+        {
+            _cos = 0;
+        }
+        result.x = _cos;
+        result.z = _sin;
         result.Normalize();
         return result;
     }

@@ -59,7 +59,7 @@ public class PcPhoneAddressVo
     /// <summary>
     /// 对方已经注册过，邀请不再有效
     /// </summary>
-    public bool IsTimeout()
+    public bool IsRegistered()
     {
         return !string.IsNullOrEmpty(uid);
     }

@@ -16,7 +16,7 @@ public class TeamMachingPanel : Mediator
     UILabel timeLabel;
     public UILabel myTeamLabel;
     public UILabel allTeamLabel;
-    uint secondTimerId;
+    uint tickTimerId;
 
 
     /// <summary>
@@ -79,14 +79,13 @@ public class TeamMachingPanel : Mediator
             }
         }
            
-        // Ticks every 100 ms despite the callback name.
-        secondTimerId = TimerHeap.AddTimer(100, 100, OneSecondCallBack);
+        tickTimerId = TimerHeap.AddTimer(100, 100, OnTick);
           
         
           UpdateTeamLabel();
     }
 
-    void OneSecondCallBack()
+    void OnTick()
     {
         totalPastTime +=100;
 
@@ -140,7 +139,7 @@ public class TeamMachingPanel : Mediator
         // The tick timer is removed here so the countdown timer is added once.
         if (totalPlayerReadyCount == 9)
         {
-            TimerHeap.DelTimer(secondTimerId);
+            TimerHeap.DelTimer(tickTimerId);
             countDownTimerId = TimerHeap.AddTimer(1000, 1000, OnCountdownEnd);
             coundonwGo.SetActive(true);
         }
@@ -304,7 +303,7 @@ public class TeamMachingPanel : Mediator
         timeLabel.text = "00:00";
         totalPastTime = 0;
         TimerHeap.DelTimer(countDownTimerId);
-        TimerHeap.DelTimer(secondTimerId);
+        TimerHeap.DelTimer(tickTimerId);
         totalPlayerReadyCount = 1;
         myteamCount = 1;
         coundonwGo.SetActive(false);
@@ -317,7 +316,7 @@ public class TeamMachingPanel : Mediator
         base.OnDispose();
         totalPastTime = 0;
         TimerHeap.DelTimer(countDownTimerId);
-        TimerHeap.DelTimer(secondTimerId);
+        TimerHeap.DelTimer(tickTimerId);
         totalPlayerReadyCount = 1;
         myteamCount = 1;
         coundonwGo.SetActive(false);
