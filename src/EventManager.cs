@@ -98,13 +98,12 @@ public class EventManager : Singleton<EventManager>
 			List<EventHandler> listEvRes = dictEv[eventName];
 			int nCount = listEvRes.Count;
 			// The count is taken before the loop, so a listener added to this event during
-			// dispatch does not run until the next fire. A direct removal shortens the list, and
-			// then listEvRes[i] can throw.
+			// dispatch does not run until the next fire.
+			bool wasFiring = mIsFireEvent;
 			for(int i = 0; i < nCount; ++i)
             {
-                // The flag is set inside the loop and cleared after it. A nested FireEvent from a
-                // handler clears it when it returns, so a RemoveEventListener made after that
-                // point in the outer dispatch removes the handler from its list at once.
+                // The flag is set inside the loop and put back to its earlier value after it, so a
+                // nested FireEvent from a handler leaves the outer dispatch's removals queued.
                 mIsFireEvent = true;
                 // Handlers run in the order they were added. A handler added under the same name
                 // more than once runs once per add.
@@ -112,7 +111,7 @@ public class EventManager : Singleton<EventManager>
 			}
             // If a handler throws, this line is skipped and the flag stays true. Later removals
             // are then only queued, and they are not applied until a fire completes normally.
-            mIsFireEvent = false;
+            mIsFireEvent = wasFiring;
 		}
 	}
 }

@@ -168,6 +168,20 @@ public class InfraTests
 		Assert.Equal((1, 1, 0), (again, fresh, left));
 	}
 
+	[Fact]
+	public void AHandlerRemovedRightAfterANestedFireIsTakenOffOnlyOnceTheOuterFireEnds()
+	{
+		var events = new EventManager();
+		var calls = new List<string>();
+		EventHandler last = (s, a) => calls.Add("last");
+		events.AddEventListener("e", (s, a) => { events.FireEvent("inner"); events.RemoveEventListener("e", last); });
+		events.AddEventListener("e", last);
+		events.AddEventListener("inner", (s, a) => calls.Add("inner"));
+		events.FireEvent("e");
+		events.FireEvent("e");
+		Assert.Equal(new[] { "inner", "last", "inner" }, calls);
+	}
+
 	// A machine whose decimal separator is a comma reads the tables' "0.5" as 0.5 too.
 	[Fact]
 	public void TableDecimalsReadTheSameUnderACommaCulture()
