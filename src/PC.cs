@@ -764,6 +764,9 @@ public class PcPhotoListItem : UIBaseItem
 			// Clears the recycled slot's old thumbnail until the new one arrives.
 			picture.mainTexture = null;
 			
+			state1.SetActive(false);
+			state2.SetActive(false);
+			state3.SetActive(false);
 			if (vo.isMyself)
 			{
 				// An index of -1 selects no state badge for the owner's own photos.
@@ -774,9 +777,6 @@ public class PcPhotoListItem : UIBaseItem
 				toggle.selectedIndex = vo.status;
 			}
 			
-			state1.SetActive(false);
-			state2.SetActive(false);
-			state3.SetActive(false);
 			//加载图片
 			if (loader != null)
 			{

@@ -47,6 +47,21 @@ public class ProfileTests
 	}
 
 	[Fact]
+	public void APassedPhotoOnAnotherPlayersWallShowsItsBadge()
+	{
+		using (var game = new GameSession())
+		{
+			Lobby(game);
+			lock (game.Server.Gate)
+				game.Server.State.Users[10002].Social.Pictures.Add(new server::GameServer.Http.Picture { Id = 1, Index = 1, Url = "p", Status = 1 });
+			OpenFromRank(game, "小炸弹");
+			game.Do("click " + Tab + "(3)");
+			string screen = game.WaitFor("imageList/item (1)/pictureBox/passed");
+			Assert.DoesNotContain("imageList/item (1)/pictureBox/auditing", screen);
+		}
+	}
+
+	[Fact]
 	public void AReplyToMyPostIsInMyReplyList()
 	{
 		// A game reads its device folder when it starts, so the second session is made after the first has started.
