@@ -76,9 +76,6 @@ public class ActivityAwardConfig
     {
         if (www != null)
         {
-            // Marked loaded before parsing, so a parse failure still counts as loaded and is not
-            // retried.
-            isLoaded = true;
             System.IO.StringReader txt = new System.IO.StringReader(www.text);
             System.Xml.XmlDocument xdoc = new System.Xml.XmlDocument();
             // Drops the first character of the response before the XML is parsed.
@@ -91,6 +88,9 @@ public class ActivityAwardConfig
                 {
                     Parse(xn);
                 }
+                // Marked loaded only once parsed, so a failed download or a bad response is asked
+                // for again by the next LoadXml.
+                isLoaded = true;
             }
             catch (Exception e)
             {

@@ -102,8 +102,6 @@ public class ActivityOpenConfig
     {
         if (www != null)
         {
-            // Set before parsing; a failed parse is not retried.
-            isLoaded = true;
             System.IO.StringReader txt = new System.IO.StringReader(www.text);
             System.Xml.XmlDocument xdoc = new System.Xml.XmlDocument();
             // The first character of the response is skipped before parsing.
@@ -116,6 +114,9 @@ public class ActivityOpenConfig
                 {
                     Parse(xn);
                 }
+                // Marked loaded only once parsed, so a failed download or a bad response is asked
+                // for again by the next LoadXml.
+                isLoaded = true;
             }
             catch (Exception e)
             {

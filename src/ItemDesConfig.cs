@@ -69,9 +69,6 @@ public class ItemDesConfig
     {
         if (www != null)
         {
-            // The table is marked loaded before parsing, so a parse failure is never retried and
-            // leaves Dictionary unset.
-            isLoaded = true;
             StringReader xmlReader = new StringReader(www.text);
             XmlDocument xmldoc = new XmlDocument();
             // Stops the document from resolving external resources.
@@ -86,6 +83,9 @@ public class ItemDesConfig
                 {
                     Parse(node);
                 }
+                // Marked loaded only once parsed, so a failed download or a bad response is asked
+                // for again by the next LoadXml.
+                isLoaded = true;
             }
             catch (Exception ex)
             {

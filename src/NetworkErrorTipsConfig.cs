@@ -63,8 +63,6 @@ public class NetworkErrorTipsConfig
     {
         if (www != null)
         {
-            // Set before parsing, so a failed parse still counts as loaded and no retry happens.
-            isLoaded = true;
             StringReader sreader = new StringReader(www.text);
             XmlDocument xmldoc = new XmlDocument();
             // Drops the first character of the response before parsing.
@@ -77,6 +75,9 @@ public class NetworkErrorTipsConfig
                 {
                     Parse(node);
                 }
+                // Marked loaded only once parsed, so a failed download or a bad response is asked
+                // for again by the next LoadXml.
+                isLoaded = true;
             }
             catch(Exception e)
             {

@@ -101,21 +101,20 @@ public class OnlineLevelConfig
     {
         if (www != null)
         {
-            isLoaded = true;
             StringReader sreader = new StringReader(www.text);
             XmlDocument xmldoc = new XmlDocument();
-            // Parsing happens outside the try, so malformed XML throws here after isLoaded is
-            // already true.
-            xmldoc.LoadXml(sreader.ReadToEnd());
 
             try
             {
-
+                // Marked loaded only once parsed, so a failed download or malformed XML is asked
+                // for again by the next LoadXml.
+                xmldoc.LoadXml(sreader.ReadToEnd());
                 XmlNode node = xmldoc.SelectSingleNode("Config");
                 if (node != null)
                 {
                     Parse(node);
                 }
+                isLoaded = true;
             }
             catch(Exception e)
             {

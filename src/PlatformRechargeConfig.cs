@@ -93,8 +93,6 @@ public class PlatformRechargeConfig
     {
         if (www != null)
         {
-            // Marked loaded before parsing, so a bad response is not retried.
-            isLoaded = true;
             StringReader sreader = new StringReader(www.text);
             XmlDocument xmldoc = new XmlDocument();
             // Drops the first character of the response before parsing.
@@ -107,6 +105,9 @@ public class PlatformRechargeConfig
                 {
                     Parse(node);
                 }
+                // Marked loaded only once parsed, so a failed download or a bad response is asked
+                // for again by the next LoadXml.
+                isLoaded = true;
             }
             catch (Exception e)
             {
