@@ -115,6 +115,8 @@ public class TeamModePanel : Mediator
         {
             currentInfo = info;
             isLoaded = false;
+            loader = HttpLoader.GetInstance(info.ProtocolUrl);
+            loader.Request(OnLoadedConfig);
         }
         
     }
