@@ -223,11 +223,12 @@ public class UserInfoVo : DataModelBase
         {
             return;
         }
-        // The callback stays registered as an INFO_CHANGED listener, so it also runs on every
-        // later change, not just this load.
+        // The callback runs on the next INFO_CHANGED only, and then takes itself off.
         if (onLoaded != null)
         {
-            this.AddEvent(INFO_CHANGED, onLoaded);
+            Action once = null;
+            once = () => { this.RemoveEvent(INFO_CHANGED, once); onLoaded(); };
+            this.AddEvent(INFO_CHANGED, once);
         }
         NetworkUpdater.Instance.HttpReqUserInfoByUID(OnHttpResult, uid);
     }
