@@ -106,14 +106,14 @@ public class OnlineLevelConfig
 
             try
             {
-                // Marked loaded only once parsed, so a failed download or malformed XML is asked
-                // for again by the next LoadXml.
                 xmldoc.LoadXml(sreader.ReadToEnd());
                 XmlNode node = xmldoc.SelectSingleNode("Config");
                 if (node != null)
                 {
                     Parse(node);
                 }
+                // Marked loaded only once parsed, so a failed download or malformed XML is asked
+                // for again by the next LoadXml.
                 isLoaded = true;
             }
             catch(Exception e)
